@@ -1,0 +1,111 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using Rg.Plugins.Popup.Services;
+using Rg.Plugins.Popup.Extensions;
+using Xamarin.Forms;
+
+namespace BraroFen.DroidNORLERA
+{
+    public class SessionExpiredHelper : ISessionExpiredHelper
+    {
+        /// <summary>
+        /// Every path that finishes returns true. A null page returns at once without touching
+        /// navigation.
+        /// </summary>
+        public async Task<bool> SessionExp(ContentPage page, bool animation = false)
+        {
+            if (page == null)
+            {
+                return true;
+            }
+
+            App thisapp = (App)Xamarin.Forms.Application.Current; 
+            MainNavPage masterDetail = thisapp.AppNavigation;
+            // Requires AppNavigation to be set and its Detail to be a NavigationPage: both are
+            // used before any null check.
+            NavigationPage navigationPage = masterDetail.Detail as NavigationPage;
+            if (navigationPage.CurrentPage.Title != null)
+            {
+                // The title picks which form loses focus before pages are popped. The cast must
+                // match the title, and both loan titles map to TransferFundsDetails.
+                if (navigationPage.CurrentPage.Title.CompareTo("Request Letters") == 0)
+                {
+                    RequestLetters reqLetters = navigationPage.CurrentPage as RequestLetters;
+                    reqLetters.UnFocusFormDets();
+                }
+                if (navigationPage.CurrentPage.Title.CompareTo("Request Cheque") == 0)
+                {
+                    RequestCheque requestCheque = navigationPage.CurrentPage as RequestCheque;
+                    requestCheque.UnFocusFormDets();
+                }
+                if (navigationPage.CurrentPage.Title.CompareTo("Transfer Funds") == 0)
+                {
+                    TransferFundsDetails transferFunds = navigationPage.CurrentPage as TransferFundsDetails;
+                    transferFunds.UnFocusFormDets();
+                }
+                if (navigationPage.CurrentPage.Title.CompareTo("Pay My Loan") == 0 || navigationPage.CurrentPage.Title.CompareTo("Pay a Loan") == 0)
+                {
+                    TransferFundsDetails transferFunds = navigationPage.CurrentPage as TransferFundsDetails;
+                    transferFunds.UnFocusFormDets();
+                }
+                if (navigationPage.CurrentPage.Title.CompareTo("Manage Payees") == 0)
+                {
+                    ManagePayeePage managePayeePage = navigationPage.CurrentPage as ManagePayeePage;
+                    managePayeePage.UnFocusFormDets();
+                }
+                if (navigationPage.CurrentPage.Title.CompareTo("Mobile Top Up") == 0)
+                {
+                    MobileTopUpPhone mobTopUpPage = navigationPage.CurrentPage as MobileTopUpPhone;
+                    mobTopUpPage.UnFocusFormDets();
+                }
+            }
+
+            // Call this before setting to null...  
+            if (masterDetail != null)
+            {
+                if (navigationPage != null)
+                {
+                    await navigationPage.Navigation.PopAsync(false);
+                }
+            }
+
+            thisapp.AppNavigation = null;
+
+
+            // Then close the sub pages
+            navigationPage = masterDetail.Detail as NavigationPage;
+
+            // With no navigation page, the given page becomes the new detail root and no alert is
+            // shown.
+            if (navigationPage == null)
+            {
+                masterDetail.Detail = new NavigationPage(page);
+                masterDetail.IsPresented = false;
+                return true;
+            }
+
+
+            // Open popups close first, then one modal page is popped. The timeout alert waits for
+            // OK before the menu is hidden.
+            if (PopupNavigation.Instance.PopupStack.Any())
+            {
+                await navigationPage.Navigation.PopAllPopupAsync();
+            }
+
+            await navigationPage.Navigation.PopModalAsync(false);
+            await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("Session Timed Out", "Your session has expired due to inactivity. Please re-login to continue", "OK");
+            masterDetail.IsPresented = false;
+
+            return true;
+        }
+
+        /// <summary>
+        /// Overload that changes nothing and always reports false.
+        /// </summary>
+        public Task<bool> SessionExp()
+        {
+            return Task.FromResult(false);
+        }
+    }
+}

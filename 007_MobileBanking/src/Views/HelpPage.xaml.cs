@@ -1,0 +1,17 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace MobileBanking.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class HelpPage : ContentPage
+    {
+        /// <summary>
+        /// Placeholder page; its Title binds to the view model Prism autowires.
+        /// </summary>
+        public HelpPage()
+        {
+            InitializeComponent();
+        }
+    }
+}
