@@ -9,6 +9,45 @@ namespace MobileBanking.Droid {
 			}
 		}
 		
+		public class Id {
+			// aapt resource value: 0x7f0b0000
+			public const int flashIcon = 2131427328;
+
+			// aapt resource value: 0x7f0b0001
+			public const int flashMode = 2131427329;
+
+			// aapt resource value: 0x7f0b0002
+			public const int takePhotoButton = 2131427330;
+
+			// aapt resource value: 0x7f0b0003
+			public const int texture = 2131427331;
+
+			// aapt resource value: 0x7f0b0004
+			public const int toggleFlashLayout = 2131427332;
+
+			static Id() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Id() {
+			}
+		}
+		
+		public class Layout {
+			// aapt resource value: 0x7f0e0000
+			public const int CameraInterfaceView1 = 2131623936;
+
+			// aapt resource value: 0x7f0e0001
+			public const int CameraView1 = 2131623937;
+
+			static Layout() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Layout() {
+			}
+		}
+		
 		public class Xml {
 			// aapt resource value: 0x7f120000
 			public const int file_paths = 2131886080;

@@ -534,6 +534,12 @@ namespace MobileBanking.Droid {
 			
 			// aapt resource value: 0x7f0800b4
 			public const int transfer = 2131230900;
+
+			// aapt resource value: 0x7f0800b5
+			public const int eye_hide = 2131230901;
+
+			// aapt resource value: 0x7f0800b6
+			public const int eye_show = 2131230902;
 			
 			static Drawable() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();

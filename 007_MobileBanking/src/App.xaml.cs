@@ -8,19 +8,12 @@ using Microsoft.AppCenter.Crashes;
 using MobileBanking.Extensions;
 using MobileBanking.Helpers;
 using MobileBanking.Views;
-using MobileBanking.Views.Behaviors;
-using MobileBanking.Views.Blades.Content;
-using MobileBanking.Views.Blades.Content.ContentList;
-using MobileBanking.Views.Commands;
 using MobileBanking.Views.Controls;
-using MobileBanking.Views.Converters;
-using MobileBanking.Views.Menu.Item;
 using Plugin.DeviceOrientation.Abstractions;
 using Prism;
 using Prism.DryIoc;
 using Prism.Events;
 using Prism.Ioc;
-using Prism.Logging;
 using Prism.Navigation;
 using System;
 using System.Reflection;
@@ -119,11 +112,11 @@ namespace MobileBanking
 
             containerRegistry = containerRegistry.RegisterBusinessLayer();
 
-            containerRegistry = containerRegistry.RegisterServiceAccessLayer();
-
             // Resolves the event aggregator from the container while registration is still in
             // progress.
-            containerRegistry = containerRegistry.RegisterUserInterfaceLayer(Container.Resolve<IEventAggregator>());
+            containerRegistry = containerRegistry.RegisterServiceAccessLayer(Container.Resolve<IEventAggregator>());
+
+            containerRegistry = containerRegistry.RegisterUserInterfaceLayer();
 
             containerRegistry.RegisterPlugins();
         }

@@ -10,7 +10,6 @@ using Xamarin.Forms.Maps;
 using Android.Content;
 using Map = Xamarin.Forms.Maps.Map;
 using Org.W3c.Dom;
-using Xamarin.Forms.Maps.Internals;
 using Java.Interop;
 using HomeBanking.Api.Models.Client;
 

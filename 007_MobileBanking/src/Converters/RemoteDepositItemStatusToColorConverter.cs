@@ -17,7 +17,7 @@ namespace MobileBanking.Converters
                     return Color.Green;
                 case RemoteDepositItemStatus.Pending:
                     return Color.Goldenrod;
-                case RemoteDepositItemStatus.NeedsAttention:
+                case RemoteDepositItemStatus.Rejected:
                     return Color.DarkRed;
             }
 

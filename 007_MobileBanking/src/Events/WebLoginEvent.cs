@@ -1,4 +1,3 @@
-using MobileBanking.MarkupExtensions;
 using MobileBanking.Services;
 using Prism.Events;
 

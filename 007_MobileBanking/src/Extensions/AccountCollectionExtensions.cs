@@ -27,7 +27,7 @@ namespace MobileBanking.Extensions
                 {
                     // Child members get no heading of their own; their accounts follow the
                     // previous heading.
-                    if (member.Type != MemberType.Child && member.RecordNumber != lastRecordNumber)
+                    if (member.Type != MemberType.Attached && member.RecordNumber != lastRecordNumber)
                     {
                         accounts.Add(new MemberAccount(member.Name));
                     }

@@ -18,7 +18,6 @@ using Plugin.Fingerprint.Abstractions;
 using Prism.DryIoc;
 using Prism.Events;
 using Prism.Ioc;
-using Prism.Modularity;
 using SQLite;
 using System;
 using System.Net.Http;

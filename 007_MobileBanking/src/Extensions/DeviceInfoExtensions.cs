@@ -1,5 +1,6 @@
 using HomeBanking.Api.Models.Shared;
 using Xamarin.Essentials;
+using DeviceType = HomeBanking.Api.Models.Shared.DeviceType;
 
 namespace MobileBanking.Extensions
 {

@@ -1,7 +1,4 @@
 using HomeBanking.Api.Models.Client.About;
-using QuestionSettings = MobileBanking.Models.Configurations.QuestionSettings;
-using PasswordSettings = MobileBanking.Models.Configurations.PasswordSettings;
-using AppSettings = MobileBanking.Models.Configurations.AppSettings;
 using Settings = MobileBanking.Models.Entity.Settings;
 
 namespace MobileBanking.Extensions

@@ -20,7 +20,7 @@ namespace MobileBanking.Models
 
         public NewAuthFactor(TotpKey totpKey, bool hadExpiredTotpKey)
         {
-            AuthMode = AuthenticationMode.TimeBasedOneTimePassword;
+            AuthMode = AuthenticationMode.Totp;
             TotpKey = totpKey;
             // A null key gives a null URI, and IsTotp is then false.
             TotpUri = totpKey?.GetUri();
@@ -41,8 +41,8 @@ namespace MobileBanking.Models
             {
                 switch (AuthMode)
                 {
-                    case AuthenticationMode.TextMessage:
-                    case AuthenticationMode.VoiceCall:
+                    case AuthenticationMode.Sms:
+                    case AuthenticationMode.SmsAlternate:
                         return "phone number";
                     case AuthenticationMode.Email:
                         return "email address";

@@ -105,7 +105,7 @@ namespace MobileBanking.Models
                 // SMS and voice share the same text and differ only in icon. Both use the "texted
                 // to" wording.
                 case AuthenticationMode.Sms:
-                case AuthenticationMode.Voice:
+                case AuthenticationMode.SmsAlternate:
                     ImageSource = SvgImageSource.FromResource(authFactor.Mode == AuthenticationMode.Sms
                         ? "MobileBanking.Resources.sms.svg"
                         : "MobileBanking.Resources.sms2.svg");
@@ -124,7 +124,7 @@ namespace MobileBanking.Models
                         }
                         else
                         {
-                            // Voice builds "…texted to a different mobile phone": only "different"
+                            // SmsAlternate builds "…texted to a different mobile phone": only "different"
                             // is bold, and the trailing words go in the information span.
                             leftPortionSpan.Text += "a ";
                             targetInformationSpan.Text = "different";
@@ -139,7 +139,7 @@ namespace MobileBanking.Models
 
                 // The authenticator app has no contact point, so the target text is fixed. This
                 // overwrites the masked value assigned above.
-                case AuthenticationMode.OneTimePasswordAuthenticator:
+                case AuthenticationMode.Totp:
                     ImageSource = SvgImageSource.FromResource("MobileBanking.Resources.totp.svg");
                     leftPortionSpan.Text = isSetup ? "Use an " : "Get a verification code from your ";
                     targetInformationSpan.Text = "authenticator app";

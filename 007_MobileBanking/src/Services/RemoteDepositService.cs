@@ -7,7 +7,7 @@ using System.Threading.Tasks;
 using MobileBanking.Extensions;
 using MobileBanking.Models;
 using MobileBanking.Models.Entity;
-using AccountType = HomeBanking.Api.Models.Client.AccountType;
+using AccountType = HomeBanking.Api.Models.Shared.AccountType;
 using HomeBanking.Api.Models.Shared;
 
 namespace MobileBanking.Services

@@ -12,6 +12,7 @@ using MobileBanking.Extensions;
 using MobileBanking.Models.Entity;
 using MobileBanking.Repositories;
 using Xamarin.Essentials;
+using DeviceType = HomeBanking.Api.Models.Shared.DeviceType;
 
 namespace MobileBanking.Services
 {
@@ -71,14 +72,14 @@ namespace MobileBanking.Services
             await _userRepository.AddOrUpdateAsync(user);
         }
 
-        public Task<ApiResponse<LoginResponse>> LoginAsync(string username, string password, Guid deviceId, string deviceVerification, string fingerprint = null, string multiFactorAuthCode = null, AuthenticationMode requestedAuthMode = AuthenticationMode.Unknown, bool shouldTrustDevice = false, bool makeRequestedAuthModeDefault = false)
+        public Task<ApiResponse<LoginResponse>> LoginAsync(string username, string password, Guid deviceId, string deviceVerification, string fingerprint = null, string multiFactorAuthCode = null, AuthenticationMode requestedAuthMode = AuthenticationMode.None, bool shouldTrustDevice = false, bool makeRequestedAuthModeDefault = false)
         {
             // Password sign-in; fingerprint and multi-factor code are optional and are sent as
             // null when not supplied.
             return _loginService.LoginAsync(new LoginRequest(WellKnownData.Header, _deviceType, WellKnownData.Version, DeviceInfo.VersionString, username, deviceId.ToString(), deviceVerification, password, fingerprint, multiFactorAuthCode, requestedAuthMode, shouldTrustDevice, makeRequestedAuthModeDefault));
         }
 
-        public Task<ApiResponse<LoginResponse>> FingerprintLoginAsync(string username, string fingerprint, Guid deviceId, string deviceVerification, string multiFactorAuthCode = null, AuthenticationMode requestedAuthMode = AuthenticationMode.Unknown, bool shouldTrustDevice = false, bool makeRequestedAuthModeDefault = false)
+        public Task<ApiResponse<LoginResponse>> FingerprintLoginAsync(string username, string fingerprint, Guid deviceId, string deviceVerification, string multiFactorAuthCode = null, AuthenticationMode requestedAuthMode = AuthenticationMode.None, bool shouldTrustDevice = false, bool makeRequestedAuthModeDefault = false)
         {
             // Same request as LoginAsync, but the password is always null, so the fingerprint
             // carries the credential.

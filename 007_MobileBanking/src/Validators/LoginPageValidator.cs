@@ -41,7 +41,7 @@ namespace MobileBanking.Validators
                 .Length(login => login.NewAuthFactor.MaxLength).WithMessage(login => $"{login.NewAuthFactor.ContactPointName.FirstCharToUpper()} must be {login.NewAuthFactor.MaxLength} digits.")
                 .When(login => login.ActiveFrame == LoginPageViewModel.ActiveFrameType.AddNewAuthFactor)
                 .PhoneNumber()
-                .When(login => login.ActiveFrame == LoginPageViewModel.ActiveFrameType.AddNewAuthFactor && (login.NewAuthFactor.AuthMode == AuthenticationMode.Sms || login.NewAuthFactor.AuthMode == AuthenticationMode.Voice));
+                .When(login => login.ActiveFrame == LoginPageViewModel.ActiveFrameType.AddNewAuthFactor && (login.NewAuthFactor.AuthMode == AuthenticationMode.Sms || login.NewAuthFactor.AuthMode == AuthenticationMode.SmsAlternate));
 
             RuleFor(login => login.NewPassword)
                 .NotEmpty().WithMessage("Please enter your new Password.")

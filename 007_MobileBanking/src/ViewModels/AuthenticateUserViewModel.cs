@@ -226,17 +226,17 @@ namespace MobileBanking.ViewModels
 
             var prompt = "";
 
-            // The Email1, SMS1 and AutoVoice1 branches and the default branch read _authFactor, so
+            // The Email, Sms and SmsAlternate branches and the default branch read _authFactor, so
             // a factor must be set for those modes; None reads SecurityQuestion, which must be
             // set.
             switch (_authMode)
             {
-                case AuthenticationMode.Email1:
-                case AuthenticationMode.SMS1:
-                case AuthenticationMode.AutoVoice1:
+                case AuthenticationMode.Email:
+                case AuthenticationMode.Sms:
+                case AuthenticationMode.SmsAlternate:
                     prompt = $"Please enter the {MultiFactorAuthDigits}-digit verification code sent to {_authFactor.MaskedContactPoint.MakeNonBreaking()}.";
                     break;
-                case AuthenticationMode.GoogleAuthenticator:
+                case AuthenticationMode.Totp:
                     prompt = $"Please get a one-time passcode from your Authenticator app.";
                     break;
                 case AuthenticationMode.None:
@@ -272,7 +272,7 @@ namespace MobileBanking.ViewModels
 
             // Authenticator codes and security answers need no code sent by the service, so they
             // go straight to entry.
-            if (authFactor.Mode == AuthenticationMode.GoogleAuthenticator || authFactor.IsSecurityQuestion)
+            if (authFactor.Mode == AuthenticationMode.Totp || authFactor.IsSecurityQuestion)
             {
                 wasCodeSent = true;
             }

@@ -1,5 +1,4 @@
 using System;
-using Prism.AppModel;
 using Prism.Commands;
 using Prism.Mvvm;
 using Prism.Navigation;

@@ -255,7 +255,7 @@ namespace MobileBanking.ViewModels
 			set => SetProperty(ref _passwordRepeat, value);
 		}
 
-		public bool RequireSecurityQuestions => _settingsService.Settings.SecurityQuestionMode != SecurityQuestionMode.NotApplicable;
+		public bool RequireSecurityQuestions => _settingsService.Settings.SecurityQuestionMode != SecurityQuestionMode.NotUsed;
 
 		public SecurityQuestion FirstSecurityQuestion
 		{
@@ -499,7 +499,7 @@ namespace MobileBanking.ViewModels
 					// update runs against the saved user.
 					await _userService.AddOrUpdateAsync(user);
 
-					await _settingsService.UpdateFingerprintUserAsync();
+					await _settingsService.UpdateFingerprintUserAsync(user.Id);
 
 					if (response.Response.IsLoggedIn)
 					{
@@ -529,7 +529,7 @@ namespace MobileBanking.ViewModels
 							parameters.Add("source", string.Format($"{response.Response.UrlCatalog.LoginBypassUrl}{WellKnownData.WebsiteUrls.LoginBypassParameters}", response.Response.Session.SessionId,
 								AppInfo.RequestedTheme));
 
-							await NavigationService.NavigateAsync(NavigationHelper.GetHomeBankingPage(response.Response.Permissions), parameters);
+							await NavigationService.NavigateAsync(NavigationHelper.GetHomeBankingPage(response.Response.Permissions, true), parameters);
 						}
 						else
 						{

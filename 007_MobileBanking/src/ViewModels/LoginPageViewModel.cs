@@ -172,8 +172,8 @@ namespace MobileBanking.ViewModels
       {
         IsBusy = true;
 
-        // Only NotificationDisplay.Login notifications should show here
-        var notificationResponse = await _settingsService.GetNotificationsAsync(NotificationDisplay.Login);
+        // Only NotificationDisplay.BeforeLogin notifications should show here
+        var notificationResponse = await _settingsService.GetNotificationsAsync(NotificationDisplay.BeforeLogin);
         if (notificationResponse.IsSuccessStatusCode)
         {
           var notifications = notificationResponse.Response.Notifications;
@@ -657,7 +657,7 @@ namespace MobileBanking.ViewModels
       {
         switch (authFactor.Mode)
         {
-          case AuthenticationMode.TOTP:
+          case AuthenticationMode.Totp:
             ApiResponse<UpdateAuthFactorResponse> totpResponse;
 
             // On an open session the session authorizes the setup. Before login the password and
@@ -671,11 +671,11 @@ namespace MobileBanking.ViewModels
               totpResponse = await _userService.ForcedUpdateAuthFactorAsync(
                 username: user?.Username ?? _unmaskedUsername,
                 password: Password,
-                authFactorType: authFactor.Mode,
+                requestedAuthMode: authFactor.Mode,
                 deviceId: user?.DeviceId,
                 deviceVerification: user?.DeviceVerification,
                 tempDeviceKey: _tempDeviceKey,
-                fingerprintUserId: _isFingerprintLogin ? _settingsService.Settings.UniqueAppId : null
+                fingerprint: _isFingerprintLogin ? _settingsService.Settings.UniqueAppId : null
               );
             }
 
@@ -700,8 +700,8 @@ namespace MobileBanking.ViewModels
             }
             break;
 
-          case AuthenticationMode.Voice2:
-          case AuthenticationMode.SMS:
+          case AuthenticationMode.SmsAlternate:
+          case AuthenticationMode.Sms:
             // Text and voice setup first asks for a contact point on the add-factor frame; the
             // code is sent only when that frame is submitted.
             NewAuthFactor = new NewAuthFactor(authFactor.Mode, 10);
@@ -728,7 +728,7 @@ namespace MobileBanking.ViewModels
         ActiveFrame = ActiveFrameType.SecurityQuestion;
         return;
       }
-      else if (authFactor.Mode == AuthenticationMode.TOTP)
+      else if (authFactor.Mode == AuthenticationMode.Totp)
       {
         sentMode = true;
       }
@@ -837,7 +837,7 @@ namespace MobileBanking.ViewModels
       RaisePropertyChanged(nameof(IsLoggedIn));
 
       _isFingerprintLogin = false;
-      _securityQuestionNum = SecurityQuestionGroup.Regular;
+      _securityQuestionNum = SecurityQuestionGroup.First;
       _multiFactorAuthMode = AuthenticationMode.None;
       _hasSelectedAuthMode = false;
       _tempDeviceKey = null;
@@ -851,7 +851,7 @@ namespace MobileBanking.ViewModels
     {
       IsBusy = true;
 
-      var disclosureResponse = await _settingsService.GetDiclosureAsync(DisclosureType.Signup);
+      var disclosureResponse = await _settingsService.GetDiclosureAsync(DisclosureType.Enroll);
 
       IsBusy = false;
 
@@ -954,13 +954,12 @@ namespace MobileBanking.ViewModels
 
       if (NewAuthFactor == null)
       {
-        if (factorInfo.Mode == AuthenticationMode.TOTP)
+        if (factorInfo.Mode == AuthenticationMode.Totp)
         {
           MultiFactorAuthPrompt = "Please get a one-time passcode from your Authenticator app.";
         }
-        else if (factorInfo.Mode == AuthenticationMode.SMS ||
-          factorInfo.Mode == AuthenticationMode.Voice ||
-          factorInfo.Mode == AuthenticationMode.Voice2)
+        else if (factorInfo.Mode == AuthenticationMode.Sms ||
+          factorInfo.Mode == AuthenticationMode.SmsAlternate)
         {
           MultiFactorAuthPrompt = $"Please enter the {MultiFactorAuthDigits}-digit verification code sent to " +
             factorInfo.MaskedContactPoint.MakeNonBreaking() + ".";
@@ -973,7 +972,7 @@ namespace MobileBanking.ViewModels
       }
       else
       {
-        if (factorInfo.Mode == AuthenticationMode.TOTP)
+        if (factorInfo.Mode == AuthenticationMode.Totp)
         {
           MultiFactorAuthPrompt = "Add authenticator app";
         }
@@ -981,7 +980,7 @@ namespace MobileBanking.ViewModels
         {
           // The contact point is a bare number here. With ten digits 5551234567, the inserts give
           // (555) 123-4567; a number shorter than six characters makes Insert throw.
-          var maskedContactPoint = NewAuthFactor.AuthMode == AuthenticationMode.SMS || NewAuthFactor.AuthMode == AuthenticationMode.Voice2
+          var maskedContactPoint = NewAuthFactor.AuthMode == AuthenticationMode.Sms || NewAuthFactor.AuthMode == AuthenticationMode.SmsAlternate
             ? NewAuthFactor.ContactPoint.Insert(6, "-").Insert(3, ") ").Insert(0, "(")
             : NewAuthFactor.ContactPoint;
           MultiFactorAuthPrompt = $"Please enter the {MultiFactorAuthDigits}-digit verification code sent to " +
@@ -1191,11 +1190,11 @@ namespace MobileBanking.ViewModels
             responseTask = await _userService.ForcedUpdateAuthFactorAsync(
               username: user?.Username ?? _unmaskedUsername,
               password: Password,
-              authFactorType: NewAuthFactor.AuthMode,
+              requestedAuthMode: NewAuthFactor.AuthMode,
               deviceId: user?.DeviceId,
               deviceVerification: user?.DeviceVerification,
               tempDeviceKey: _tempDeviceKey,
-              fingerprintUserId: _isFingerprintLogin ? _settingsService.Settings.UniqueAppId : null,
+              fingerprint: _isFingerprintLogin ? _settingsService.Settings.UniqueAppId : null,
               contactPoint: NewAuthFactor.ContactPoint
             );
           }

@@ -182,7 +182,7 @@ namespace MobileBanking.ViewModels
                 {
                     switch (verifyApi.Response.Status)
                     {
-                        case RemoteDepositUserStatus.Approved:
+                        case RemoteDepositUserStatus.Active:
                             // Approval is the only path that fills _members, which the history
                             // page receives. Before approval, history gets null.
                             _members = verifyApi.Response.Members;
@@ -193,11 +193,11 @@ namespace MobileBanking.ViewModels
                             _submitMessage = verifyApi.Response.DepositSubmitMessage;
                             break;
 
-                        case RemoteDepositUserStatus.Pending:
+                        case RemoteDepositUserStatus.NeedsApproval:
                             ErrorMessage = Messages.AwaitingApproval;
                             break;
 
-                        case RemoteDepositUserStatus.NotAdded:
+                        case RemoteDepositUserStatus.Inactive:
                             if (verifyApi.Response.CouldConnect)
                             {
                                 // With no agreement text to show, the user is added directly
@@ -225,7 +225,7 @@ namespace MobileBanking.ViewModels
                             }
                             break;
 
-                        case RemoteDepositUserStatus.Denied:
+                        case RemoteDepositUserStatus.Blacklisted:
                             ErrorMessage = Messages.AccessDenied;
                             break;
                     }
@@ -256,7 +256,7 @@ namespace MobileBanking.ViewModels
             {
                 switch (addApi.Response.Status)
                 {
-                    case RemoteDepositUserStatus.Approved:
+                    case RemoteDepositUserStatus.Active:
                         _members = addApi.Response.Members;
                         Accounts = _members.ToMemberAccountCollection();
                         _gotAccounts = true;
@@ -265,17 +265,17 @@ namespace MobileBanking.ViewModels
                         _submitMessage = addApi.Response.DepositSubmitMessage;
                         break;
 
-                    case RemoteDepositUserStatus.Pending:
+                    case RemoteDepositUserStatus.NeedsApproval:
                         ErrorMessage = Messages.AwaitingApproval;
                         break;
 
-                    case RemoteDepositUserStatus.NotAdded:
+                    case RemoteDepositUserStatus.Inactive:
                         // When the user is still not added, the server's own message is shown
                         // under the standard connection-failure title.
                         ErrorMessage = new ErrorMessage(addApi.Response.ResponseMessage, Messages.CouldNotConnect?.Title);
                         break;
 
-                    case RemoteDepositUserStatus.Denied:
+                    case RemoteDepositUserStatus.Blacklisted:
                         ErrorMessage = Messages.AccessDenied;
                         break;
                 }

@@ -37,7 +37,7 @@ namespace MobileBanking.ViewModels
             // to landscape.
             if (_deviceOrientation.CurrentOrientation == DeviceOrientations.Portrait)
             {
-                _deviceOrientation.LockOrientation(DeviceOrientations.LandscapeLeft, DeviceOrientations.LandscapeRight);
+                _deviceOrientation.LockOrientation(DeviceOrientations.LandscapeLeft);
 
                 _oldOrientation = DeviceOrientations.Portrait;
             }

@@ -162,7 +162,7 @@ namespace MobileBanking.ViewModels
             }
             else
             {
-                _deviceOrientation.LockOrientation(DeviceOrientations.Portrait, DeviceOrientations.PortraitFlipped);
+                _deviceOrientation.LockOrientation(DeviceOrientations.Portrait);
             }
 
             NavigationService.NavigateAsync("/Navigation/Login", navigationParameters);

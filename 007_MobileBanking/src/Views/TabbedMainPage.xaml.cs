@@ -3,6 +3,7 @@ using MobileBanking.Views.Pages;
 using Prism.Navigation;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
+using Xamarin.Forms.Xaml;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 using Device = Xamarin.Forms.Device;
 using TabbedPage = Xamarin.Forms.TabbedPage;

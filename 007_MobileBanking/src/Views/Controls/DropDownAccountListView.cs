@@ -48,7 +48,7 @@ namespace MobileBanking.Views.Controls
                 HeightRequest = 27.5,
                 FontAttributes = FontAttributes.Bold,
             };
-            memberNameLabel.SetBinding(Label.TextProperty, nameof(MemberAccount.MemberName));
+            memberNameLabel.SetBinding(Xamarin.Forms.Label.TextProperty, nameof(MemberAccount.MemberName));
             memberNameLabel.SetBinding(IsVisibleProperty, nameof(MemberAccount.HasMemberName));
 
             var accountNameLabel = new Label
@@ -59,7 +59,7 @@ namespace MobileBanking.Views.Controls
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 HeightRequest = 27.5,
             };
-            accountNameLabel.SetBinding(Label.TextProperty, "Account.Name");
+            accountNameLabel.SetBinding(Xamarin.Forms.Label.TextProperty, "Account.Name");
 
             var balanceLabel = new Label
             {
@@ -71,7 +71,7 @@ namespace MobileBanking.Views.Controls
                 TextColor = Color.Green,
             };
             // Balance is formatted as currency in the current culture.
-            balanceLabel.SetBinding(Label.TextProperty, "Account.AvailableBalance",
+            balanceLabel.SetBinding(Xamarin.Forms.Label.TextProperty, "Account.AvailableBalance",
                 stringFormat: "{0:C}");
 
             var accountLayout = new StackLayout

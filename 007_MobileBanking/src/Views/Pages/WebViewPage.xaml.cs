@@ -1,6 +1,5 @@
 using System.Runtime.CompilerServices;
 using MobileBanking.Converters;
-using MobileBanking.Resx;
 using Prism.Commands;
 using Prism.Ioc;
 using Prism.Mvvm;
@@ -33,7 +32,7 @@ namespace MobileBanking.Views.Pages
 
             // Binds the page's own GoHomeCommand to the BindingContext's GoHomeCommand, so the
             // view model's command reaches the page without XAML wiring.
-            SetBinding(GoHomeCommandProperty, nameof(GoHomeCommand));
+            this.SetBinding(GoHomeCommandProperty, nameof(GoHomeCommand));
         }
 
         protected override bool OnBackButtonPressed()
