@@ -1,0 +1,435 @@
+// Stand-in for the phone's display and touch: prints the page on top as text and takes the user's commands, one a line.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using Android.App;
+using Android.OS;
+using Xamarin.Forms.Internals;
+using Screen = DeviceScreen.Screen;
+
+namespace Xamarin.Forms.Platform.Android
+{
+    internal sealed class TextScreen
+    {
+        private const int Quiet = 200, Patience = 10000;
+        private readonly TextWriter output;
+        private readonly MainThread main;
+        private readonly List<object> dialogs = new List<object>();
+        private readonly List<object> targets = new List<object>();
+        private readonly StringBuilder page = new StringBuilder();
+        private readonly object gate = new object();
+        private Activity activity;
+        private List<Page> appeared = new List<Page>();
+        private string shown;
+        private long seen = -1;
+        private volatile bool changed;
+
+        private TextScreen(TextWriter output)
+        {
+            this.output = TextWriter.Synchronized(output);
+            main = MainThread.Current = new MainThread(Report);
+        }
+
+        public static TextScreen Current { get; private set; }
+
+        /// <summary>Starts the activity as Android does, then draws the app and takes commands until the input ends or says quit.</summary>
+        public static int Run(Type activityType, TextReader input, TextWriter output)
+        {
+            var screen = Current = new TextScreen(output);
+            Screen.TakeNotices();
+            HttpWatch.Start();
+            MessagingCenter.Subscribe<Page, AlertArguments>(screen, Page.AlertSignalName, (_, a) => screen.Open(a));
+            MessagingCenter.Subscribe<Page, ActionSheetArguments>(screen, Page.ActionSheetSignalName, (_, a) => screen.Open(a));
+            Action poke = () => screen.changed = true;
+            Screen.Changed += poke;
+            var watch = new Timer(_ => screen.Watch(), null, 100, 100);
+            try
+            {
+                lock (screen.gate)
+                {
+                    if (!screen.Do(() =>
+                    {
+                        screen.activity = (Activity)Activator.CreateInstance(activityType);
+                        screen.Life("OnCreate", (Bundle)null);
+                        screen.Life("OnStart");
+                        screen.Life("OnResume");
+                    }))
+                        return 1;
+                    screen.Settle();
+                }
+                for (string line; (line = input.ReadLine()?.Trim()) != null && line != "quit";)
+                    if (line.Length > 0)
+                        lock (screen.gate)
+                        {
+                            screen.output.WriteLine("> " + line);
+                            screen.Do(() => { screen.activity.OnUserInteraction(); screen.Command(line); });
+                            screen.Settle();
+                        }
+                return 0;
+            }
+            finally
+            {
+                lock (screen.gate)
+                {
+                    watch.Dispose();
+                    Current = null;
+                }
+                Screen.Changed -= poke;
+                MessagingCenter.Unsubscribe<Page, AlertArguments>(screen, Page.AlertSignalName);
+                MessagingCenter.Unsubscribe<Page, ActionSheetArguments>(screen, Page.ActionSheetSignalName);
+                screen.main.Stop();
+                Application.ClearCurrent();
+                MainThread.Current = null;
+                screen.output.Flush();
+            }
+        }
+
+        /// <summary>Connects the activity that loaded the application.</summary>
+        public void Show(Activity activity)
+        {
+            this.activity = activity;
+            changed = true;
+        }
+
+        private void Open(object dialog)
+        {
+            dialogs.Add(dialog);
+            changed = true;
+        }
+
+        private void Life(string name, params object[] args) =>
+            typeof(Activity).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(activity, args.Length == 0 ? null : args);
+
+        private void Report(Exception e)
+        {
+            e = e is TargetInvocationException { InnerException: { } inner } ? inner : e;
+            if (e is Refused or FormatException) output.WriteLine("? " + e.Message);
+            else
+            {
+                output.WriteLine($"! crash: {e.GetType().Name}: {e.Message}");
+                Console.Error.WriteLine(e);
+            }
+        }
+
+        /// <summary>Runs the work on the main thread; false when it failed or the app stopped responding.</summary>
+        private bool Do(Action work)
+        {
+            try
+            {
+                if (main.Run(work, Patience)) return true;
+                output.WriteLine("! App not responding");
+            }
+            catch (Exception e) { Report(e); }
+            return false;
+        }
+
+        private bool Settled => main.Quiet(Quiet) && HttpWatch.InFlight == 0 && (Screen.Progress == null || Screen.Open != null || dialogs.Count > 0);
+
+        /// <summary>Waits until the app is idle (or a while at most) and draws the screen.</summary>
+        private void Settle()
+        {
+            for (var waited = 0; !Settled && waited < Patience; waited += 20) Thread.Sleep(20);
+            Draw();
+        }
+
+        /// <summary>Redraws what the app changed by itself (timers, answers from the network, notices).</summary>
+        private void Watch()
+        {
+            if (!Monitor.TryEnter(gate)) return;
+            try { if (Current == this && (changed || main.Posted != seen) && Settled) Draw(); }
+            finally { Monitor.Exit(gate); }
+        }
+
+        private void Draw()
+        {
+            changed = false;
+            seen = main.Posted;
+            string text = null;
+            var drawn = Do(() =>
+            {
+                for (var i = 0; i < 5; i++)
+                {
+                    var now = Screen.OverlayPages().Concat(Shown(false)).Distinct().ToList();
+                    var gone = appeared.Except(now).Reverse().ToList();
+                    var come = now.Except(appeared).ToList();
+                    if (gone.Count + come.Count == 0) break;
+                    appeared = now;
+                    gone.ForEach(p => p.SendDisappearing());
+                    come.ForEach(p => p.SendAppearing());
+                }
+                text = Render();
+            });
+            foreach (var notice in Screen.TakeNotices()) output.WriteLine("! " + notice);
+            if (drawn && text != shown) output.Write(shown = text);
+            output.Flush();
+        }
+
+        private static Page Top(bool overlays)
+        {
+            var app = Application.Current;
+            return (overlays ? Screen.OverlayPages().LastOrDefault() : null) ?? app?.NavigationProxy.ModalStack.LastOrDefault() ?? app?.MainPage;
+        }
+
+        /// <summary>The pages shown, from the one on top down to the innermost.</summary>
+        private static IEnumerable<Page> Shown(bool overlays = true)
+        {
+            for (var p = Top(overlays); p != null; p = p switch
+            {
+                FlyoutPage f => f.IsPresented ? f.Flyout : f.Detail,
+                NavigationPage n => n.CurrentPage,
+                MultiPage<Page> m => m.CurrentPage,
+                _ => null,
+            })
+                yield return p;
+        }
+
+        private string Render()
+        {
+            page.Clear();
+            targets.Clear();
+            var shownPages = Shown().ToList();
+            foreach (var shownPage in shownPages) shownPage.IsPlatformEnabled = true;
+            var inner = shownPages.LastOrDefault();
+            Line(inner == null ? "== (no page) ==" : $"== {inner.Title} ({inner.GetType().Name}) ==".Replace("==  (", "== ("));
+            foreach (var tabs in shownPages.OfType<TabbedPage>())
+                Line("Tabs: " + string.Join(" | ", tabs.Children.Select((c, i) => (c == tabs.CurrentPage ? "*" : "") + i + " " + c.Title)));
+            foreach (var item in shownPages.SelectMany(p => p.ToolbarItems)) Target(item, "Toolbar: " + item.Text);
+            if (inner != null) View(inner, false);
+            foreach (var a in dialogs.OfType<AlertArguments>()) Line($"! Alert {a.Title}: {a.Message}{Buttons(a.Accept, a.Cancel)}");
+            foreach (var s in dialogs.OfType<ActionSheetArguments>()) Line($"! Sheet {s.Title}:{Buttons(s.Buttons.Append(s.Destruction).Append(s.Cancel).ToArray())}");
+            if (Screen.Progress != null) Line("! Progress: " + Screen.Progress);
+            if (Screen.Open is { } q) Line($"! Ask: {q.Text}{Buttons(q.Answers)}");
+            return page.ToString();
+        }
+
+        private static string Buttons(params string[] answers) => string.Concat(answers.Where(b => b != null).Select(b => $" [{b}]"));
+
+        private void Line(string text) => page.AppendLine(text.Replace("\r", "").Replace('\n', ' ').TrimEnd());
+
+        private void Target(object element, string text)
+        {
+            targets.Add(element);
+            Line($"[{targets.Count}] {text}{(element is VisualElement { IsEnabled: false } ? " (disabled)" : "")}");
+        }
+
+        private static string OnOff(object on) => on is true ? "on" : "off";
+
+        /// <summary>The property of that name the element offers (the most derived one), if any.</summary>
+        private static PropertyInfo Property(object o, string name) => o?.GetType().GetProperties().FirstOrDefault(p => p.Name == name && p.GetIndexParameters().Length == 0);
+
+        private static object Get(object o, string property) => Property(o, property)?.GetValue(o);
+
+        private static string LabelText(Label l) => l.FormattedText != null ? string.Concat(l.FormattedText.Spans.Select(s => s.Text)) : l.Text;
+
+        /// <summary>The text a user reads in an element: its labels, or the image it shows.</summary>
+        private static string Texts(Element e) =>
+            e is VisualElement { IsVisible: false } ? ""
+            : e is Label l ? LabelText(l)
+            : Get(e, "Source") is ImageSource source ? ImageName(source)
+            : string.Join(" ", ((IElementController)e).LogicalChildren.Select(Texts).Where(t => !string.IsNullOrWhiteSpace(t)));
+
+        private static string ImageName(ImageSource source) => (source as FileImageSource)?.File ?? (source as UriImageSource)?.Uri?.ToString() ?? "";
+
+        private static bool Taps(Element e) => e is View v && v.GestureRecognizers.OfType<TapGestureRecognizer>().Any();
+
+        private static string CellText(Cell cell) => cell switch
+        {
+            TextCell t => t.Text + (string.IsNullOrEmpty(t.Detail) ? "" : " - " + t.Detail),
+            ViewCell v => Texts(v.View),
+            _ => cell?.BindingContext?.ToString(),
+        };
+
+        private static string ItemText(object item, DataTemplate template, BindableObject container)
+        {
+            var made = ((template as DataTemplateSelector)?.SelectTemplate(item, container) ?? template)?.CreateContent();
+            if (made is BindableObject bindable) bindable.BindingContext = item;
+            return made is Cell c ? CellText(c) : made is Element shown ? Texts(shown) : item?.ToString();
+        }
+
+        private void View(Element e, bool textShown)
+        {
+            if (e is VisualElement { IsVisible: false }) return;
+            if (e is VisualElement drawn) drawn.IsPlatformEnabled = true;
+            var tap = Taps(e);
+            switch (e)
+            {
+                case Label l:
+                    var text = LabelText(l);
+                    if (tap) Target(l, "Tap: " + text);
+                    else if (!textShown && !string.IsNullOrWhiteSpace(text)) Line(text);
+                    return;
+                case Button b:
+                    Target(b, "Button: " + (string.IsNullOrEmpty(b.Text) ? ImageName(b.ImageSource) : b.Text));
+                    return;
+                case ImageButton ib:
+                    Target(ib, "ImageButton: " + ImageName(ib.Source));
+                    return;
+                case InputView input:
+                    var value = input is Entry { IsPassword: true } ? new string('*', input.Text?.Length ?? 0) : input.Text;
+                    Target(input, $"{(input is Editor ? "Editor" : input is SearchBar ? "Search" : "Entry")} {input.Placeholder}: {value}".Replace(" :", ":"));
+                    return;
+                case Picker p:
+                    Target(p, $"Picker {p.Title}: {(p.SelectedIndex >= 0 && p.SelectedIndex < p.Items.Count ? p.Items[p.SelectedIndex] : "-")} ({string.Join(" | ", p.Items.Select((t, i) => i + " " + t))})".Replace(" :", ":"));
+                    return;
+                case DatePicker d:
+                    Target(d, $"Date: {d.Date:yyyy-MM-dd}");
+                    return;
+                case Switch s:
+                    Target(s, "Switch: " + OnOff(s.IsToggled));
+                    return;
+                case ListView list:
+                    if (list.Header is View header) View(header, textShown);
+                    Target(list, "List:");
+                    var n = 0;
+                    foreach (var cell in list.TemplatedItems)
+                    {
+                        Line($"  {n++} {CellText(cell)}");
+                        if (cell is ViewCell { View: { } inside }) View(inside, true);
+                    }
+                    if (list.Footer is View footer) View(footer, textShown);
+                    return;
+                case WebView w:
+                    Line("WebView: " + (Get(w, "Uri") ?? (w.Source as UrlWebViewSource)?.Url ?? "(page)"));
+                    return;
+                case ActivityIndicator { IsRunning: true }:
+                    Line("(busy)");
+                    return;
+            }
+            // Controls of other packages, known by what they offer: check box, carousel, map.
+            if (!tap && Property(e, "IsChecked")?.PropertyType == typeof(bool))
+            {
+                Target(e, $"CheckBox {Get(e, "Text")}: {OnOff(Get(e, "IsChecked"))}".Replace(" :", ":"));
+                return;
+            }
+            if (Get(e, "ItemsSource") is IEnumerable items && Property(e, "SelectedIndex") != null)
+            {
+                var all = items.Cast<object>().ToList();
+                var at = (int)Get(e, "SelectedIndex");
+                Target(e, $"Carousel {at + 1}/{all.Count}: {(at >= 0 && at < all.Count ? ItemText(all[at], Get(e, "ItemTemplate") as DataTemplate, e) : "")}");
+                return;
+            }
+            if (Get(e, "Pins") is IEnumerable pins)
+            {
+                Line("Map:");
+                foreach (var pin in pins)
+                    Line($"  pin {Get(pin, "Label")}, {Get(pin, "Address")} ({Get(Get(pin, "Position"), "Latitude")}, {Get(Get(pin, "Position"), "Longitude")})");
+                return;
+            }
+            if (tap && !(e is Page))
+            {
+                var said = Texts(e);
+                Target(e, "Tap: " + (said.Length > 0 ? said : "(" + e.GetType().Name + ")"));
+                textShown = true;
+            }
+            foreach (var child in ((IElementController)e).LogicalChildren.ToList()) View(child, textShown);
+        }
+
+        private void Command(string line)
+        {
+            var words = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+            int Number(int i) => int.Parse(words[i], CultureInfo.InvariantCulture);
+            object Element()
+            {
+                var n = Number(1);
+                if (n < 1 || n > targets.Count) throw new Refused("no element " + n);
+                if (targets[n - 1] is VisualElement { IsEnabled: false }) throw new Refused($"element {n} is disabled");
+                return targets[n - 1];
+            }
+            switch (words[0])
+            {
+                case "tap": Tap(Element()); break;
+                case "type": Type(Element(), words.Length > 2 ? words[2] : ""); break;
+                case "pick": Pick(Element(), Number(2)); break;
+                case "item": Item(Element(), Number(2)); break;
+                case "tab":
+                    var tabs = Shown().OfType<TabbedPage>().LastOrDefault() ?? throw new Refused("no tabs");
+                    tabs.CurrentPage = tabs.Children.ElementAtOrDefault(Number(1)) ?? throw new Refused("no such tab");
+                    break;
+                case "menu": (Shown().OfType<FlyoutPage>().LastOrDefault() ?? throw new Refused("no menu")).IsPresented = true; break;
+                case "back": activity.OnBackPressed(); break;
+                case "sleep": Life("OnPause"); Life("OnStop"); break;
+                case "resume": Life("OnStart"); Life("OnResume"); break;
+                default:
+                    if (!Answer(line)) throw new Refused("unknown command: " + line);
+                    break;
+            }
+        }
+
+        private bool Answer(string text)
+        {
+            for (var i = dialogs.Count - 1; i >= 0; i--)
+            {
+                if (dialogs[i] is AlertArguments a && (text == a.Accept || text == a.Cancel))
+                    a.SetResult(text == a.Accept);
+                else if (dialogs[i] is ActionSheetArguments s && (s.Buttons.Contains(text) || text == s.Cancel || text == s.Destruction))
+                    s.SetResult(text);
+                else continue;
+                dialogs.RemoveAt(i);
+                return true;
+            }
+            return Screen.Answer(text);
+        }
+
+        private static void Tap(object element)
+        {
+            switch (element)
+            {
+                case IButtonController button:
+                    button.SendPressed();
+                    button.SendReleased();
+                    button.SendClicked();
+                    break;
+                case Switch s: s.IsToggled = !s.IsToggled; break;
+                case ToolbarItem item: ((IMenuItemController)item).Activate(); break;
+                case View view when Taps(view):
+                    foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList()) tap.SendTapped(view);
+                    break;
+                default:
+                    var isChecked = Property(element, "IsChecked");
+                    if (isChecked?.PropertyType != typeof(bool)) throw new Refused("nothing to tap there");
+                    isChecked.SetValue(element, !(bool)isChecked.GetValue(element));
+                    break;
+            }
+        }
+
+        /// <summary>Types into a field as the keyboard does: focus, text, leave.</summary>
+        private static void Type(object element, string text)
+        {
+            switch (element)
+            {
+                case InputView input:
+                    ((IElementController)input).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true);
+                    input.Text = input.MaxLength >= 0 && text.Length > input.MaxLength ? text.Substring(0, input.MaxLength) : text;
+                    ((IElementController)input).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
+                    break;
+                case DatePicker date: date.Date = DateTime.Parse(text, CultureInfo.InvariantCulture); break;
+                default: throw new Refused("nothing to type into there");
+            }
+        }
+
+        private static void Pick(object element, int index)
+        {
+            if (element is Picker picker) picker.SelectedIndex = index;
+            else if (Property(element, "SelectedIndex") is { } selected && Property(element, "ItemsSource") != null) selected.SetValue(element, index);
+            else throw new Refused("nothing to pick there");
+        }
+
+        private static void Item(object element, int index)
+        {
+            if (element is ListView list) list.NotifyRowTapped(index, index >= 0 && index < list.TemplatedItems.Count ? list.TemplatedItems[index] : throw new Refused("no such item"));
+            else Pick(element, index);
+        }
+
+        /// <summary>A command the screen cannot carry out.</summary>
+        private sealed class Refused : Exception
+        {
+            public Refused(string message) : base(message) { }
+        }
+    }
+}
