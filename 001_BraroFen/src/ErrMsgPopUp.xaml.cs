@@ -48,7 +48,7 @@ namespace BraroFen
 		/// and message are read from HelperClasses.formattedErrMsg, which must be set before
 		/// construction.
 		/// </summary>
-		public ErrMsgPopUp(LoginPage LoginPg, RegistrationPage registrationPage)
+		public ErrMsgPopUp(LoginPage LoginPg, RegistrationPage registrationPage = null)
 		{
 			InitializeComponent ();
 

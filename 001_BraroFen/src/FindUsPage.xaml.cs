@@ -5,9 +5,8 @@ using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static HelperClasses.HelperClasses;
+using static BraroFen.HelperClasses;
 using Xamarin.Forms.Maps;
-using HelperClasses;
 using Newtonsoft.Json;
 using Rg.Plugins.Popup.Services;
 

@@ -23,7 +23,6 @@ using static BraroFen.HelperClasses;
 using System.Globalization;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms.Maps;
-using BraroFen.Pages;
 using System.Diagnostics.CodeAnalysis;
 
 namespace BraroFen

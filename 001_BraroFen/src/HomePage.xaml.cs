@@ -1,4 +1,4 @@
-using HelperClasses;
+using static BraroFen.HelperClasses;
 using Rg.Plugins.Popup.Services;
 using System;
 using System.Collections.Generic;
@@ -18,7 +18,7 @@ namespace BraroFen
         public EventHandler itemsProcessed;
         public HomePage()
         {
-            loginResults = HelperClasses.HelperClasses.loginResults;
+            loginResults = HelperClasses.loginResults;
            
             InitializeComponent();
             var HomePageButtonList = new List<FeatureInfo>();
@@ -60,11 +60,11 @@ namespace BraroFen
                 {
                     this.homePgBtn1.IsEnabled = false;
                     this.homePgBtn1.Image = "check_bal_grey_64.png";
-                    this.homePgBtn1.TextColor = Color.FromHex(HelperClasses.HelperClasses.companyDetails.HomePageButtonDisabledTextColor);
+                    this.homePgBtn1.TextColor = Color.FromHex(HelperClasses.companyDetails.HomePageButtonDisabledTextColor);
                 }
                 else
                 {
-                    this.homePgBtn1.TextColor = Color.FromHex(HelperClasses.HelperClasses.companyDetails.HomePageButtonTextColor);
+                    this.homePgBtn1.TextColor = Color.FromHex(HelperClasses.companyDetails.HomePageButtonTextColor);
                     this.homePgBtn1.IsEnabled = true;
                     this.homePgBtn1.Image = "chk_bal_64.png";
                     
@@ -86,13 +86,13 @@ namespace BraroFen
                 {
                     this.homePgBtn2.IsEnabled = false;
                     this.homePgBtn2.Image = "account_activity_grey_64.png";
-                    this.homePgBtn2.TextColor = Color.FromHex(HelperClasses.HelperClasses.companyDetails.HomePageButtonDisabledTextColor);
+                    this.homePgBtn2.TextColor = Color.FromHex(HelperClasses.companyDetails.HomePageButtonDisabledTextColor);
                 }
                 else
                 {
                     this.homePgBtn2.IsEnabled = true;
                     this.homePgBtn2.Image = "account_activity.png";
-                    this.homePgBtn2.TextColor = Color.FromHex(HelperClasses.HelperClasses.companyDetails.HomePageButtonTextColor);
+                    this.homePgBtn2.TextColor = Color.FromHex(HelperClasses.companyDetails.HomePageButtonTextColor);
                    itemsProcessed = null;
                     itemsProcessed = (b, e) => { this.OnAcActivityBtnClicked(); };
                     homePgBtn2.Clicked += itemsProcessed;
@@ -108,7 +108,7 @@ namespace BraroFen
                     this.homePgBtn3.IsEnabled = true;
 
                     this.homePgBtn3.Image = "transfer_064.png";
-                    this.homePgBtn3.TextColor = Color.FromHex(HelperClasses.HelperClasses.companyDetails.HomePageButtonTextColor);
+                    this.homePgBtn3.TextColor = Color.FromHex(HelperClasses.companyDetails.HomePageButtonTextColor);
 
                   itemsProcessed = null;
                    itemsProcessed = (b, e) => { this.OnTransferBtnClicked(); };
@@ -117,7 +117,7 @@ namespace BraroFen
                 }
                 else
                 {
-                    this.homePgBtn3.TextColor = Color.FromHex(HelperClasses.HelperClasses.companyDetails.HomePageButtonDisabledTextColor);
+                    this.homePgBtn3.TextColor = Color.FromHex(HelperClasses.companyDetails.HomePageButtonDisabledTextColor);
                     this.homePgBtn3.Image = "transfer_funds_grey_64.png";
                     this.homePgBtn3.IsEnabled = false;
                 }
@@ -130,14 +130,14 @@ namespace BraroFen
                 {
                     this.homePgBtn4.IsEnabled = true;
                     this.homePgBtn4.Image = "mobile_top_up_064.png";
-                    this.homePgBtn4.TextColor = Color.FromHex(HelperClasses.HelperClasses.companyDetails.HomePageButtonTextColor);
+                    this.homePgBtn4.TextColor = Color.FromHex(HelperClasses.companyDetails.HomePageButtonTextColor);
                   itemsProcessed = null;
                    itemsProcessed = (b, e) => { this.OnTopUpBtnClicked(); };
                     homePgBtn4.Clicked += itemsProcessed;
                 }
                 else
                 {
-                    this.homePgBtn4.TextColor = Color.FromHex(HelperClasses.HelperClasses.companyDetails.HomePageButtonDisabledTextColor);
+                    this.homePgBtn4.TextColor = Color.FromHex(HelperClasses.companyDetails.HomePageButtonDisabledTextColor);
                     this.homePgBtn4.IsEnabled = false;
                     this.homePgBtn4.Image = "mobile_top_up_grey_64.png";
                 }
@@ -155,7 +155,7 @@ namespace BraroFen
                     // feature are both offered; loan payment alone still shows it greyed.
                     if ((tfIdx > -1) || (tfIdx1 > -1))
                     {
-                        this.homePgBtn5.TextColor = Color.FromHex(HelperClasses.HelperClasses.companyDetails.HomePageButtonTextColor);
+                        this.homePgBtn5.TextColor = Color.FromHex(HelperClasses.companyDetails.HomePageButtonTextColor);
                         this.homePgBtn5.IsEnabled = true;
                         this.homePgBtn5.Image = "pay_loan.png";
                        itemsProcessed = null;
@@ -165,14 +165,14 @@ namespace BraroFen
                     else
                     {
                         this.homePgBtn5.IsEnabled = false;
-                        this.homePgBtn5.TextColor = Color.FromHex(HelperClasses.HelperClasses.companyDetails.HomePageButtonDisabledTextColor);
+                        this.homePgBtn5.TextColor = Color.FromHex(HelperClasses.companyDetails.HomePageButtonDisabledTextColor);
                         this.homePgBtn5.Image = "pay_loan_64_grey.png";
                     }
                 }
                 else
                 {
                     this.homePgBtn5.IsEnabled = false;
-                    this.homePgBtn5.TextColor = Color.FromHex(HelperClasses.HelperClasses.companyDetails.HomePageButtonDisabledTextColor);
+                    this.homePgBtn5.TextColor = Color.FromHex(HelperClasses.companyDetails.HomePageButtonDisabledTextColor);
                     this.homePgBtn5.Image = "pay_loan_64_grey.png";
                 }
 
@@ -183,7 +183,7 @@ namespace BraroFen
                 {
                     this.homePgBtn6.IsEnabled = true;
                     this.homePgBtn6.Image = "bill_64.png";
-                    this.homePgBtn6.TextColor = Color.FromHex(HelperClasses.HelperClasses.companyDetails.HomePageButtonTextColor);
+                    this.homePgBtn6.TextColor = Color.FromHex(HelperClasses.companyDetails.HomePageButtonTextColor);
                    itemsProcessed = null;
                     itemsProcessed = (b, e) => { this.OnPayBillClicked(); };
                     homePgBtn6.Clicked += itemsProcessed;
@@ -192,7 +192,7 @@ namespace BraroFen
                 {
                     this.homePgBtn6.IsEnabled = false;
                     this.homePgBtn6.Image = "pay_bill_64_grey.png";
-                    this.homePgBtn6.TextColor = Color.FromHex(HelperClasses.HelperClasses.companyDetails.HomePageButtonDisabledTextColor);
+                    this.homePgBtn6.TextColor = Color.FromHex(HelperClasses.companyDetails.HomePageButtonDisabledTextColor);
                 }
             }
             else
@@ -252,7 +252,7 @@ namespace BraroFen
                     if (HomePageButtonList1[z].FeatureName.StartsWith("BalanceEnquiry"))
                     {
                        
-                        tmpButton.TextColor = Color.FromHex(HelperClasses.HelperClasses.companyDetails.HomePageButtonTextColor);
+                        tmpButton.TextColor = Color.FromHex(HelperClasses.companyDetails.HomePageButtonTextColor);
                         tmpButton.IsEnabled = true;
                         tmpButton.Image = "chk_bal_64.png";
                        itemsProcessed = (b, e) => { this.OnCheckBalBtnClicked(); };
@@ -263,7 +263,7 @@ namespace BraroFen
                     {
                         tmpButton.IsEnabled = true;
                         tmpButton.Image = "account_activity.png";
-                        tmpButton.TextColor = Color.FromHex(HelperClasses.HelperClasses.companyDetails.HomePageButtonTextColor);
+                        tmpButton.TextColor = Color.FromHex(HelperClasses.companyDetails.HomePageButtonTextColor);
                        
                         itemsProcessed = (b, e) => { this.OnAcActivityBtnClicked(); };
 
@@ -274,7 +274,7 @@ namespace BraroFen
                     {
                         tmpButton.IsEnabled = true;
                         tmpButton.Image = "transfer_064.png";
-                        tmpButton.TextColor = Color.FromHex(HelperClasses.HelperClasses.companyDetails.HomePageButtonTextColor);
+                        tmpButton.TextColor = Color.FromHex(HelperClasses.companyDetails.HomePageButtonTextColor);
                         tmpButton.Text = "TRANSFER FUNDS";
                        itemsProcessed = (b, e) => { this.OnTransferBtnClicked(); };
                     }
@@ -282,7 +282,7 @@ namespace BraroFen
                     {
                         tmpButton.IsEnabled = true;
                         tmpButton.Image = "mobile_top_up_064.png";
-                        tmpButton.TextColor = Color.FromHex(HelperClasses.HelperClasses.companyDetails.HomePageButtonTextColor);
+                        tmpButton.TextColor = Color.FromHex(HelperClasses.companyDetails.HomePageButtonTextColor);
                         tmpButton.Text = "MOBILE TOP UP";
                        itemsProcessed = (b, e) => { this.OnTopUpBtnClicked(); };
                     }
@@ -290,7 +290,7 @@ namespace BraroFen
                     {
                         tmpButton.Text = "PAY LOANS";
                      itemsProcessed = (b, e) => { this.OnPayLoanBtnClicked(); };
-                        tmpButton.TextColor = Color.FromHex(HelperClasses.HelperClasses.companyDetails.HomePageButtonTextColor);
+                        tmpButton.TextColor = Color.FromHex(HelperClasses.companyDetails.HomePageButtonTextColor);
                         tmpButton.IsEnabled = true;
                         tmpButton.Image = "pay_loan.png";
                     }
@@ -298,7 +298,7 @@ namespace BraroFen
                     {
                         tmpButton.Text = "PAY BILLS";
                       itemsProcessed = (b, e) => { this.OnPayBillClicked(); };
-                        tmpButton.TextColor = Color.FromHex(HelperClasses.HelperClasses.companyDetails.HomePageButtonTextColor);
+                        tmpButton.TextColor = Color.FromHex(HelperClasses.companyDetails.HomePageButtonTextColor);
                         tmpButton.IsEnabled = true;
                         tmpButton.Image = "bill_64.png";
                     }
@@ -309,7 +309,7 @@ namespace BraroFen
                       // this handler.
                       itemsProcessed += (b, e) => { this.OnChequeReqClicked(); };
 
-                        tmpButton.TextColor = Color.FromHex(HelperClasses.HelperClasses.companyDetails.HomePageButtonTextColor);
+                        tmpButton.TextColor = Color.FromHex(HelperClasses.companyDetails.HomePageButtonTextColor);
                         tmpButton.IsEnabled = true;
                         tmpButton.Image = "cheq_request.png";
                     }
@@ -318,7 +318,7 @@ namespace BraroFen
                         tmpButton.Text = "REQUEST LETTER";
                        itemsProcessed += (b, e) => { this.OnLetterReqClicked(); };
 
-                        tmpButton.TextColor = Color.FromHex(HelperClasses.HelperClasses.companyDetails.HomePageButtonTextColor);
+                        tmpButton.TextColor = Color.FromHex(HelperClasses.companyDetails.HomePageButtonTextColor);
                         tmpButton.IsEnabled = true;
                         tmpButton.Image = "letter_request.png";
                     }
@@ -383,7 +383,7 @@ namespace BraroFen
 
             }
 
-            var ClientFirstname = HelperClasses.HelperClasses.FormatName(loginResults.Firstname);
+            var ClientFirstname = HelperClasses.FormatName(loginResults.Firstname);
             var greetingsText = "";
 
             // Local hour 0–11 gives morning, 12–16 afternoon, and 17–23 evening. For example,
@@ -408,7 +408,7 @@ namespace BraroFen
         {
             // The connectivity check runs before the busy flag is set, so an offline tap leaves
             // IsBusy unchanged.
-            if ( !HelperClasses.HelperClasses.CheckConnectivity(this))
+            if ( !HelperClasses.CheckConnectivity(this))
             { return; }
             // IsBusy stops a second tap from starting another load while one is running. Every
             // exit path after this point must set it back to false, or the tile stops responding.
@@ -436,12 +436,12 @@ namespace BraroFen
                 ErrorResponse error = null;
                 // GetAllBalances runs off the UI thread. The out parameter is written into the
                 // captured local, so error is read only after the await.
-                if (await Task.Run(() => HelperClasses.HelperClasses.GetAllBalances(out error)))
+                if (await Task.Run(() => HelperClasses.GetAllBalances(out error)))
                 {
                     // The progress indicator is hidden on both outcomes before any navigation or
                     // popup, so it never stays over the next screen.
                     DependencyService.Get<IProgressInterface>().Hide();
-                    await HelperClasses.HelperClasses.SetCurrentPage(new CheckBalancePage());
+                    await HelperClasses.SetCurrentPage(new CheckBalancePage());
                 }
                 else
                 {
@@ -461,11 +461,11 @@ namespace BraroFen
                     string rslt = DependencyService.Get<ICheckMobStatHelper>().LogoutUserCheck(new LoginPage(), this, error.Message).Result.ToString();
                     if (rslt.CompareTo("not_specified") == 0)
                     {
-                        HelperClasses.HelperClasses.formattedErrMsg = null;
+                        HelperClasses.formattedErrMsg = null;
                         // A formatted message gets the popup; if the formatter returns null, the
                         // raw message is shown as a toast instead.
-                        HelperClasses.HelperClasses.formattedErrMsg = HelperClasses.HelperClasses.CErrFormatter(error);
-                        if (HelperClasses.HelperClasses.formattedErrMsg != null)
+                        HelperClasses.formattedErrMsg = HelperClasses.CErrFormatter(error);
+                        if (HelperClasses.formattedErrMsg != null)
                         {
                             ErrMsgPopUp msgpopper = new ErrMsgPopUp(this, "HomePage");
                             await PopupNavigation.Instance.PushAsync(msgpopper);
@@ -485,7 +485,7 @@ namespace BraroFen
             if (IsBusy == true)
                 return;
             IsBusy = true;
-            await HelperClasses.HelperClasses.SetCurrentPage(new FundsTransferPage());
+            await HelperClasses.SetCurrentPage(new FundsTransferPage());
             this.IsBusy = false;
         }
 
@@ -494,7 +494,7 @@ namespace BraroFen
             if (IsBusy == true)
                 return;
             IsBusy = true;
-            await HelperClasses.HelperClasses.SetCurrentPage(new BillPaymentPage());
+            await HelperClasses.SetCurrentPage(new BillPaymentPage());
             this.IsBusy = false;
         }
 
@@ -503,7 +503,7 @@ namespace BraroFen
             if (IsBusy == true)
                 return;
             IsBusy = true;
-            await HelperClasses.HelperClasses.SetCurrentPage(new RequestLetters());
+            await HelperClasses.SetCurrentPage(new RequestLetters());
             this.IsBusy = false;
         }
 
@@ -512,13 +512,13 @@ namespace BraroFen
             if (IsBusy == true)
                 return;
             IsBusy = true;
-            await HelperClasses.HelperClasses.SetCurrentPage(new RequestCheque());
+            await HelperClasses.SetCurrentPage(new RequestCheque());
             this.IsBusy = false;
         }
 
         public async void OnAcActivityBtnClicked()
         {
-            if ( !HelperClasses.HelperClasses.CheckConnectivity(this))
+            if ( !HelperClasses.CheckConnectivity(this))
              { return; }
             if (IsBusy == true)
                 return;
@@ -526,20 +526,20 @@ namespace BraroFen
             ErrorResponse error = null;
             bool is_set = false;
             DependencyService.Get<IProgressInterface>().Show("Loading");
-            if (await Task.Run(() => HelperClasses.HelperClasses.GetAllBalances(out error)))
+            if (await Task.Run(() => HelperClasses.GetAllBalances(out error)))
             {
                 DependencyService.Get<IProgressInterface>().Hide();
                 // Accounts are picked in priority order. First, a savings product starting with D
                 // or F opens history type 0. Failing that, one starting with S opens type 1.
                 // Failing that, a loan starting with L opens type 2. In each case the first match
                 // in list order wins.
-                int total_items = HelperClasses.HelperClasses.allBalances.SavingsBalances.Count;
+                int total_items = HelperClasses.allBalances.SavingsBalances.Count;
                 for (int z = 0; z < total_items; z++)
                 {
-                    string product_name = HelperClasses.HelperClasses.allBalances.SavingsBalances[z].Product;
+                    string product_name = HelperClasses.allBalances.SavingsBalances[z].Product;
                     if ((product_name[0].CompareTo('D') == 0) || (product_name[0].CompareTo('F') == 0))
                     {
-                        HelperClasses.HelperClasses.savingsBalanceItem = HelperClasses.HelperClasses.allBalances.SavingsBalances[z];
+                        HelperClasses.savingsBalanceItem = HelperClasses.allBalances.SavingsBalances[z];
                         is_set = true;
                         break;
                     }
@@ -548,17 +548,17 @@ namespace BraroFen
                 if (is_set)
                 {
                     var secondPage = new TransactionHistoryPage(0);
-                    secondPage.BindingContext = HelperClasses.HelperClasses.savingsBalanceItem;
-                    await HelperClasses.HelperClasses.SetCurrentPage(secondPage);
+                    secondPage.BindingContext = HelperClasses.savingsBalanceItem;
+                    await HelperClasses.SetCurrentPage(secondPage);
                 }
                 else
                 {
                     for (int z = 0; z < total_items; z++)
                     {
-                        string product_name = HelperClasses.HelperClasses.allBalances.SavingsBalances[z].Product;
+                        string product_name = HelperClasses.allBalances.SavingsBalances[z].Product;
                         if (product_name[0].CompareTo('S') == 0)
                         {
-                            HelperClasses.HelperClasses.savingsBalanceItem = HelperClasses.HelperClasses.allBalances.SavingsBalances[z];
+                            HelperClasses.savingsBalanceItem = HelperClasses.allBalances.SavingsBalances[z];
                             is_set = true;
                             break;
                         }
@@ -567,21 +567,21 @@ namespace BraroFen
                     if (is_set)
                     {
                         var secondPage = new TransactionHistoryPage(1);
-                        secondPage.BindingContext = HelperClasses.HelperClasses.savingsBalanceItem;
-                        await HelperClasses.HelperClasses.SetCurrentPage(secondPage);
+                        secondPage.BindingContext = HelperClasses.savingsBalanceItem;
+                        await HelperClasses.SetCurrentPage(secondPage);
                     }
                 }
 
 
                 if (is_set == false)
                 {
-                    total_items = HelperClasses.HelperClasses.allBalances.LoanBalances.Count;
+                    total_items = HelperClasses.allBalances.LoanBalances.Count;
                     for (int z = 0; z < total_items; z++)
                     {
-                        string product_name = HelperClasses.HelperClasses.allBalances.LoanBalances[z].Product;
+                        string product_name = HelperClasses.allBalances.LoanBalances[z].Product;
                         if (product_name[0].CompareTo('L') == 0)
                         {
-                            HelperClasses.HelperClasses.loansBalanceItem = HelperClasses.HelperClasses.allBalances.LoanBalances[z];
+                            HelperClasses.loansBalanceItem = HelperClasses.allBalances.LoanBalances[z];
                             is_set = true;
                             break;
                         }
@@ -590,8 +590,8 @@ namespace BraroFen
                     if (is_set)
                     {
                         var secondPage = new TransactionHistoryPage(2);
-                        secondPage.BindingContext = HelperClasses.HelperClasses.savingsBalanceItem;
-                        await HelperClasses.HelperClasses.SetCurrentPage(secondPage );
+                        secondPage.BindingContext = HelperClasses.savingsBalanceItem;
+                        await HelperClasses.SetCurrentPage(secondPage );
                     }
                 }
                 // This point is reached only if no product in either list matched; the busy flag
@@ -613,9 +613,9 @@ namespace BraroFen
                 string rslt = DependencyService.Get<ICheckMobStatHelper>().LogoutUserCheck(new ContentPage(), this, error.Message).Result.ToString();
                 if (rslt.CompareTo("not_specified") == 0)
                 {
-                    HelperClasses.HelperClasses.formattedErrMsg = null;
-                    HelperClasses.HelperClasses.formattedErrMsg = HelperClasses.HelperClasses.CErrFormatter(error);
-                    if (HelperClasses.HelperClasses.formattedErrMsg != null)
+                    HelperClasses.formattedErrMsg = null;
+                    HelperClasses.formattedErrMsg = HelperClasses.CErrFormatter(error);
+                    if (HelperClasses.formattedErrMsg != null)
                     {
                         ErrMsgPopUp msgpopper = new ErrMsgPopUp(this, "HomePage");
                         await PopupNavigation.Instance.PushAsync(msgpopper);
@@ -633,7 +633,7 @@ namespace BraroFen
             if (IsBusy == true)
                return;
             IsBusy = true;
-            await HelperClasses.HelperClasses.SetCurrentPage( new PayLoanPage());
+            await HelperClasses.SetCurrentPage( new PayLoanPage());
             this.IsBusy = false;
             
         }
@@ -643,7 +643,7 @@ namespace BraroFen
             if (IsBusy == true)
                 return;
             IsBusy = true;
-            await HelperClasses.HelperClasses.SetCurrentPage(new MobileTopUpPage());
+            await HelperClasses.SetCurrentPage(new MobileTopUpPage());
             IsBusy = false;
         }
 
@@ -662,16 +662,16 @@ namespace BraroFen
             IsBusy = true;
             var phoneNumber = "";
             // Locations are loaded synchronously on the calling thread before the list is read.
-            HelperClasses.HelperClasses.GetAllLocationsResults();
+            HelperClasses.GetAllLocationsResults();
             var is_premier = false;
 
             var branchLocations = new List<BranchLocation>();
 
-            if (HelperClasses.HelperClasses.AllLocations != null)
+            if (HelperClasses.AllLocations != null)
             {
-                if (HelperClasses.HelperClasses.AllLocations.BranchLocations.Count > 0)
+                if (HelperClasses.AllLocations.BranchLocations.Count > 0)
                 {
-                    branchLocations = HelperClasses.HelperClasses.AllLocations.BranchLocations;
+                    branchLocations = HelperClasses.AllLocations.BranchLocations;
                     // Branches are sorted by Id, and the first one with a non-blank phone number
                     // is dialled. With no locations, an empty list, or no usable number, the
                     // method falls through to the find-us screen.
@@ -717,13 +717,13 @@ namespace BraroFen
             {
                 // The member is asked only when the location permission is not already granted. If
                 // the answer is anything other than Granted, nothing opens.
-                status = await HelperClasses.HelperClasses.CheckPermissions(CurrentPermission);
+                status = await HelperClasses.CheckPermissions(CurrentPermission);
             }
 
             if (status == PermissionStatus.Granted)
             {
 
-                await HelperClasses.HelperClasses.SetCurrentPageMain(new FindUsTabbedPage());
+                await HelperClasses.SetCurrentPageMain(new FindUsTabbedPage());
             }
         }
     }

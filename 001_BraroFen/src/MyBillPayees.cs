@@ -1,3 +1,4 @@
+using System;
 using SQLite;
 namespace BraroFen
 {
@@ -37,12 +38,21 @@ namespace BraroFen
         /// Stored as a single character payment frequency code, set from the paymentfrequency
         /// argument.
         /// </summary>
-        public char Period { get; set; }
+        public string Period { get; set; }
         public string CompanyType { get; set; }
         public string BillCategory { get; set; }
         public string NickName { get; set; }
         public bool OnlineBillPay { get; set; }
         public string ButtonTitle { get; set; }
+        /// <summary>
+        /// What the last payment used: amount, the account number at the company (empty until the
+        /// first payment), the paying product and sub-account, and when it was made.
+        /// </summary>
+        public double LastAmtPaid { get; set; }
+        public string AcNoAtCU { get; set; } = "";
+        public string PaymntProduct { get; set; }
+        public long PaymntSubAc { get; set; }
+        public DateTime LastPaidDate { get; set; }
         /// <summary>
         /// Copies every payee field except Id and MemberAcNo, so the caller must set MemberAcNo
         /// separately or the row will not match any member on lookup.
@@ -68,7 +78,7 @@ namespace BraroFen
             Status = status;
             VarianceOption = variancetype;
             Comment = comment;
-            Period = paymentfrequency;
+            Period = paymentfrequency.ToString();
             CompanyType = companytype;
             BillCategory = billcategory;
             NickName = nickname;

@@ -1,6 +1,4 @@
-using CommonHelpers.Common;
 
-using MobileBanking.Models;
 using Newtonsoft.Json;
 using Plugin.Connectivity;
 using Plugin.Connectivity.Abstractions;

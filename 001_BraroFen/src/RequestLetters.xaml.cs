@@ -1,4 +1,3 @@
-using BraroFen.Model;
 using Rg.Plugins.Popup.Services;
 using Plugin.DeviceInfo;
 using System;

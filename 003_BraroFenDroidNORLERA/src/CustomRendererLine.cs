@@ -5,7 +5,7 @@ using BraroFen.DroidNORLERA;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
-[assembly: ExportRenderer(typeof(CustEntry), typeof(CustomRendererLine))]
+[assembly: ExportRenderer(typeof(BraroFen.CustomEntry), typeof(CustomRendererLine))]
 namespace BraroFen.DroidNORLERA
 {
     public class CustomRendererLine : EntryRenderer

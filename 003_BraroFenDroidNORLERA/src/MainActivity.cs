@@ -47,7 +47,7 @@ namespace BraroFen.DroidNORLERA
 
             //Check if app was launched from an External site (LocationDetails page)
             //so log them into anonymous internet banking for this case
-            Xamarin.Forms.DependencyService.Get<BraroFen.Helpers.ILocDetHelper>().UnsetIXMETORAppExpress();
+            Xamarin.Forms.DependencyService.Get<BraroFen.ILocDetHelper>().UnsetIXMETORAppExpress();
 
             LoadApplication(new App());
 
@@ -76,10 +76,10 @@ namespace BraroFen.DroidNORLERA
             }
 
             NavigationPage navigationDetail = masterDetail.Detail as NavigationPage;
-            bool isLocDet = Xamarin.Forms.DependencyService.Get<BraroFen.Helpers.ILocDetHelper>().CheckIfLocDet();
+            bool isLocDet = Xamarin.Forms.DependencyService.Get<BraroFen.ILocDetHelper>().CheckIfLocDet();
             if (isLocDet)
             {
-                bool isLoggedIn = Xamarin.Forms.DependencyService.Get<BraroFen.Helpers.ILocDetHelper>().CheckLoggedInStatus();
+                bool isLoggedIn = Xamarin.Forms.DependencyService.Get<BraroFen.ILocDetHelper>().CheckLoggedInStatus();
 
                 // Takes the top page of the detail stack; it must be a FindUsTabbedPage whenever
                 // the location-details flag is set.
@@ -110,7 +110,7 @@ namespace BraroFen.DroidNORLERA
             int stackLength = navigationDetail.Navigation.NavigationStack.Count;
             if (stackLength == 1)
 			{
-                Xamarin.Forms.DependencyService.Get<BraroFen.Helpers.IMinimizeHelper>().MinimizeApp();
+                Xamarin.Forms.DependencyService.Get<BraroFen.IMinimizeHelper>().MinimizeApp();
             }
             else if (stackLength > 1)
 			{
@@ -151,7 +151,7 @@ namespace BraroFen.DroidNORLERA
         {
             // Runs the timeout flow with a fresh login page; the task is not awaited, so this
             // handler returns at once.
-            Xamarin.Forms.DependencyService.Get<BraroFen.Helpers.ISessionExpiredHelper>().SessionExp(new LoginPage(), false);
+            Xamarin.Forms.DependencyService.Get<BraroFen.ISessionExpiredHelper>().SessionExp(new LoginPage(), false);
         }
     }
 }

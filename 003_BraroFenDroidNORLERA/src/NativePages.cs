@@ -110,6 +110,22 @@ namespace BraroFen.DroidNORLERA
         }
 
         /// <summary>
+        /// The institution's connector, named by the project's subpath.
+        /// </summary>
+        public string GetAuthorConn()
+        {
+            return HelperClasses.companyDetails.subpath;
+        }
+
+        /// <summary>
+        /// The server address the registration relay forwards to.
+        /// </summary>
+        public string get_google_url()
+        {
+            return HelperClasses.host;
+        }
+
+        /// <summary>
         /// Always returns an empty string.
         /// </summary>
         public string GetIMEI()

@@ -472,6 +472,10 @@ namespace BraroFen.DroidNORLERA {
 			
 			public const int users_green_128 = 2131165422;
 			
+			public const int eye_view_select = 2131165423;
+			
+			public const int visibility = 2131165424;
+			
 			static Drawable() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}

@@ -1,4 +1,3 @@
-using MobileBanking;
 using System;
 using System.Threading.Tasks;
 

@@ -1,10 +1,8 @@
-using MobileBanking;
 using Plugin.InputKit.Shared.Controls;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Rg.Plugins.Popup.Services;
-using BraroFen.Views.Popups;
 
 namespace BraroFen.Views
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Xamarin.Forms;
-using BraroFen.Models;
 using System.Threading.Tasks;
 using System.Linq;
 using Rg.Plugins.Popup.Pages;

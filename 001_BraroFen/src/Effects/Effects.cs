@@ -1,0 +1,16 @@
+using Xamarin.Forms;
+
+namespace BraroFen.Effects
+{
+    /// <summary>Shows an eye icon that masks and unmasks a password entry (the head's "Effect_GAMAO.ShowHidePassEffect").</summary>
+    public class ShowHidePassEffect : RoutingEffect
+    {
+        public ShowHidePassEffect() : base("Effect_GAMAO.ShowHidePassEffect") { }
+    }
+
+    /// <summary>Long press on a view; the head exports no platform effect for it.</summary>
+    public class LongPressedEffect : RoutingEffect
+    {
+        public LongPressedEffect() : base("Effect_GAMAO.LongPressedEffect") { }
+    }
+}
