@@ -82,9 +82,9 @@ namespace MobileBanking.Extensions
         /// </summary>
         public static IContainerRegistry RegisterServiceAccessLayer(this IContainerRegistry container, IEventAggregator eventAggregator)
         {
-            // The gateway client is built once with fixed HttpServices credentials and shared as a
-            // single instance.
-            var gatewayService = new GatewayClient(HttpServices.ProjectID, HttpServices.QueueName, HttpServices.PrivateKey, HttpServices.ClientCode);
+            // The gateway client is built once with the HttpServices credentials and addresses and
+            // shared as a single instance.
+            var gatewayService = new GatewayClient(HttpServices.ProjectID, HttpServices.QueueName, HttpServices.PrivateKey, HttpServices.ClientCode, HttpServices.ApiUri, HttpServices.TokenUri);
 
             // Session expiry is forwarded with its event args, while refresh is published with
             // Guid.Empty as its payload.
