@@ -139,7 +139,7 @@ namespace BraroFen
                 Int64 phoneNumInt = Convert.ToInt64(phoneNumStr2);
                 HelperClasses.RegItem.Phonenumber = phoneNumInt; //set the phone number to the reg item once validation is complete        
 
-                HelperClasses.RegItem.Email = username; //set the email to the reg item once validation is complete
+                HelperClasses.RegItem.Username = username; //set the email to the reg item once validation is complete
 
                 // Reset before calling the login page, so this popup is not left busy while that
                 // call runs.

@@ -94,9 +94,7 @@ namespace BraroFen
                 if (HelperClasses.AllLocations.BranchLocations.Count > 0)
                 {
                     branchLocations = HelperClasses.AllLocations.BranchLocations;
-                    // OrderBy returns a new sequence and its result is not kept, so the loop walks
-                    // the list in its stored order.
-                    branchLocations.OrderBy(BranchLocation => BranchLocation.Id);
+                    branchLocations = branchLocations.OrderBy(BranchLocation => BranchLocation.Id).ToList();
 
                     for (int x = 0; x < branchLocations.Count; x++)
                     {
@@ -180,14 +178,10 @@ namespace BraroFen
 
                 requestCheque.ClearLetReqFormDets();
 
-                // The extra server message is shown only for this one company serial, and only
-                // when one exists.
-                if (HelperClasses.companyDetails.serial.CompareTo("061-501-ucp") == 0)
+                // The server's confirmation message is shown when it sent one.
+                if (HelperClasses.DefaultResponseMessage != null)
                 {
-                    if (HelperClasses.DefaultResponseMessage != null)
-                    {
-                        await DisplayAlert("Cheque Request", HelperClasses.DefaultResponseMessage, "OK");
-                    }
+                    await DisplayAlert("Cheque Request", HelperClasses.DefaultResponseMessage, "OK");
                 }
 
                 // "NO" is the accept button, so answer is true when the member taps NO and is

@@ -338,7 +338,7 @@ namespace BraroFen
                 else
                 {
                     List<Page> pages = ((NavigableElement)Application.Current.MainPage).Navigation.ModalStack.ToList();
-                    foreach (Page page in pages) { ((NavigableElement)Application.Current.MainPage).Navigation.PopAsync(false); }
+                    foreach (Page page in pages) { ((NavigableElement)Application.Current.MainPage).Navigation.PopModalAsync(false); }
 
                     if (PopupNavigation.Instance.PopupStack.Any())
                     {
@@ -388,7 +388,7 @@ namespace BraroFen
 
                 if (CrossConnectivity.Current.IsConnected)
                 {
-                    response = await client.GetAsync(uri);
+                    response = await client.GetAsync(uri).ConfigureAwait(false); // GetLocationDetails blocks on this
                 }
                 else
                 {
@@ -783,7 +783,7 @@ namespace BraroFen
                 }
                 else
                 {
-                    return new ErrorResponse();
+                    return new ErrorResponse() { Message = "Connection Error" };
                 }
 
 
@@ -810,9 +810,7 @@ namespace BraroFen
             }
             catch (Exception ex)
             {
-                ErrorResponse errorMessage = new ErrorResponse();
-                string error = ex.Message;
-                return errorMessage;
+                return ConnectErrMsgCheck(new ErrorResponse() { Message = ex.Message });
             }
         }
 
@@ -861,18 +859,18 @@ namespace BraroFen
                 }
                 else
                 {
-                    return new ErrorResponse();
+                    return new ErrorResponse() { Message = "Connection Error" };
                 }
 
 
 
                 if (response.IsSuccessStatusCode)
                 {
-                    string receivedRegId = response.Content.ReadAsStringAsync().Result;
+                    giaRegDet = JsonConvert.DeserializeObject<GIARegistration>(response.Content.ReadAsStringAsync().Result);
 
                     ErrorResponse registrationId = new ErrorResponse();
 
-                    registrationId.RegistrationId = Convert.ToInt64(receivedRegId);
+                    registrationId.RegistrationId = giaRegDet.registrationInfo.RegistrationId;
                     return registrationId;
                 }
                 else
@@ -888,9 +886,7 @@ namespace BraroFen
             }
             catch (Exception ex)
             {
-                ErrorResponse errorMessage = new ErrorResponse();
-                string error = ex.Message;
-                return errorMessage;
+                return ConnectErrMsgCheck(new ErrorResponse() { Message = ex.Message });
             }
 
            
@@ -1443,6 +1439,7 @@ namespace BraroFen
 
                 if (response.IsSuccessStatusCode)
                 {
+                    securityQuestions = JsonConvert.DeserializeObject<List<string>>(response.Content.ReadAsStringAsync().Result);
                     return null;
                 }
                 else
@@ -1643,7 +1640,7 @@ namespace BraroFen
 
                 if (CrossConnectivity.Current.IsConnected)
                 {
-                    response = await client.SendAsync(request);
+                    response = await client.SendAsync(request).ConfigureAwait(false); // RequestCheque blocks on this
                 }
                 else
                 {
@@ -1698,7 +1695,7 @@ namespace BraroFen
                                 if (!loginResults.Products.Exists(x => x.Product == SavingsBalance.Product))
                                 { deposit_stat = 2; }
                                 else
-                                    deposit_stat = (loginResults.Products.Find(x => x.Product == SavingsBalance.Product).BalanceEnquiry) ? 0 : 1;
+                                    deposit_stat = !loginResults.Products.Find(x => x.Product == SavingsBalance.Product).BalanceEnquiry ? 2 : SavingsBalance.Product[0] == 'S' ? 1 : 0;
 
                                 if (deposit_stat == 0) //Deposits
                                 {

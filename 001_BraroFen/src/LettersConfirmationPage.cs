@@ -46,8 +46,8 @@ namespace BraroFen
             letterInfo = HelperClasses.letterItem;
 
             // Set Letter Details on Confirmation Screen
-            compVal.Text = letterInfo.CompanyName.Trim();
-            nameVal.Text = letterInfo.Recipient.Trim();
+            compVal.Text = letterInfo.CompanyName?.Trim();
+            nameVal.Text = letterInfo.Recipient?.Trim();
             addressVal.Text = letterInfo.Address.Trim();
             letterVal.Text = letterInfo.LetterSpecifics.Description.Trim();
             branchVal.Text = letterInfo.PickupLocation.Name.Trim();
@@ -178,13 +178,10 @@ namespace BraroFen
                 // Clear saved letter info
                 letterDetails.ClearLetReqFormDets();
 
-                if (HelperClasses.companyDetails.serial.CompareTo("061-501-ucp") == 0)
+                if (HelperClasses.DefaultResponseMessage != null)
                 {
-                    if (HelperClasses.DefaultResponseMessage != null)
-                    {
-                        // Let user know the letter sending was Successful
-                        await DisplayAlert("Letter Request", HelperClasses.DefaultResponseMessage, "OK");
-                    }
+                    // Let user know the letter sending was Successful
+                    await DisplayAlert("Letter Request", HelperClasses.DefaultResponseMessage, "OK");
                 }
 
                 // DisplayAlert returns true for the accept button, which is "NO" here, so true

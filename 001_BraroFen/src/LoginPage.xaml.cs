@@ -250,7 +250,7 @@ namespace BraroFen
                         IsBusy = false;
 
                         already_registered = false;
-                        HelperClasses.RegItem = new RegistrationDet() { GIAUsername = username, Password = user_passwrd };
+                        HelperClasses.RegItem = new RegistrationDet() { GIAUsername = username, GIAPassword = user_passwrd };
                         store_username = true;
 
                         //Show pop up screen of the other required personal details!
@@ -385,7 +385,7 @@ namespace BraroFen
                         {
                             var del_resp = App.Database.DeleteItemAsync(HelperClasses.RegItem).Result;
 
-                            HelperClasses.RegItem = new RegistrationDet() { GIAUsername = username, Password = user_passwrd };
+                            HelperClasses.RegItem = new RegistrationDet() { GIAUsername = username, GIAPassword = user_passwrd };
                             //Show pop up screen of the other required personal details!
                             store_username = true;
                             // The constructor and OnAppearing pass this flag to the popup when

@@ -54,6 +54,7 @@ namespace BraroFen
             if (IsBusy)
                 return;
             IsBusy = true;
+            HelperClasses.contactPhoneNoSelected = null;
 
             HelperClasses.ErrorResponse error = null;
 

@@ -198,7 +198,7 @@ namespace BraroFen
                             phoneNumberLines[0].FontSize = Device.GetNamedSize(NamedSize.Medium, typeof(Entry));
                         }
 
-                        phoneNumberLines[0].Text = "(868) 111-1111";
+                        phoneNumberLines[0].Text = phoneNumbers ?? "(868) 111-1111"; // the member's own number from "Top Up My Phone"
                         // Fifteen characters allows "(XXX) XXX-XXXX" (14 characters) plus one
                         // more.
                         phoneNumberLines[0].MaxLength = 15;

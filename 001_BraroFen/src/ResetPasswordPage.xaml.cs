@@ -239,7 +239,7 @@ namespace BraroFen
                             DependencyService.Get<IProgressInterface>().Hide();
                             string res = DependencyService.Get<ICheckMobStatHelper>().LogoutUserCheck(new ContentPage(), this, errorResponse.Message, false).Result;
 
-                            if (res != null || res.CompareTo("") != 0)
+                            if (res != null && res.CompareTo("") != 0)
                             {
                                 if (res.CompareTo("not_specified") == 0)
                                 {
@@ -386,7 +386,7 @@ namespace BraroFen
                         DependencyService.Get<IProgressInterface>().Hide();
                         string res = DependencyService.Get<ICheckMobStatHelper>().LogoutUserCheck(new ContentPage(), this, error.Message, false).Result;
 
-                        if (res != null || res.CompareTo("") != 0)
+                        if (res != null && res.CompareTo("") != 0)
                         {
                             if (res.CompareTo("not_specified") == 0)
                             {
@@ -424,7 +424,7 @@ namespace BraroFen
                 if (HelperClasses.AllLocations.BranchLocations.Count > 0)
                 {
                     br = HelperClasses.AllLocations.BranchLocations;
-                    var sortedList = br.OrderBy(BranchLocation => BranchLocation.Id);
+                    br = br.OrderBy(BranchLocation => BranchLocation.Id).ToList();
                     for (int i = 0; i < br.Count; i++)
                     {
                         if (br[i].phoneNumber.Trim().Length > 0)

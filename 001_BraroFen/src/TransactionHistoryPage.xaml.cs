@@ -872,7 +872,7 @@ namespace BraroFen
 			// month chosen can sit anywhere in the history. Both bounds are inclusive.
 			for (int i = (lastTrans - 1); i >= 0; i--)
 			{
-				if ((allTransactions[i].Date >= firstDateInMonth) && (allTransactions[i].Date <= lastDateInMonth))
+				if ((allTransactions[i].Date >= firstDateInMonth) && (allTransactions[i].Date.Date <= lastDateInMonth))
 				{
 					FilteredTransList.Add(HelperClasses.transactionList[i]);
 				}
@@ -898,9 +898,8 @@ namespace BraroFen
 				ttplnwasvis = false;
 			}
 
-			// Top-up and moratorium options exist only for this company serial and only for a
-			// loan.
-			if (HelperClasses.companyDetails.serial.CompareTo("061-501-ucp") == 0 && ttplnwasvis)
+			// Top-up and moratorium options exist only for a loan.
+			if (ttplnwasvis)
 			{
 				if (trans_history_type == 2 && currentDisplayedLoan != null)
 				{
@@ -952,33 +951,25 @@ namespace BraroFen
 		{
 			int index = -1;
 
-			if (HelperClasses.companyDetails.serial.CompareTo("061-501-ucp") == 0)
+			if (trans_history_type == 2 && currentDisplayedLoan != null)
 			{
-				if (trans_history_type == 2 && currentDisplayedLoan != null)
+				index = -1;
+
+				if (currentDisplayedLoan.Product != null)
 				{
-					index = -1;
+					index = loginResults.Products.FindIndex(y => y.Product.StartsWith(currentDisplayedLoan.Product)); //find the position of a particular loan bal item on the product list returned by the login API
 
-					if (currentDisplayedLoan.Product != null)
+					if (index > -1)
 					{
-						index = loginResults.Products.FindIndex(y => y.Product.StartsWith(currentDisplayedLoan.Product)); //find the position of a particular loan bal item on the product list returned by the login API
-
-						if (index > -1)
-						{
-							if (loginResults.Products[index].LoanTopUp)
-								is_quickCashBtnOn = true;
-							else
-								is_quickCashBtnOn = false;
-
-							if (loginResults.Products[index].Moratorium && currentDisplayedLoan.PrincipalBalance > 0)
-								is_reqMorBtnOn = true;
-							else
-								is_reqMorBtnOn = false;
-						}
+						if (loginResults.Products[index].LoanTopUp)
+							is_quickCashBtnOn = true;
 						else
-						{
-							payLoanBtn.IsVisible = false;
 							is_quickCashBtnOn = false;
-						}
+
+						if (loginResults.Products[index].Moratorium && currentDisplayedLoan.PrincipalBalance > 0)
+							is_reqMorBtnOn = true;
+						else
+							is_reqMorBtnOn = false;
 					}
 					else
 					{
@@ -988,8 +979,8 @@ namespace BraroFen
 				}
 				else
 				{
+					payLoanBtn.IsVisible = false;
 					is_quickCashBtnOn = false;
-					is_reqMorBtnOn = false;
 				}
 			}
 			else

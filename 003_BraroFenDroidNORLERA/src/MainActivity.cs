@@ -98,15 +98,14 @@ namespace BraroFen.DroidNORLERA
                     return;
                 }
             }
-            // When the popup library reports true, all popups on the detail stack are popped as
-            // well, and the stack checks below still run.
-            if (Rg.Plugins.Popup.Popup.SendBackPressed(() => base.OnBackPressed()))
+            // An open popup takes the back press: all popups close and nothing else happens.
+            if (Rg.Plugins.Popup.Popup.SendBackPressed())
             {
                 Rg.Plugins.Popup.Extensions.NavigationExtension.PopAllPopupAsync(navigationDetail.Navigation, true);
+                return;
             }
 
-            // A single-page detail stack minimises the app instead of closing it. The pop below
-            // acts on the main page's navigation, not the detail's.
+            // A single-page detail stack minimises the app instead of closing it.
             int stackLength = navigationDetail.Navigation.NavigationStack.Count;
             if (stackLength == 1)
 			{
@@ -114,7 +113,7 @@ namespace BraroFen.DroidNORLERA
             }
             else if (stackLength > 1)
 			{
-                Xamarin.Forms.Application.Current.MainPage.Navigation.PopAsync();
+                navigationDetail.Navigation.PopAsync();
             }
             else
 			{

@@ -27,8 +27,8 @@ namespace BraroFen.DroidNORLERA
             NavigationPage navigationPage = masterDetail.Detail as NavigationPage;
             if (navigationPage.CurrentPage.Title != null)
             {
-                // The title picks which form loses focus before pages are popped. The cast must
-                // match the title, and both loan titles map to TransferFundsDetails.
+                // The title picks which form loses focus before pages are popped. The list pages
+                // share some titles with the forms, so the casts may give null.
                 if (navigationPage.CurrentPage.Title.CompareTo("Request Letters") == 0)
                 {
                     RequestLetters reqLetters = navigationPage.CurrentPage as RequestLetters;
@@ -42,12 +42,12 @@ namespace BraroFen.DroidNORLERA
                 if (navigationPage.CurrentPage.Title.CompareTo("Transfer Funds") == 0)
                 {
                     TransferFundsDetails transferFunds = navigationPage.CurrentPage as TransferFundsDetails;
-                    transferFunds.UnFocusFormDets();
+                    transferFunds?.UnFocusFormDets();
                 }
                 if (navigationPage.CurrentPage.Title.CompareTo("Pay My Loan") == 0 || navigationPage.CurrentPage.Title.CompareTo("Pay a Loan") == 0)
                 {
                     TransferFundsDetails transferFunds = navigationPage.CurrentPage as TransferFundsDetails;
-                    transferFunds.UnFocusFormDets();
+                    transferFunds?.UnFocusFormDets();
                 }
                 if (navigationPage.CurrentPage.Title.CompareTo("Manage Payees") == 0)
                 {
@@ -57,7 +57,7 @@ namespace BraroFen.DroidNORLERA
                 if (navigationPage.CurrentPage.Title.CompareTo("Mobile Top Up") == 0)
                 {
                     MobileTopUpPhone mobTopUpPage = navigationPage.CurrentPage as MobileTopUpPhone;
-                    mobTopUpPage.UnFocusFormDets();
+                    mobTopUpPage?.UnFocusFormDets();
                 }
             }
 

@@ -76,7 +76,7 @@ namespace BraroFen.DroidNORLERA
             carouselCancellation = true;
             // Puts the deadline in the past, so the timer loop ends at its next tick.
             // IsSessionActive is already false, so no expiry event is raised.
-            sessionExpirationTime = DateTime.FromFileTimeUtc(0);
+            Instance.sessionExpirationTime = DateTime.FromFileTimeUtc(0);
         }
 
         // Extend the session duration (call this on app activity)

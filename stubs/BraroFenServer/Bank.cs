@@ -145,10 +145,13 @@ class Bank
 
     public object Balances(Member m, long id) => new
     {
-        SavingsBalances = m.Savings.Select(a => new { a.Product, a.SubAccount, AvailableBalance = a.Available, LedgerBalance = a.Balance, LastTransactionDate = a.Last, ProductFullName = Description(a.Product) }),
-        LoanBalances = m.Loans.Select(a => new { a.Product, a.SubAccount, PrincipalBalance = a.Balance, InterestBalance = a.Interest, FeeBalance = a.Fees, LastTransactionDate = a.Last, RepaymentAmount = a.Repayment, NextPaymentDate = a.NextPayment, ProductFullName = Description(a.Product) }),
+        SavingsBalances = m.Savings.Select(a => new { a.Product, a.SubAccount, AvailableBalance = a.Available, LedgerBalance = a.Balance, LastTransactionDate = a.Last, ProductFullName = Description(a.Product), formattedBalance = "$ " + N2(a.Available >= 0 ? a.Available : a.Balance), formattedDateAndTime = When(a.Last) }),
+        LoanBalances = m.Loans.Select(a => new { a.Product, a.SubAccount, PrincipalBalance = a.Balance, InterestBalance = a.Interest, FeeBalance = a.Fees, LastTransactionDate = a.Last, RepaymentAmount = a.Repayment, NextPaymentDate = a.NextPayment, ProductFullName = Description(a.Product), formattedBalance = "$ " + N2(a.Balance + a.Interest), formattedDateAndTime = When(a.Last) }),
         ConfirmationID = id
     };
+
+    /// <summary>The date shown under an account's balance, e.g. "4th Dec 2026, 09:00 AM".</summary>
+    static string When(DateTime d) => d == default ? "" : d.Day + (d.Day / 10 % 10 == 1 ? "th" : (d.Day % 10) switch { 1 => "st", 2 => "nd", 3 => "rd", _ => "th" }) + d.ToString(" MMM yyyy, hh:mm tt", CultureInfo.InvariantCulture);
 
     public object Statement(Account a) => a.Lines.Select(l => new
     {

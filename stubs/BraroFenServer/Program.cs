@@ -301,8 +301,10 @@ app.MapPost("/MobileConnect/v2/Letters/{company}", async (HttpContext c) =>
     var m = Me(c);
     var r = await Body(c);
     var letter = bank.Data.Letters.FirstOrDefault(l => (long)l["Id"] == L(r["LetterSpecifics"], "Id")) ?? throw new Fail("Invalid letter type");
-    string to = S(r, "Recipient") ?? throw new Fail("Recipient is required"), company = S(r, "CompanyName"), branch = Branch(r["PickupLocation"]);
-    return Json(bank.Done(m, "Letters", $"Your {letter["Description"]} addressed to {to}{(company == null ? "" : ", " + company)}, {S(r, "Address")}"
+    // A recipient, a company or both.
+    string to = string.Join(", ", new[] { S(r, "Recipient"), S(r, "CompanyName") }.Where(x => x != null)), branch = Branch(r["PickupLocation"]);
+    if (to == "") throw new Fail("Recipient is required");
+    return Json(bank.Done(m, "Letters", $"Your {letter["Description"]} addressed to {to}, {S(r, "Address")}"
         + $" will be ready for pickup at {branch}. Fee: {Bank.Money((double)letter["Fee"])}.", Email(c)));
 });
 

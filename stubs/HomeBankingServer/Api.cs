@@ -110,12 +110,12 @@ public static class Api
         else o.MultiFactorAuthentication = u.Factors.Count > 0 ? Bank.Mfa(u, mode, true) : Bank.Forced(u);
     }
 
-    // The ways a user can prove who they are when recovering a User ID or password.
+    // The ways a user can prove who they are when recovering a User ID or password; a code goes to the factor offered first.
     static void Options(UserRec u, IUserAuthenticationOptions o)
     {
         o.TempDeviceKey = Bank.NewTemp(u);
         if (Bank.HasQuestions(u)) o.SecurityQuestion = Bank.Question(u);
-        if (u.Factors.Count > 0) o.MultiFactorAuthentication = Bank.Mfa(u, AuthenticationMode.None, false);
+        if (u.Factors.Count > 0) o.MultiFactorAuthentication = Bank.Mfa(u, AuthenticationMode.None, true);
     }
 
     static bool Verify(UserRec u, AuthenticateUserRequest r, bool questionAllowed)

@@ -13,9 +13,10 @@ namespace Rg.Plugins.Popup
     {
         private static bool shown;
 
-        /// <summary>Puts the popup stack on the screen, over the app's pages.</summary>
+        /// <summary>Puts the popup stack on the screen, over the app's pages; a new activity starts with none.</summary>
         public static void Init(Android.Content.Context context, Android.OS.Bundle bundle)
         {
+            PopupNavigation.Instance.PopAllAsync(false);
             if (shown) return;
             shown = true;
             DeviceScreen.Screen.AddOverlay(() => PopupNavigation.Instance.PopupStack);

@@ -61,18 +61,19 @@ namespace Xamarin.Essentials
 
     public static class Permissions
     {
-        static readonly Dictionary<Type, PermissionStatus> granted = new Dictionary<Type, PermissionStatus>();
+        static readonly Dictionary<(string, Type), PermissionStatus> granted = new Dictionary<(string, Type), PermissionStatus>();
 
         public abstract class BasePermission
         {
-            /// <summary>Asks once; the answer is kept like the system keeps it.</summary>
+            /// <summary>Asks once; the answer is kept for the install (its data folder) like the system keeps it.</summary>
             public virtual async Task<PermissionStatus> RequestAsync()
             {
+                var key = (Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), GetType());
                 lock (granted)
-                    if (granted.TryGetValue(GetType(), out var known)) return known;
+                    if (granted.TryGetValue(key, out var known)) return known;
                 var answer = await Screen.Ask($"Allow the app to use {Describe}?", "allow", "deny");
                 var status = answer == "allow" ? PermissionStatus.Granted : PermissionStatus.Denied;
-                lock (granted) granted[GetType()] = status;
+                lock (granted) granted[key] = status;
                 return status;
             }
 

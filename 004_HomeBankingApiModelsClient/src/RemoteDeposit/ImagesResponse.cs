@@ -12,8 +12,9 @@ namespace HomeBanking.Api.Models.Client.RemoteDeposit
         {
             get
             {
-                // TryGetValue leaves null on a missing key, so no exception is thrown.
-                Files.TryGetValue(WellKnownData.RemoteDeposit.Front, out var front);
+                // Entries are stored under their full names, which end in .pdf. TryGetValue leaves
+                // null on a missing key, so no exception is thrown.
+                Files.TryGetValue(WellKnownData.RemoteDeposit.Front + ".pdf", out var front);
                 return front;
             }
         }
@@ -22,7 +23,7 @@ namespace HomeBanking.Api.Models.Client.RemoteDeposit
         {
             get
             {
-                Files.TryGetValue(WellKnownData.RemoteDeposit.Back, out var back);
+                Files.TryGetValue(WellKnownData.RemoteDeposit.Back + ".pdf", out var back);
                 return back;
             }
         }

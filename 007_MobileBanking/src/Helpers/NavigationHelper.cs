@@ -18,7 +18,7 @@ namespace MobileBanking.Helpers
         /// <param name="permissions">The <see cref="UserPermissions"/> to evaluate against</param>
         /// <returns>true if the menu warrants the use of a <see cref="MobileBanking.Views.TabbedMainPage"></see>; otherwise, false</returns>
         public static bool UsesTabbedPage( UserPermissions permissions )
-            => permissions.HasTransfer || permissions.RemoteDepositMethod == RemoteDepositMethod.Hybrid;
+            => permissions.HasTransfer || permissions.RemoteDepositMethod == RemoteDepositMethod.Full;
 
         /// <summary>
         /// Gets a fully qualified page URI for the content page HomeBankingPage given the information

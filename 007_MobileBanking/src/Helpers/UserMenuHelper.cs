@@ -114,7 +114,7 @@ namespace MobileBanking.Helpers
             }
 
             // Add Remote Deposit, if applicable
-            if( permissions.RemoteDepositMethod == RemoteDepositMethod.Hybrid )
+            if( permissions.RemoteDepositMethod == RemoteDepositMethod.Full )
             {
                 // Without a recorded separator, the deposit item is appended to the end and gets
                 // its own separator after it.

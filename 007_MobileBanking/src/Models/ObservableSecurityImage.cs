@@ -11,6 +11,7 @@ namespace MobileBanking.Models
         /// <summary>
         /// Gets the <see cref="ImageSource"/> associated with the <see cref="SecurityImageFullFilename" />
         /// </summary>
+        [Newtonsoft.Json.JsonIgnore]
         public ImageSource SecurityImageSource => ImageSource.FromResource($"MobileBanking.Resources.Security.{SecurityImageFullFilename}");
 
         /// <summary>

@@ -53,7 +53,7 @@ namespace MobileBanking.Validators
 
             RuleFor(enroll => enroll.Username)
                 .NotEmpty()
-                .OverridePropertyName("User ID");
+                .WithName("User ID");
 
             RuleFor(enroll => enroll.Password)
                 .NotEmpty()

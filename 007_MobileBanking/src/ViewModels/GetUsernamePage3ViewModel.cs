@@ -18,7 +18,7 @@ namespace MobileBanking.ViewModels
 
         public GetUsernamePage3ViewModel(INavigationService navigationService) : base(navigationService)
         {
-            Title = "Retireve User ID";
+            Title = "Retrieve User ID";
         }
 
         #endregion

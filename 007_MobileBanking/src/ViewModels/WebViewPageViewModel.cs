@@ -189,7 +189,8 @@ namespace MobileBanking.ViewModels
 
         private void OnSessionExpire(HttpEventArgs args)
         {
-            Logout(true);
+            // Every open web page hears the event; only the first, while a session is still held, signs out.
+            if (_sessionService.Session != null) Logout(true);
         }
 
         private void OnSessionRefresh(Guid callerId)

@@ -26,7 +26,8 @@ namespace Xamarin.Forms.Platform.Android
         }
 
         public bool IsInvokeRequired => !main.IsCurrent;
-        public OSAppTheme RequestedTheme => OSAppTheme.Light;
+        /// <summary>The phone's dark mode setting: DEVICE_THEME "dark", else light.</summary>
+        public OSAppTheme RequestedTheme => Environment.GetEnvironmentVariable("DEVICE_THEME") == "dark" ? OSAppTheme.Dark : OSAppTheme.Light;
         public string RuntimePlatform => Device.Android;
 
         public void BeginInvokeOnMainThread(Action action) => main.Post(_ => action(), null);

@@ -5,9 +5,14 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Http;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
+using System.Threading.Tasks;
 using Android.App;
 using Android.OS;
 using Xamarin.Forms.Internals;
@@ -24,6 +29,8 @@ namespace Xamarin.Forms.Platform.Android
         private readonly List<object> targets = new List<object>();
         private readonly StringBuilder page = new StringBuilder();
         private readonly object gate = new object();
+        private readonly ConditionalWeakTable<WebView, Browser> browsers = new ConditionalWeakTable<WebView, Browser>();
+        private readonly HttpClient web = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer(), AllowAutoRedirect = false });
         private Activity activity;
         private List<Page> appeared = new List<Page>();
         private string shown;
@@ -134,8 +141,12 @@ namespace Xamarin.Forms.Platform.Android
         /// <summary>Waits until the app is idle (or a while at most) and draws the screen.</summary>
         private void Settle()
         {
-            for (var waited = 0; !Settled && waited < Patience; waited += 20) Thread.Sleep(20);
-            Draw();
+            // Drawing may start work (a web view shown the first time loads its page); that is waited for too.
+            for (var round = 0; round < 3 && (round == 0 || main.Posted != seen); round++)
+            {
+                for (var waited = 0; !Settled && waited < Patience; waited += 20) Thread.Sleep(20);
+                Draw();
+            }
         }
 
         /// <summary>Redraws what the app changed by itself (timers, answers from the network, notices).</summary>
@@ -234,7 +245,14 @@ namespace Xamarin.Forms.Platform.Android
             : Get(e, "Source") is ImageSource source ? ImageName(source)
             : string.Join(" ", ((IElementController)e).LogicalChildren.Select(Texts).Where(t => !string.IsNullOrWhiteSpace(t)));
 
-        private static string ImageName(ImageSource source) => (source as FileImageSource)?.File ?? (source as UriImageSource)?.Uri?.ToString() ?? "";
+        private static string ImageName(ImageSource source) => (source as FileImageSource)?.File ?? (source as UriImageSource)?.Uri?.ToString() ?? (source is StreamImageSource s ? Picture(s) : "");
+
+        /// <summary>A picture the app hands over as bytes (a photo, a downloaded image), by its size.</summary>
+        private static string Picture(StreamImageSource source)
+        {
+            try { return source.Stream(CancellationToken.None).Result is { CanSeek: true } s ? $"(picture, {s.Length} bytes)" : "(picture)"; }
+            catch (Exception) { return ""; }
+        }
 
         private static bool Taps(Element e) => e is View v && v.GestureRecognizers.OfType<TapGestureRecognizer>().Any();
 
@@ -263,6 +281,7 @@ namespace Xamarin.Forms.Platform.Android
                     var text = LabelText(l);
                     if (tap) Target(l, "Tap: " + text);
                     else if (!textShown && !string.IsNullOrWhiteSpace(text)) Line(text);
+                    foreach (var span in l.FormattedText?.Spans.Where(s => s.GestureRecognizers.Any()) ?? Enumerable.Empty<Span>()) Target(span, "Tap: " + span.Text);
                     return;
                 case Button b:
                     Target(b, "Button: " + (string.IsNullOrEmpty(b.Text) ? ImageName(b.ImageSource) : b.Text));
@@ -295,7 +314,18 @@ namespace Xamarin.Forms.Platform.Android
                     if (list.Footer is View footer) View(footer, textShown);
                     return;
                 case WebView w:
-                    Line("WebView: " + (Get(w, "Uri") ?? (w.Source as UrlWebViewSource)?.Url ?? "(page)"));
+                    var browser = browsers.GetValue(w, v => new Browser(v, web));
+                    if (browser.Url != null)
+                    {
+                        Line($"WebView: {browser.Url}");
+                        if (browser.Title.Length > 0) Line("  " + browser.Title);
+                        foreach (var link in browser.Links) Target(link, $"Link: {link.Text} ({link.Href})");
+                    }
+                    else Line("WebView: " + (Get(w, "Uri") ?? (w.Source as UrlWebViewSource)?.Url ?? (w.Source is HtmlWebViewSource { Html: { } html }
+                        ? System.Net.WebUtility.HtmlDecode(Regex.Replace(Regex.Replace(html, "<(style|script)[^>]*>.*?</\\1>|<[^>]+>", " ", RegexOptions.Singleline), "\\s+", " ")).Trim() : "(page)")));
+                    return;
+                case Image i when !tap && AutomationProperties.GetName(i) is { Length: > 0 } name:
+                    Line("Image: " + name);
                     return;
                 case ActivityIndicator { IsRunning: true }:
                     Line("(busy)");
@@ -355,6 +385,9 @@ namespace Xamarin.Forms.Platform.Android
                 case "back": activity.OnBackPressed(); break;
                 case "sleep": Life("OnPause"); Life("OnStop"); break;
                 case "resume": Life("OnStart"); Life("OnResume"); break;
+                // The camera: the shown camera page takes its photo from an image file.
+                case "photo" when Property(Shown().Last(), "Photo") is { PropertyType: var t } photo && t == typeof(byte[]): photo.SetValue(Shown().Last(), File.ReadAllBytes(line.Substring(6))); break;
+                case "theme" when words.Length > 1 && words[1] is "dark" or "light": Environment.SetEnvironmentVariable("DEVICE_THEME", words[1]); break;
                 default:
                     if (!Answer(line)) throw new Refused("unknown command: " + line);
                     break;
@@ -386,7 +419,11 @@ namespace Xamarin.Forms.Platform.Android
                     button.SendClicked();
                     break;
                 case Switch s: s.IsToggled = !s.IsToggled; break;
+                case Link link: link.Browser.Go(new Uri(new Uri(link.Browser.Url), link.Href).ToString(), WebNavigationEvent.NewPage); break;
                 case ToolbarItem item: ((IMenuItemController)item).Activate(); break;
+                case Span span:
+                    foreach (var tap in span.GestureRecognizers.OfType<TapGestureRecognizer>().ToList()) tap.SendTapped(null);
+                    break;
                 case View view when Taps(view):
                     foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList()) tap.SendTapped(view);
                     break;
@@ -424,6 +461,81 @@ namespace Xamarin.Forms.Platform.Android
         {
             if (element is ListView list) list.NotifyRowTapped(index, index >= 0 && index < list.TemplatedItems.Count ? list.TemplatedItems[index] : throw new Refused("no such item"));
             else Pick(element, index);
+        }
+
+        private sealed record Link(Browser Browser, string Text, string Href);
+
+        /// <summary>
+        /// The browser in a web view: loads http(s) pages with the screen's cookies, raising Navigating (cancelable) for each load and
+        /// redirect and Navigated once the page is in; shows the page's title and links. It runs no scripts.
+        /// </summary>
+        private sealed class Browser : IWebViewDelegate
+        {
+            private static readonly Regex TitleTag = new Regex("<title>(.*?)</title>", RegexOptions.Singleline | RegexOptions.IgnoreCase),
+                Anchor = new Regex("<a\\s[^>]*?href=\"([^\"]*)\"[^>]*>(.*?)</a>", RegexOptions.Singleline | RegexOptions.IgnoreCase), Tag = new Regex("<[^>]*>");
+            private readonly WebView view;
+            private readonly HttpClient web;
+            private readonly Stack<string> history = new Stack<string>();
+            private int loads;
+
+            public Browser(WebView view, HttpClient web)
+            {
+                this.view = view;
+                this.web = web;
+                var control = (IWebViewController)view;
+                view.PropertyChanged += (_, e) => { if (e.PropertyName == WebView.SourceProperty.PropertyName) view.Source?.Load(this); };
+                control.GoBackRequested += (_, e) => { if (history.Count > 0) Go(history.Pop(), WebNavigationEvent.Back); };
+                control.ReloadRequested += (_, e) => { if (Url != null) Go(Url, WebNavigationEvent.Refresh); };
+                control.EvaluateJavaScriptRequested += script => Task.FromResult<string>(null);
+                MainThread.Current.Post(_ => view.Source?.Load(this), null);
+            }
+
+            public string Url { get; private set; }
+            public string Title { get; private set; } = "";
+            public List<Link> Links { get; private set; } = new List<Link>();
+
+            public void LoadUrl(string url) => Go(url, WebNavigationEvent.NewPage);
+
+            /// <summary>Pages the app hands over as HTML are shown from their source, as the screen draws them.</summary>
+            public void LoadHtml(string html, string baseUrl) { }
+
+            private static string Text(string html) => WebUtility.HtmlDecode(Tag.Replace(html, " ")).Trim();
+
+            public async void Go(string url, WebNavigationEvent how)
+            {
+                if (!Uri.TryCreate(url, UriKind.Absolute, out var uri) || !uri.Scheme.StartsWith("http")) return;
+                var load = ++loads;
+                var control = (IWebViewController)view;
+                var result = WebNavigationResult.Failure;
+                for (var hops = 0; hops < 10; hops++)
+                {
+                    var asked = new WebNavigatingEventArgs(how, view.Source, url);
+                    control.SendNavigating(asked);
+                    if (asked.Cancel) return;
+                    var html = "<title>Web page not available</title>";
+                    try
+                    {
+                        using var answer = await web.GetAsync(url);
+                        if (load != loads) return;
+                        if ((int)answer.StatusCode / 100 == 3 && answer.Headers.Location is { } to)
+                        {
+                            url = new Uri(new Uri(url), to).ToString();
+                            continue;
+                        }
+                        html = await answer.Content.ReadAsStringAsync();
+                        if (load != loads) return;
+                        if (answer.IsSuccessStatusCode) result = WebNavigationResult.Success;
+                    }
+                    catch (Exception e) when (e is HttpRequestException or TaskCanceledException) { }
+                    if (how == WebNavigationEvent.NewPage && Url != null && Url != url) history.Push(Url);
+                    Title = Text(TitleTag.Match(html).Groups[1].Value);
+                    Links = Anchor.Matches(html).Select(m => new Link(this, Text(m.Groups[2].Value), WebUtility.HtmlDecode(m.Groups[1].Value))).ToList();
+                    Url = url;
+                    break;
+                }
+                control.CanGoBack = history.Count > 0;
+                control.SendNavigated(new WebNavigatedEventArgs(how, view.Source, url, result));
+            }
         }
 
         /// <summary>A command the screen cannot carry out.</summary>

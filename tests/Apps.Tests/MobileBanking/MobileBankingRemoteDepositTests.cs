@@ -1,0 +1,75 @@
+using System.IO;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using HomeBanking.Api.Models.Client;
+using MobileBanking.Converters;
+using MobileBanking.Models;
+using MobileBanking.Validators;
+using MobileBanking.ViewModels;
+using Xamarin.Forms;
+using Xunit;
+using static Apps.Tests.MobileBanking.MobileBankingRun;
+
+namespace Apps.Tests.MobileBanking
+{
+    /// <summary>Remote deposit: enrolment, a deposit with its photos, history and images, from the app's start against the server stand-in; and the rules beneath.</summary>
+    public class MobileBankingRemoteDepositTests
+    {
+        const string Alice = "OK\ntype 1 alice\ntype 3 Sunrise#2024\ntap 7\ntype 1 {answer}\ntap 3\n";
+
+        static string After(string screen, string command) => screen[screen.LastIndexOf("> " + command)..];
+
+        [Fact]
+        public void EnrolmentAddsTheUserOnceTheDisclosureIsAgreed()
+        {
+            var screen = Run(Alice.Replace("alice", "gina") + "tab 2\ntap 3\nTry Again\ntype 1 555123\ntap 2\nClose\ntype 1 5559876543\ntap 2\nquit");
+            Assert.Contains("! Alert Agreement Required: You must accept the Signup Agreement to use Mobile Deposit.", screen);
+            Assert.Contains("! Alert : Please enter a valid phone number.", screen);
+            Assert.Matches("\\(RemoteDepositPage1\\)[^!]+2 Checking ¤842.10", After(screen, "tap 2"));
+        }
+
+        [Fact]
+        public void DepositIsSubmittedAndInHistoryWithItsImages()
+        {
+            var photo = Path.GetTempFileName();
+            File.WriteAllBytes(photo, Enumerable.Range(0, 64).Select(i => (byte)i).ToArray());
+            var screen = Run(Alice + $"tab 2\ntype 1 12.50\ntap 2\nitem 3 2\ntap 4\nOK\nallow\nphoto {photo}\nwait 2\ntap 1\nphoto {photo}\nwait 2\ntap 7\ntap 2\ntap 1\ntap 1\nwait 1\nquit");
+            File.Delete(photo);
+            Assert.Contains("[4] Tap: (picture, 64 bytes)\n[5] Tap: (picture, 64 bytes)", After(screen, "photo"));
+            Assert.Matches("\\(RemoteDepositPage2\\)[^>]+¤12.50\\s+Checking", After(screen, "tap 7"));
+            Assert.Contains("Your deposit was successfully submitted.", After(screen, "tap 2"));
+            Assert.Matches("\\(RemoteDepositHistoryPage\\)[^>]+Checking ¤12.50 \\S+ Received\n[^>]+Rejected Note: The check was not endorsed.", screen);
+            Assert.Contains("Checking ¤12.50 " + System.DateTime.Today.ToString("M/d/yyyy") + " Received (picture, 64 bytes) (picture, 64 bytes)", After(screen, "tap 1"));
+        }
+
+        [Fact]
+        public void AmountAccountAndPhotosAreChecked()
+        {
+            var vm = (RemoteDepositPage1ViewModel)RuntimeHelpers.GetUninitializedObject(typeof(RemoteDepositPage1ViewModel));
+            var validator = new RemoteDepositPage1Validator();
+            string First() => validator.Validate(vm).Errors.FirstOrDefault()?.ErrorMessage ?? "";
+            foreach (var amount in new decimal?[] { null, 0m, -1m, 1000000m, 12.345m })
+            {
+                vm.Amount = amount;
+                Assert.Equal("Please enter an amount.", First());
+            }
+            vm.Amount = 999999.99m;
+            Assert.Equal("Please select an account.", First());
+            vm.SelectedAccount = new MemberAccount("ALICE SAMPLE");
+            Assert.Equal("Please select an account.", First());
+            vm.SelectedAccount = new MemberAccount(new Account());
+            (vm.FrontPhoto, vm.BackPhoto) = (new byte[1], null);
+            Assert.Equal("Please take a photo of the check.", First());
+            vm.BackPhoto = new byte[1];
+            Assert.Equal("", First());
+        }
+
+        [Fact]
+        public void HistoryStatusesHaveTheirColours()
+        {
+            var converter = new RemoteDepositItemStatusToColorConverter();
+            Assert.Equal(new object[] { Color.Green, Color.Goldenrod, Color.DarkRed },
+                new[] { RemoteDepositItemStatus.Approved, RemoteDepositItemStatus.Pending, RemoteDepositItemStatus.Rejected }.Select(s => converter.Convert(s, null, null, null)));
+        }
+    }
+}
