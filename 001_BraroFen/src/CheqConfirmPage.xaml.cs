@@ -178,10 +178,14 @@ namespace BraroFen
 
                 requestCheque.ClearLetReqFormDets();
 
-                // The server's confirmation message is shown when it sent one.
-                if (HelperClasses.DefaultResponseMessage != null)
+                // The extra server message is shown only for this one company serial, and only
+                // when one exists.
+                if (HelperClasses.companyDetails.serial.CompareTo("061-501-ucp") == 0)
                 {
-                    await DisplayAlert("Cheque Request", HelperClasses.DefaultResponseMessage, "OK");
+                    if (HelperClasses.DefaultResponseMessage != null)
+                    {
+                        await DisplayAlert("Cheque Request", HelperClasses.DefaultResponseMessage, "OK");
+                    }
                 }
 
                 // "NO" is the accept button, so answer is true when the member taps NO and is

@@ -129,7 +129,7 @@ namespace BraroFen
             if (resp)
             {
                 DependencyService.Get<IProgressInterface>().Hide();
-                await DisplayAlert("Moratorium Request", HelperClasses.DefaultResponseMessage ?? "Moratorium Request was successful!", "OK");
+                await DisplayAlert("Moratorium Request", "Moratorium Request was successful!", "OK");
             }
             else
             {

@@ -137,10 +137,14 @@ namespace BraroFen
                  DependencyService.Get<IProgressInterface>().Hide();
                  quickCashTopUp.ClearForm();
 
-                // The server's confirmation message is shown when it sent one.
-                if (HelperClasses.DefaultResponseMessage != null)
+                // The extra server message is shown only for this one company serial, and only
+                // when a message was returned.
+                if (HelperClasses.companyDetails.serial.CompareTo("061-501-ucp") == 0)
                 {
-                    await DisplayAlert("Quick Cash Top Up", HelperClasses.DefaultResponseMessage, "OK");
+                    if (HelperClasses.DefaultResponseMessage != null)
+                    {
+                        await DisplayAlert("Quick Cash Top Up", HelperClasses.DefaultResponseMessage, "OK");
+                    }
                 }
                 // The buttons are ordered NO, YES, so answer is true when the user taps NO, which
                 // returns to the home page.

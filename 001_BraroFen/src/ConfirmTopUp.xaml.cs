@@ -164,10 +164,14 @@ namespace BraroFen
                 // customer's entries in place for a retry.
                 mobileTopUpPhone.ClearTopUpPhoneForm();
 
-                // The server's confirmation message is shown when it sent one.
-                if (HelperClasses.DefaultResponseMessage != null)
+                // The server's default response message is shown before the success prompt, and
+                // only for the company whose serial matches exactly.
+                if (HelperClasses.companyDetails.serial.CompareTo("061-501-ucp") == 0)
                 {
-                    await DisplayAlert("Mobile Top Up", HelperClasses.DefaultResponseMessage, "OK");
+                    if (HelperClasses.DefaultResponseMessage != null)
+                    {
+                        await DisplayAlert("Mobile Top Up", HelperClasses.DefaultResponseMessage, "OK");
+                    }
                 }
 
                 // DisplayAlert returns true for the accept button, which is "NO" here, so a true

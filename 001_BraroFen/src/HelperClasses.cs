@@ -1640,7 +1640,7 @@ namespace BraroFen
 
                 if (CrossConnectivity.Current.IsConnected)
                 {
-                    response = await client.SendAsync(request).ConfigureAwait(false); // RequestCheque blocks on this
+                    response = await client.SendAsync(request).ConfigureAwait(false); // GetAllBalances blocks on this
                 }
                 else
                 {

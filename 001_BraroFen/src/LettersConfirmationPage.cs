@@ -178,10 +178,13 @@ namespace BraroFen
                 // Clear saved letter info
                 letterDetails.ClearLetReqFormDets();
 
-                if (HelperClasses.DefaultResponseMessage != null)
+                if (HelperClasses.companyDetails.serial.CompareTo("061-501-ucp") == 0)
                 {
-                    // Let user know the letter sending was Successful
-                    await DisplayAlert("Letter Request", HelperClasses.DefaultResponseMessage, "OK");
+                    if (HelperClasses.DefaultResponseMessage != null)
+                    {
+                        // Let user know the letter sending was Successful
+                        await DisplayAlert("Letter Request", HelperClasses.DefaultResponseMessage, "OK");
+                    }
                 }
 
                 // DisplayAlert returns true for the accept button, which is "NO" here, so true

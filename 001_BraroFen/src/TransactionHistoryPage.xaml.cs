@@ -898,8 +898,9 @@ namespace BraroFen
 				ttplnwasvis = false;
 			}
 
-			// Top-up and moratorium options exist only for a loan.
-			if (ttplnwasvis)
+			// Top-up and moratorium options exist only for this company serial and only for a
+			// loan.
+			if (HelperClasses.companyDetails.serial.CompareTo("061-501-ucp") == 0 && ttplnwasvis)
 			{
 				if (trans_history_type == 2 && currentDisplayedLoan != null)
 				{
@@ -951,25 +952,33 @@ namespace BraroFen
 		{
 			int index = -1;
 
-			if (trans_history_type == 2 && currentDisplayedLoan != null)
+			if (HelperClasses.companyDetails.serial.CompareTo("061-501-ucp") == 0)
 			{
-				index = -1;
-
-				if (currentDisplayedLoan.Product != null)
+				if (trans_history_type == 2 && currentDisplayedLoan != null)
 				{
-					index = loginResults.Products.FindIndex(y => y.Product.StartsWith(currentDisplayedLoan.Product)); //find the position of a particular loan bal item on the product list returned by the login API
+					index = -1;
 
-					if (index > -1)
+					if (currentDisplayedLoan.Product != null)
 					{
-						if (loginResults.Products[index].LoanTopUp)
-							is_quickCashBtnOn = true;
-						else
-							is_quickCashBtnOn = false;
+						index = loginResults.Products.FindIndex(y => y.Product.StartsWith(currentDisplayedLoan.Product)); //find the position of a particular loan bal item on the product list returned by the login API
 
-						if (loginResults.Products[index].Moratorium && currentDisplayedLoan.PrincipalBalance > 0)
-							is_reqMorBtnOn = true;
+						if (index > -1)
+						{
+							if (loginResults.Products[index].LoanTopUp)
+								is_quickCashBtnOn = true;
+							else
+								is_quickCashBtnOn = false;
+
+							if (loginResults.Products[index].Moratorium && currentDisplayedLoan.PrincipalBalance > 0)
+								is_reqMorBtnOn = true;
+							else
+								is_reqMorBtnOn = false;
+						}
 						else
-							is_reqMorBtnOn = false;
+						{
+							payLoanBtn.IsVisible = false;
+							is_quickCashBtnOn = false;
+						}
 					}
 					else
 					{
@@ -979,8 +988,8 @@ namespace BraroFen
 				}
 				else
 				{
-					payLoanBtn.IsVisible = false;
 					is_quickCashBtnOn = false;
+					is_reqMorBtnOn = false;
 				}
 			}
 			else

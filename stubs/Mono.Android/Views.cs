@@ -107,6 +107,9 @@ namespace Android.Views
         }
 
         public event EventHandler Click;
+        public event EventHandler LongClick;
+        /// <summary>A long press on the view: its long-click handlers run; false when it has none.</summary>
+        public bool PerformLongClick() { LongClick?.Invoke(this, EventArgs.Empty); return LongClick != null; }
 
         public Context Context => context;
         public Resources Resources => Resources.System;

@@ -23,6 +23,7 @@ namespace Xamarin.Forms
             Ticker.SetDefault(null);
             DependencyService.RegisterSingleton<ISystemResourcesProvider>(services);
             DependencyService.RegisterSingleton<IDeserializer>(services);
+            Registrar.RegisterAll(Array.Empty<Type>()); // the apps' exported effects
         }
     }
 }

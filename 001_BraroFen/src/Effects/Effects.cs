@@ -8,7 +8,7 @@ namespace BraroFen.Effects
         public ShowHidePassEffect() : base("Effect_GAMAO.ShowHidePassEffect") { }
     }
 
-    /// <summary>Long press on a view; the head exports no platform effect for it.</summary>
+    /// <summary>Long press on a view (the head's "Effect_GAMAO.LongPressedEffect").</summary>
     public class LongPressedEffect : RoutingEffect
     {
         public LongPressedEffect() : base("Effect_GAMAO.LongPressedEffect") { }

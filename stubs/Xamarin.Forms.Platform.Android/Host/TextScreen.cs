@@ -374,6 +374,7 @@ namespace Xamarin.Forms.Platform.Android
             switch (words[0])
             {
                 case "tap": Tap(Element()); break;
+                case "hold": Hold((Element)Element()); break;
                 case "type": Type(Element(), words.Length > 2 ? words[2] : ""); break;
                 case "pick": Pick(Element(), Number(2)); break;
                 case "item": Item(Element(), Number(2)); break;
@@ -407,6 +408,24 @@ namespace Xamarin.Forms.Platform.Android
                 return true;
             }
             return Screen.Answer(text);
+        }
+
+        /// <summary>A long press: the element's effects attach to a native view, which takes the long click.</summary>
+        private static void Hold(Element element)
+        {
+            var view = new global::Android.Views.ViewGroup(global::Android.App.Application.Context);
+            element.EffectControlProvider = new NativeEffects(view);
+            if (!view.PerformLongClick()) throw new Refused("nothing to hold there");
+        }
+
+        private sealed class NativeEffects(global::Android.Views.ViewGroup view) : IEffectControlProvider
+        {
+            public void RegisterEffect(Effect effect)
+            {
+                var native = (PlatformEffect<global::Android.Views.ViewGroup, global::Android.Views.View>)effect;
+                native.SetContainer(view);
+                native.SetControl(view);
+            }
         }
 
         private static void Tap(object element)

@@ -8,11 +8,14 @@ using static Apps.Tests.BraroFen.BraroFenRun;
 
 namespace Apps.Tests.BraroFen
 {
-    /// <summary>Issue 7: check balance, account activity, the home page and the menu, signed in as member 45678 (kept for these tests).</summary>
+    /// <summary>Issue 7: check balance, account activity, the home page and the menu, signed in as member 45678 (kept for these tests)
+    /// of institution 061-501-ucp, the only one offering quick cash and moratorium on loans.</summary>
     public class BalanceActivityTests
     {
         /// <summary>First account-number sign-in of 45678: deposits DSAV and fixed FDEP, DRET (no balance enquiry), shares SHR, loan LPL.</summary>
-        static readonly string SignIn = BraroFenSignInTests.GiaFirst.Replace("23456", "45678").Replace("Savanna77", "Coral58").Replace("555-0202", "555-0404");
+        static readonly string SignIn = "tap 1\n" + BraroFenSignInTests.GiaFirst[BraroFenSignInTests.Login.Length..].Replace("23456", "45678").Replace("Savanna77", "Coral58").Replace("555-0202", "555-0404");
+
+        static string Go(string commands) => Run(new System.IO.StringReader(SignIn + commands), null, As("061-501-ucp"));
 
         /// <summary>What the screen showed after the first cmd once signed in, up to the next command (or next).</summary>
         static string After(string screen, string cmd, string next = "\n> ")
@@ -26,7 +29,7 @@ namespace Apps.Tests.BraroFen
         [Fact]
         public void CheckBalanceSplitsTheServersBalancesByProduct()
         {
-            var s = Run(SignIn + "tap 1\ntap 1\nitem 3 0\nback\ntap 1\nitem 3 0\ntap 4\n");
+            var s = Go("tap 1\ntap 1\nitem 3 0\nback\ntap 1\nitem 3 0\ntap 4\n");
             var deposits = After(s, "tap 1");
             Assert.Contains("Deposits\n$14,804.40\n", deposits); // available 4,804.40 (100.00 held) + fixed 10,000.00
             Assert.Contains("  0 Regular Savings $ 4,804.40 ", deposits);
@@ -45,7 +48,7 @@ namespace Apps.Tests.BraroFen
         public void AccountActivityShowsTheLast30DaysThenAMonth()
         {
             int back = DateTime.Now.Month > 1 ? 1 : 0; // the calendar offers this year's months only
-            var s = Run(SignIn + $"tap 2\ntap 3\npick 1 {back}\ntap 7\n");
+            var s = Go($"tap 2\ntap 3\npick 1 {back}\ntap 7\n");
             var month = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1).AddMonths(-back);
             // Member 45678's DSAV statement lines in the seed: days from today, booked at 9:00 + their index.
             var lines = new[] { (-50, "Opening deposit"), (-33, "Salary deposit"), (-25, "Grocery purchase"), (-3, "Mobile top up") }
@@ -82,7 +85,7 @@ namespace Apps.Tests.BraroFen
         {
             var titles = new[] { "Check Balance (CheckBalancePage)", "Request Letters (RequestLetters)", "Request Cheque (RequestCheque)", "Pay a Bill (BillPaymentPage)",
                 "Pay a Loan (PayLoanPage)", "Transfer Funds (FundsTransferPage)", "Mobile Top Up (MobileTopUpPage)", "(FindUsPage)", "Settings (SettingsPage)", "Help (HelperPage)" };
-            var s = Run(SignIn + string.Concat(Enumerable.Range(1, 10).Select(i => $"menu\nitem 2 {i}\n" + (i == 8 ? "Allow\n" : ""))) + "menu\nitem 2 0\n");
+            var s = Go(string.Concat(Enumerable.Range(1, 10).Select(i => $"menu\nitem 2 {i}\n" + (i == 8 ? "Allow\n" : ""))) + "menu\nitem 2 0\n");
             // Seed orders: BalanceEnquiry 9, Statement 8, TransferWithinMember 7 (TransferAnotherMember 6 shares its tile), LoanPayment 5, BillPayment 4, DigicelMobileTopUp 3.
             Assert.Contains("[1] Button: CHECK BALANCE\n[2] Button: ACCOUNT ACTIVITY\n[3] Button: TRANSFER FUNDS\n[4] Button: PAY LOANS\n[5] Button: PAY BILLS\n[6] Button: MOBILE TOP UP\n", s[s.IndexOf("== (HomePage) ==")..]);
             for (int i = 1; i <= 10; i++)

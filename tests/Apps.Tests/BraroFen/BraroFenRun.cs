@@ -45,6 +45,10 @@ namespace Apps.Tests.BraroFen
             return host = $"http://127.0.0.1:{port}/";
         }
 
+        /// <summary>A setup storing serial as the chosen institution: the app starts at MainPage (LOGIN is tap 1).</summary>
+        public static Action As(string serial) => () => global::BraroFen.App.CurrentClientDatabase.SaveCurrentClientDetails(
+            new global::BraroFen.CurrentClientDet { CurrentClientSerial = serial, CurrentClientVersion = "x", CurrentClientLogo = "creditunionlogo.png" });
+
         /// <summary>Runs the commands (one a line) from a fresh install (no local data), the app pointed at host (the server if null); returns the screen.</summary>
         public static string Run(string commands, string server = null) => Run(new StringReader(commands), server);
 

@@ -4,17 +4,18 @@ using static Apps.Tests.BraroFen.BraroFenRun;
 
 namespace Apps.Tests.BraroFen
 {
-    /// <summary>Issue 9: mobile top-up, quick cash, moratorium, cheque and letter requests, signed in as member 12345.</summary>
+    /// <summary>Issue 9: mobile top-up, quick cash, moratorium, cheque and letter requests, signed in as member 12345
+    /// of institution 061-501-ucp, the only one that shows the server's confirmation messages and offers quick cash and moratorium.</summary>
     public class RequestsTests
     {
-        static readonly string SignIn = BraroFenSignInTests.GiaFirst.Replace("23456", "12345").Replace("Savanna77", "Harbour24")
+        static readonly string SignIn = "tap 1\n" + BraroFenSignInTests.GiaFirst[BraroFenSignInTests.Login.Length..].Replace("23456", "12345").Replace("Savanna77", "Harbour24")
             .Replace("555-0202", "555-0101").Replace("marcus", "janelle");
         /// <summary>Check Balance, the loans, the personal loan's activity and its more options.</summary>
         const string Loan = "tap 1\ntap 2\nitem 3 0\ntap 4\n";
 
         static int Count(string text, string part) => Regex.Matches(text, Regex.Escape(part)).Count;
 
-        static string Screen(string commands) => Run(SignIn + commands).ReplaceLineEndings("\n");
+        static string Screen(string commands) => Run(new System.IO.StringReader(SignIn + commands), null, As("061-501-ucp")).ReplaceLineEndings("\n");
 
         [Fact]
         public void MobileTopUpOfATypedNumberDebitsTheAccount()
@@ -55,7 +56,7 @@ namespace Apps.Tests.BraroFen
         {
             var s = Screen(Loan + "tap 6\ntap 2\nOK\n");
             Assert.Contains("Are you sure you want to request a moratorium on Personal Loan?", s);
-            Assert.Matches(@"! Alert Moratorium Request: Your moratorium request of \$[\d,.]+ on your Personal Loan was received", s);
+            Assert.Contains("! Alert Moratorium Request: Moratorium Request was successful! [OK]", s);
             Assert.True(Logged("[Moratorium] member 00012345: Your moratorium request of $"));
         }
 

@@ -40,7 +40,7 @@ namespace Apps.Tests.BraroFen
             var s = Run(Janelle + "tap 3\ntap 2\ntap 12\ntype 5 2345600001\ntype 10 75\ntap 12\ntype 5 23456\ntap 12\ntap 3\nNO\ntap 1\n");
             Assert.Contains("Enter the member account number of the person expected to receive the funds", s);
             Assert.True(Logged("[TransferAnotherMember] member 00012345: Transfer of $75.00 to Regular Savings of member 00023456"));
-            Assert.Single(Regex.Matches(ServerLog, "Transfer of .75.00 to Regular Savings of member")); // not for the 10-digit number
+            Assert.Single(Regex.Matches(ServerLog, @"\[TransferAnotherMember] member 00012345: Transfer of \$75\.00")); // not for the 10-digit number
             Assert.Contains("Fees:\n$2.50\nYou will be charged:\n$77.50", s.ReplaceLineEndings("\n"));
             Assert.Equal(Bal(s, "Regular Savings", false) - 77.50m, Bal(s, "Regular Savings"));
             Assert.Equal(Bal(before, "Regular Savings") + 75, Bal(Marcus(), "Regular Savings"));
@@ -62,13 +62,15 @@ namespace Apps.Tests.BraroFen
         const string AddPayee = "tap 5\ntap 1\ntap 3\ntap 1\nitem 2 1\ntype 2 NG-778899\ntap 3\nOK\n";
 
         [Fact]
-        public void AddedPayeeIsListedOnBillPayment()
+        public void AddedPayeeIsListedOnBillPaymentForItsMemberOnly()
         {
-            var s = Run(Janelle + AddPayee).ReplaceLineEndings("\n");
+            // Then member 23456 signs in on the same phone: the payee is not his.
+            var s = Run(Janelle + AddPayee + "menu\ntap 1\ntap 1\ntype 1 23456\ntype 2 Savanna77\ntap 4\ntype 1 (868) 555-0202\ntype 2 m@example.com\ntap 3\ntap 6\ntap 5\n").ReplaceLineEndings("\n");
             Assert.Contains("Please select a payee.", s);
             Assert.Contains("[1] Button: Manage Payee\n> tap 1", s); // none saved yet
             Assert.Contains("! Alert Manage Payees: Payee successfully added! [OK]", s);
-            Assert.EndsWith("== Bill Payment (BillPaymentPage) ==\n[1] Button: Manage Payee\n[2] Button: Electricity", s.Trim());
+            Assert.Contains("== Bill Payment (BillPaymentPage) ==\n[1] Button: Manage Payee\n[2] Button: Electricity\n> menu", s);
+            Assert.EndsWith("== Bill Payment (BillPaymentPage) ==\n[1] Button: Manage Payee", s.Trim());
         }
 
         [Fact]
@@ -81,6 +83,17 @@ namespace Apps.Tests.BraroFen
             Assert.Contains("NORTHGRID ELECTRIC\nBilling A/C No\nNG-778899\nAmount\n$120.00\nFees\n$1.50\nYou will be charged\n$121.50", s);
             Assert.Equal(Bal(s, "Regular Savings", false) - 121.50m, Bal(s, "Regular Savings"));
             Assert.True(Logged("[BillPayment] member 00012345: Payment of $120.00 to NORTHGRID ELECTRIC for account NG-778899"));
+        }
+
+        [Fact]
+        public void LongPressOnAPayeeAsksThenDeletesIt()
+        {
+            var s = Run(Janelle + AddPayee + "tap 1\ntap 1\nitem 2 0\ntype 2 SK-1\ntap 3\nOK\nhold 1\nhold 3\ntap 1\nhold 3\ntap 2\nOK\n").ReplaceLineEndings("\n");
+            Assert.Contains("> hold 1\n? nothing to hold there", s);
+            Assert.Contains("> hold 3\n== (DeletePayeeConfirmationPage) ==\nConfirm Delete Payee\nDo you want to delete Cable ?", s);
+            Assert.Contains("> tap 1\n== Bill Payment (BillPaymentPage) ==\n[1] Button: Manage Payee\n[2] Button: Electricity\n[3] Button: Cable", s);
+            Assert.Contains("! Alert Bill Payment: Payee successfully deleted! [OK]", s);
+            Assert.EndsWith("[1] Button: Manage Payee\n[2] Button: Electricity", s.Trim());
         }
     }
 }
