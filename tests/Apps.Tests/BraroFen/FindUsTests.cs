@@ -54,5 +54,16 @@ namespace Apps.Tests.BraroFen
             Assert.Contains("> tap 15\n== Terms and Conditions (TermsAndConditionsPage) ==\n> back\n== Registration (RegistrationPage)", s);
             Assert.Contains("> tap 4\n== (TermsAndConditionsPopUp) ==\nTerms and Conditions\nOur Terms and Conditions.\n[1] Tap: OK\n> tap 1\n== (AddGIARegDet) ==", s);
         }
+
+        [Fact]
+        public void TermsPdfOpensInTheWebViewFromRegistrationAndSignInWhereTheSerialShowsIt()
+        {
+            foreach (var serial in new[] { "083-570-ucp", "061-501-ucp" })
+            {
+                var s = BraroFenRun.Run(new StringReader("tap 1\ntap 6\ntap 12\nback\nback\ntype 1 12345\ntype 2 Harbour24\ntap 4\ntap 4\nback\n"), null, BraroFenRun.As(serial));
+                Assert.Contains("> tap 12\n== Terms and Conditions (WebViewPage) ==\nWebView: MobileAppTermsAndConditions.pdf\n> back\n== Registration", s);
+                Assert.Contains("> tap 4\n== Terms and Conditions (WebViewPage) ==\nWebView: MobileAppTermsAndConditions.pdf\n> back\n== (AddGIARegDet)", s);
+            }
+        }
     }
 }

@@ -8,7 +8,7 @@ namespace Apps.Tests.BraroFen
     /// of institution 061-501-ucp, the only one that shows the server's confirmation messages and offers quick cash and moratorium.</summary>
     public class RequestsTests
     {
-        static readonly string SignIn = "tap 1\n" + BraroFenSignInTests.GiaFirst[BraroFenSignInTests.Login.Length..].Replace("23456", "12345").Replace("Savanna77", "Harbour24")
+        internal static readonly string SignIn = "tap 1\n" + BraroFenSignInTests.GiaFirst[BraroFenSignInTests.Login.Length..].Replace("23456", "12345").Replace("Savanna77", "Harbour24")
             .Replace("555-0202", "555-0101").Replace("marcus", "janelle");
         /// <summary>Check Balance, the loans, the personal loan's activity and its more options.</summary>
         const string Loan = "tap 1\ntap 2\nitem 3 0\ntap 4\n";

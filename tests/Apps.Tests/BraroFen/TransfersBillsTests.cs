@@ -47,6 +47,20 @@ namespace Apps.Tests.BraroFen
         }
 
         [Fact]
+        public void MemberTransferTakesTheNamesWhereTheSerialAsksAndTheServerChecksThem()
+        {
+            var s = Run(new System.IO.StringReader(RequestsTests.SignIn + "tap 3\ntap 2\ntype 5 23456\ntype 6 Marcus1\ntype 12 31.25\ntap 14\n" +
+                "type 6 Mark\ntype 7 Charles\ntap 14\ntap 3\ntype 6 marcus\ntap 14\ntap 3\nNO\ntap 1\n"), null, As("101-610-lnx")).ReplaceLineEndings("\n");
+            Assert.Contains("Please enter a valid member's first name", s);
+            Assert.Contains("Enter the last name of the person expected to receive the funds.", s);
+            Assert.Contains("> tap 3\n! The name given does not match the destination account", s);
+            Assert.Contains("00023456\nFirst Name:\nmarcus\nLast Name:\nCharles", s);
+            Assert.True(Logged("[TransferAnotherMember] member 00012345: Transfer of $31.25 to Regular Savings of member 00023456"));
+            Assert.Single(Regex.Matches(ServerLog, @"\[TransferAnotherMember] member 00012345: Transfer of \$31\.25")); // not for the wrong name
+            Assert.Equal(Bal(s, "Regular Savings", false) - 33.75m, Bal(s, "Regular Savings"));
+        }
+
+        [Fact]
         public void LoanPaymentsReduceOwnAndAnotherMembersLoan()
         {
             var before = Marcus();

@@ -29,6 +29,13 @@ namespace Apps.Tests.MobileBanking
         }
 
         [Fact]
+        public void PendingAndDeniedUsersAreToldSo()
+        {
+            foreach (var (user, told) in new[] { ("hank", "Awaiting Approval\nYou have not yet been approved"), ("iris", "Access Denied\nThe credit union has revoked your access") })
+                Assert.Matches("\\(RemoteDepositPage1\\)[^>]+No valid accounts[^>]+" + told, After(Run(Alice.Replace("alice", user) + "tab 2\nquit"), "tab 2"));
+        }
+
+        [Fact]
         public void DepositIsSubmittedAndInHistoryWithItsImages()
         {
             var photo = Path.GetTempFileName();
