@@ -197,7 +197,7 @@ namespace BraroFen {
             }
             // Let us check if the two passwords match
             int res = string.Compare(newPasswordTxt, confirmPasswordTxt);
-            if (has_pwd == 2) {
+            if (has_pwd == 3) {
                 if (res == 0) {
                     this.newPasswordErrMsg.IsVisible = false;
                     this.confirmPasswordErrMsg.IsVisible = false;

@@ -218,8 +218,14 @@ namespace BraroFen
             IsBusy = true;
 
             var directButton = ((Label)sender);
-            // The row's own item: branch and ATM Ids overlap in this mixed list.
-            GPSLocation temploc = ((BranchLocation)directButton.BindingContext).GPSCoordinates;
+            // ClassId is bound to the item's Id in the template; a non-numeric value makes
+            // int.Parse throw.
+            var currentId = int.Parse(directButton.ClassId.ToString());
+
+            // Ids are assumed unique and present; ElementAt(0) throws when no item matches.
+            var br = allLocations.Where(i => i.Id == currentId);
+
+            GPSLocation temploc = br.ElementAt(0).GPSCoordinates;
 
             String url = string.Empty;
             // Coordinates use the current culture's ToString, so a comma decimal separator would

@@ -9,7 +9,7 @@ namespace Plugin.DeviceOrientation.Abstractions
     public interface IDeviceOrientation
     {
         DeviceOrientations CurrentOrientation { get; }
-        void LockOrientation(DeviceOrientations orientation);
+        void LockOrientation(DeviceOrientations orientation, DeviceOrientations startingOrientation = default);
         void UnlockOrientation();
     }
 }
@@ -28,7 +28,7 @@ namespace Plugin.DeviceOrientation
 
             public DeviceOrientations CurrentOrientation => _locked ?? Held;
 
-            public void LockOrientation(DeviceOrientations orientation)
+            public void LockOrientation(DeviceOrientations orientation, DeviceOrientations startingOrientation = default)
             {
                 if (_locked == orientation) return;
                 _locked = orientation;

@@ -8,7 +8,7 @@ namespace MobileBanking.Extensions
         /// The element's top-left corner on the screen: its position plus that of every element
         /// holding it, less what scroll views have scrolled.
         /// </summary>
-        public static Point GetScreenCoordinates(this VisualElement element)
+        public static (double X, double Y) GetScreenCoordinates(this VisualElement element)
         {
             double x = 0, y = 0;
 
@@ -27,7 +27,7 @@ namespace MobileBanking.Extensions
                 }
             }
 
-            return new Point(x, y);
+            return (x, y);
         }
     }
 }

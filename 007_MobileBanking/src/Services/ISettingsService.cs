@@ -30,6 +30,6 @@ namespace MobileBanking.Services
         IList<SecurityQuestion> GetSecurityQuestionsByNumber(SecurityQuestionGroup number);
         IEnumerable<HelpfulLink> GetHelpfulLinks(short? lowestPriority = null);
         Task<ApiResponse<DisclosureResponse>> GetDiclosureAsync(DisclosureType disclosureType);
-        Task UpdateFingerprintUserAsync(Guid userId);
+        Task UpdateFingerprintUserAsync(Guid userId = default);
     }
 }

@@ -108,7 +108,7 @@ namespace MobileBanking.ViewModels
             // The result is compared with the button titles, so both constants must match exactly
             // what is displayed.
             var result = await PageDialogService.DisplayActionSheetAsync(EmailAddress, "Cancel",
-                null, sendEmailActionTitle, copyAddressActionTitle);
+                sendEmailActionTitle, copyAddressActionTitle);
             if (result == sendEmailActionTitle)
             {
                 try

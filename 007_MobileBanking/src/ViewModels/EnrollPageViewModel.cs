@@ -499,7 +499,7 @@ namespace MobileBanking.ViewModels
 					// update runs against the saved user.
 					await _userService.AddOrUpdateAsync(user);
 
-					await _settingsService.UpdateFingerprintUserAsync(user.Id);
+					await _settingsService.UpdateFingerprintUserAsync();
 
 					if (response.Response.IsLoggedIn)
 					{

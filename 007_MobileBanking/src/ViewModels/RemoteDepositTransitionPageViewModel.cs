@@ -37,7 +37,7 @@ namespace MobileBanking.ViewModels
             // to landscape.
             if (_deviceOrientation.CurrentOrientation == DeviceOrientations.Portrait)
             {
-                _deviceOrientation.LockOrientation(DeviceOrientations.LandscapeLeft);
+                _deviceOrientation.LockOrientation(DeviceOrientations.LandscapeLeft, DeviceOrientations.LandscapeRight);
 
                 _oldOrientation = DeviceOrientations.Portrait;
             }

@@ -162,7 +162,7 @@ namespace MobileBanking.ViewModels
             }
             else
             {
-                _deviceOrientation.LockOrientation(DeviceOrientations.Portrait);
+                _deviceOrientation.LockOrientation(DeviceOrientations.Portrait, DeviceOrientations.PortraitFlipped);
             }
 
             NavigationService.NavigateAsync("/Navigation/Login", navigationParameters);

@@ -21,8 +21,8 @@ namespace MobileBanking.Views
         private void Entry_Focused(object sender, FocusEventArgs e)
         {
             // Negative when the entry's bottom plus a 20 margin falls below mid-page. For example,
-            // a height of 800 with Y 500 and an entry height of 40 gives 400 - 560 = -160.
-            var offset = (Application.Current.MainPage.Height / 2) - (Entry.GetScreenCoordinates().Y + Entry.Height + 20);
+            // a height of 800 with Item2 500 and an entry height of 40 gives 400 - 560 = -160.
+            var offset = (Application.Current.MainPage.Height / 2) - (Entry.GetScreenCoordinates().Item2 + Entry.Height + 20);
 
             // Slide only upward. A field already above the middle stays put.
             if (offset < 0)

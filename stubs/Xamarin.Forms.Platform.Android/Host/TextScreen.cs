@@ -491,7 +491,8 @@ namespace Xamarin.Forms.Platform.Android
         private sealed class Browser : IWebViewDelegate
         {
             private static readonly Regex TitleTag = new Regex("<title>(.*?)</title>", RegexOptions.Singleline | RegexOptions.IgnoreCase),
-                Anchor = new Regex("<a\\s[^>]*?href=\"([^\"]*)\"[^>]*>(.*?)</a>", RegexOptions.Singleline | RegexOptions.IgnoreCase), Tag = new Regex("<[^>]*>");
+                Anchor = new Regex("<a\\s[^>]*?href=\"([^\"]*)\"[^>]*>(.*?)</a>", RegexOptions.Singleline | RegexOptions.IgnoreCase), Tag = new Regex("<[^>]*>"),
+                PdfTitle = new Regex("/Title\\s*\\((.*?)\\)");
             private readonly WebView view;
             private readonly HttpClient web;
             private readonly Stack<string> history = new Stack<string>();
@@ -522,7 +523,9 @@ namespace Xamarin.Forms.Platform.Android
 
             public async void Go(string url, WebNavigationEvent how)
             {
-                if (!Uri.TryCreate(url, UriKind.Absolute, out var uri) || !uri.Scheme.StartsWith("http")) return;
+                // A name alone is a file the app ships among its assets.
+                var asset = Uri.TryCreate(url, UriKind.Absolute, out var uri) ? null : Path.Combine(AppContext.BaseDirectory, "Assets", url);
+                if (asset == null && !uri.Scheme.StartsWith("http")) return;
                 var load = ++loads;
                 var control = (IWebViewController)view;
                 var result = WebNavigationResult.Failure;
@@ -532,7 +535,12 @@ namespace Xamarin.Forms.Platform.Android
                     control.SendNavigating(asked);
                     if (asked.Cancel) return;
                     var html = "<title>Web page not available</title>";
-                    try
+                    if (asset != null)
+                    {
+                        html = File.Exists(asset) ? $"<title>{PdfTitle.Match(File.ReadAllText(asset, Encoding.Latin1)).Groups[1].Value}</title>" : "<title>Not found</title>";
+                        if (File.Exists(asset)) result = WebNavigationResult.Success;
+                    }
+                    else try
                     {
                         using var answer = await web.GetAsync(url);
                         if (load != loads) return;

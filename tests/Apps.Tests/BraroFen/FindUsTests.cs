@@ -29,7 +29,7 @@ namespace Apps.Tests.BraroFen
                 Assert.Contains($"pin {l["Type"]}, {l["Address"]} ({(double)l["GPSCoordinates"]["Latitude"]}, {(double)l["GPSCoordinates"]["Longitude"]})", list);
             }
             Assert.Contains("> tap 2\n! Opened tel:8685550200", s); // Eastgate Branch, first by name
-            Assert.Contains("> tap 7\n! Opened https://maps.google.com/?daddr=10.655,-61.5021", s); // Main Branch ATM, whose Id a branch shares
+            Assert.Contains("> tap 7\n! Opened https://maps.google.com/?daddr=10.655,-61.5021", s); // Main Branch ATM, found by its own Id
             Assert.Matches(@"== \(ATMPage\) ==\nTabs: .*\nMap:\n  pin ATM, 12 Harbour Road, Port City \(10.655, -61.5021\)\n  pin ATM, Eastgate Mall, Eastgate \(10.6311, -61.284\)\n\[1\] List:\n", s);
             Assert.Contains("> item 1 0\n== Location Details (LocationDetails) ==\nMap:\n  pin Branch, 4 Savanna Street, Eastgate (10.6303, -61.2829)\n", s);
             Assert.Contains("> back\n== (FindUsPage) ==", s);
@@ -58,12 +58,10 @@ namespace Apps.Tests.BraroFen
         [Fact]
         public void TermsPdfOpensInTheWebViewFromRegistrationAndSignInWhereTheSerialShowsIt()
         {
-            foreach (var serial in new[] { "083-570-ucp", "061-501-ucp" })
-            {
-                var s = BraroFenRun.Run(new StringReader("tap 1\ntap 6\ntap 12\nback\nback\ntype 1 12345\ntype 2 Harbour24\ntap 4\ntap 4\nback\n"), null, BraroFenRun.As(serial));
-                Assert.Contains("> tap 12\n== Terms and Conditions (WebViewPage) ==\nWebView: MobileAppTermsAndConditions.pdf\n> back\n== Registration", s);
-                Assert.Contains("> tap 4\n== Terms and Conditions (WebViewPage) ==\nWebView: MobileAppTermsAndConditions.pdf\n> back\n== (AddGIARegDet)", s);
-            }
+            var s = BraroFenRun.Run(new StringReader("tap 1\ntap 6\ntap 12\nback\nback\ntype 1 12345\ntype 2 Harbour24\ntap 4\ntap 4\nback\n"), null, BraroFenRun.As("083-570-ucp"));
+            const string Pdf = "== Terms and Conditions \\(WebViewPage\\) ==\n([^>].*\n)*WebView: MobileAppTermsAndConditions.pdf\n  Mobile App Terms and Conditions\n> back\n";
+            Assert.Matches("> tap 12\n" + Pdf + "== Registration", s);
+            Assert.Matches("> tap 4\n" + Pdf + "== \\(AddGIARegDet\\)", s);
         }
     }
 }

@@ -45,8 +45,9 @@ namespace Apps.Tests.BraroFen
         [Fact]
         public void ChangePasswordChecksTheOldOneThenSignsOut()
         {
-            var screen = Run(EmailUser + "menu\nitem 2 9\ntap 1\ntype 1 Wrong#123\ntype 2 New#Pass1\ntype 3 New#Pass1\ntap 4\ntype 1 Secret#123\ntap 4\nOK\n"
+            var screen = Run(EmailUser + "menu\nitem 2 9\ntap 1\ntype 1 Secret#123\ntype 2 Reef55xyz\ntype 3 Reef55qqq\ntap 4\ntype 1 Wrong#123\ntype 2 New#Pass1\ntype 3 New#Pass1\ntap 4\ntype 1 Secret#123\ntap 4\nOK\n"
                 + "type 2 Secret#123\ntap 4\ntype 2 New#Pass1\ntap 4\n");
+            Assert.Contains("Password Mismatch!", screen[..screen.IndexOf("> type 1 Wrong#123")]);
             Assert.Contains("Invalid old password provided.", screen);
             Assert.Contains("! Alert Change Password: Password change was successful. [OK]", screen);
             Assert.StartsWith("> OK\n== Login (LoginPage) ==", After(screen, "OK"));

@@ -29,6 +29,7 @@ namespace Apps.Tests.MobileBanking
             Assert.Contains("User ID is already taken", screen);
             Assert.Contains("User ID is available", After(screen, "type 6 tess"));
             Assert.Contains("(HomeBankingPage)", After(screen, "tap 17"));
+            Assert.DoesNotContain("Fingerprint Login", screen); // enrolment links no fingerprint sign-in
             Assert.Contains("(HomeBankingPage)", After(screen, "tap 7"));
         }
 

@@ -29,14 +29,15 @@ namespace Apps.Tests.MobileBanking
             Assert.Contains("Map:\n  pin Main Office, 100 Harbor St (42.8864, -78.8784)\n  pin Canalside ATM, 44 Prime St (42.879, -78.878)\n", denied);
         }
 
-        /// <summary>Contact: call, email (sheet without a destructive button), links from the settings; and the enrolment disclosure's text.</summary>
+        /// <summary>Contact: call, email (sent or copied from the sheet), links from the settings; and the enrolment disclosure's text.</summary>
         [Fact]
         public void ContactCallsMailsAndOpensLinks()
         {
-            var screen = Run("OK\ntap 10\ntap 1\ntap 2\nSend Email\ntap 4\nback\ntap 8");
+            var screen = Run("OK\ntap 10\ntap 1\ntap 2\nSend Email\ntap 2\nCopy Address\ntap 4\nback\ntap 8");
             Assert.Contains("! Dialling +15550100200", screen);
-            Assert.Contains("! Sheet help@example.org: [Send Email] [Copy Address] [Cancel]", screen);
+            Assert.Contains("! Sheet help@example.org: [Copy Address] [Send Email] [Cancel]", screen);
             Assert.Contains("! New email to help@example.org", screen);
+            Assert.Contains("> Copy Address\n! Copied to the clipboard", screen);
             Assert.Contains("! Browser opened https://www.example.org/rates", screen);
             Assert.Contains("WebView: By enrolling in online and mobile banking you agree to the Electronic Services Agreement.", screen);
         }
