@@ -1,4 +1,4 @@
-// Stand-in for BraroFen's server: the bank's state (members, accounts, logins, requests), seeded from seed.json.
+// Stand-in for BraroFen's server: the bank's state (members, accounts, logins, requests), seeded from seed.json and kept between starts.
 using System.Globalization;
 using System.Text.Json;
 using System.Text.Json.Nodes;
@@ -71,9 +71,17 @@ class Bank
     public Dictionary<long, Request> Requests = new();
     public Dictionary<string, double> CompanyTotals = new();
     long nextId = 100000 + Random.Shared.Next(900000);
+    /// <summary>Where the state is kept between starts, beside the apps' data (XDG_DATA_HOME); a fresh data folder starts from the seed.</summary>
+    static readonly string StatePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "BraroFenServer.json");
+    string saved;
 
     public Bank(string seedPath)
     {
+        if (File.Exists(StatePath))
+        {
+            Data = JsonSerializer.Deserialize<Seed>(saved = File.ReadAllText(StatePath), Opt);
+            return;
+        }
         Data = JsonSerializer.Deserialize<Seed>(File.ReadAllText(seedPath), Opt);
         foreach (var m in Data.Members)
         {
@@ -94,6 +102,13 @@ class Bank
     }
 
     public long NextId() => ++nextId;
+
+    /// <summary>Writes the state when a request changed it.</summary>
+    public void Save()
+    {
+        var now = JsonSerializer.Serialize(Data, Opt);
+        if (now != saved) File.WriteAllText(StatePath, saved = now);
+    }
 
     public static string Digits(string s) => s == null ? "" : new string(s.Where(char.IsLetterOrDigit).ToArray()).ToUpperInvariant();
 

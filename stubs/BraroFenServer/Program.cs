@@ -15,7 +15,7 @@ var gate = new SemaphoreSlim(1);
 var json = new JsonSerializerOptions(); // names as the app's classes have them (no camel case)
 const StringComparison NoCase = StringComparison.OrdinalIgnoreCase;
 
-// One request at a time over the shared state; failures answer {"Message": ..., "RegistrationId": 0}.
+// One request at a time over the shared state, saved after each; failures answer {"Message": ..., "RegistrationId": 0}.
 app.Use(async (c, next) =>
 {
     await gate.WaitAsync();
@@ -26,7 +26,11 @@ app.Use(async (c, next) =>
         c.Response.StatusCode = e is Fail f ? f.Code : 400;
         await c.Response.WriteAsJsonAsync(new { e.Message, RegistrationId = 0 }, json);
     }
-    finally { gate.Release(); }
+    finally
+    {
+        bank.Save();
+        gate.Release();
+    }
 });
 
 IResult Json(object o) => Results.Json(o, json);

@@ -31,6 +31,7 @@ app.Use(async (ctx, next) =>
         }
     }
     await next();
+    Bank.Save();
 });
 
 app.MapPost("/connect/token", async (HttpContext ctx) =>

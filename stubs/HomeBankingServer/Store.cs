@@ -1,4 +1,4 @@
-// Stand-in for the HomeBanking gateway's back end: the institution's data and live state, seeded from seed.json.
+// Stand-in for the HomeBanking gateway's back end: the institution's data and live state, seeded from seed.json and kept between starts.
 using System.Globalization;
 using System.Security.Cryptography;
 using System.Text;
@@ -52,7 +52,7 @@ public class MemberRec { public string RecordNumber, ControlAccount, Name, First
 public class Notice : Notification { public NotificationDisplay Display; }
 public class Disclosure { public string Content; public bool AllowPaper; }
 public class DepositUser { public string Username, PhoneNumber; public RemoteDepositUserStatus Status; }
-public class DepositItem : RemoteDepositItem { public string Username, AccountNumber; public int DaysAgo; [JsonIgnore] public byte[] Front, Back; }
+public class DepositItem : RemoteDepositItem { public string Username, AccountNumber; public int DaysAgo; public byte[] Front, Back; }
 public class TaxForm { public string Member, Type, Text; public int Year; public decimal Amount; }
 public class Txn { public DateTime Date; public string Account, Text; public decimal Amount; }
 public class SessionRec { public string Id, Username, DeviceId, Theme; public DateTime Expires; }
@@ -85,10 +85,22 @@ public static class Bank
     static readonly Dictionary<(string, AuthenticationMode), (string Code, DateTime Until, Factor To)> Codes = new();
     static readonly byte[] Salt = RandomNumberGenerator.GetBytes(16);
     static readonly AuthenticationMode[] Order = { AuthenticationMode.Totp, AuthenticationMode.Sms, AuthenticationMode.SmsAlternate, AuthenticationMode.Email };
+    /// <summary>Where the state is kept between starts, beside the apps' data (XDG_DATA_HOME); a fresh data folder starts from the seed.</summary>
+    static readonly string StatePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "HomeBankingServer.json");
+    static string saved;
+
+    class State { public Seed S; public List<Txn> Ledger; }
 
     public static void Load(string path)
     {
         SeedDir = Path.GetDirectoryName(Path.GetFullPath(path));
+        if (File.Exists(StatePath))
+        {
+            var state = JsonConvert.DeserializeObject<State>(saved = File.ReadAllText(StatePath));
+            S = state.S;
+            Ledger.AddRange(state.Ledger);
+            return;
+        }
         S = JsonConvert.DeserializeObject<Seed>(File.ReadAllText(path));
         foreach (var m in S.Members)
             foreach (var a in m.Accounts)
@@ -101,6 +113,16 @@ public static class Bank
         {
             var a = S.Members.SelectMany(m => m.Accounts).First(x => x.Number == d.AccountNumber);
             (d.Created, d.Account, d.AccountType) = (DateTime.Now.AddDays(-d.DaysAgo), As<Account>(a), a.Type);
+        }
+    }
+
+    /// <summary>Writes the state when a request changed it.</summary>
+    public static void Save()
+    {
+        lock (Gate)
+        {
+            var now = JsonConvert.SerializeObject(new State { S = S, Ledger = Ledger });
+            if (now != saved) File.WriteAllText(StatePath, saved = now);
         }
     }
 

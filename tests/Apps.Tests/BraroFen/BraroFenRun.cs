@@ -36,7 +36,9 @@ namespace Apps.Tests.BraroFen
             var port = ((IPEndPoint)l.LocalEndpoint).Port;
             l.Stop();
             var dll = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../../stubs/BraroFenServer/bin/Debug/net10.0/BraroFenServer.dll"));
-            var server = Process.Start(new ProcessStartInfo("dotnet", $"\"{dll}\" --urls http://127.0.0.1:{port}") { RedirectStandardOutput = true, RedirectStandardInput = true });
+            var info = new ProcessStartInfo("dotnet", $"\"{dll}\" --urls http://127.0.0.1:{port}") { RedirectStandardOutput = true, RedirectStandardInput = true };
+            info.Environment["XDG_DATA_HOME"] = Data; // the server keeps its state beside the app's: fresh
+            var server = Process.Start(info);
             server.OutputDataReceived += (s, e) => { lock (log) log.AppendLine(e.Data); };
             server.BeginOutputReadLine();
             AppDomain.CurrentDomain.ProcessExit += (s, e) => server.Kill();

@@ -34,6 +34,7 @@ namespace Apps.Tests.MobileBanking
             var dll = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../../stubs/HomeBankingServer/bin/Debug/net10.0/HomeBankingServer.dll"));
             var info = new ProcessStartInfo("dotnet", $"\"{dll}\" --urls http://127.0.0.1:{port}") { RedirectStandardOutput = true, RedirectStandardInput = true };
             info.Environment["HOMEBANKING_CLIENT_KEY"] = Key;
+            info.Environment["XDG_DATA_HOME"] = Directory.CreateTempSubdirectory().FullName; // where it keeps its state: fresh
             if (session > 0)
             {
                 var seed = Path.GetTempFileName();
