@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Threading.Tasks;
 using DeviceScreen;
+using SkiaSharp;
 
 namespace Android.Graphics
 {
@@ -60,7 +61,10 @@ namespace Android.Graphics
 
     public class Bitmap : Java.Lang.Object
     {
-        private Bitmap(int width, int height) { Width = width; Height = height; }
+        /// <summary>An encoded image (a file's bytes) the bitmap shows, else it is black.</summary>
+        private readonly byte[] picture;
+
+        internal Bitmap(int width, int height, byte[] picture = null) { Width = width; Height = height; this.picture = picture; }
 
         public enum CompressFormat { Jpeg = 0, Png = 1 }
 
@@ -76,8 +80,13 @@ namespace Android.Graphics
         public static Bitmap CreateBitmap(int width, int height, Config config) => new Bitmap(width, height);
         public static Bitmap CreateScaledBitmap(Bitmap src, int dstWidth, int dstHeight, bool filter) => new Bitmap(dstWidth, dstHeight);
 
-        /// <summary>The stand-in has no image encoder, so it writes nothing and reports failure.</summary>
-        public Task<bool> CompressAsync(CompressFormat format, int quality, Stream stream) => Task.FromResult(false);
+        /// <summary>Encodes the bitmap (through SkiaSharp) into the stream; a picture that is no image throws.</summary>
+        public Task<bool> CompressAsync(CompressFormat format, int quality, Stream stream)
+        {
+            using var image = picture == null ? new SKBitmap(Width, Height) : SKBitmap.Decode(picture) ?? throw new ArgumentException("The picture is not an image.");
+            image.Encode(stream, format == CompressFormat.Jpeg ? SKEncodedImageFormat.Jpeg : SKEncodedImageFormat.Png, quality);
+            return Task.FromResult(true);
+        }
         public void Recycle() => IsRecycled = true;
     }
 
@@ -122,10 +131,13 @@ namespace Android.Hardware
 {
     public enum CameraFacing { Back = 0, Front = 1 }
 
-    /// <summary>The stand-in phone's camera: continuous focus, no flash, two preview sizes.</summary>
+    /// <summary>The stand-in phone's camera: continuous focus, a flash, two preview sizes.</summary>
     public class Camera : Java.Lang.Object
     {
         private Parameters parameters = new Parameters();
+
+        /// <summary>The stand-in's: the picture in front of the camera (an image file's bytes), put there by the text screen.</summary>
+        public static byte[] InFront { get; set; }
 
         public static Camera Open(int cameraId) => new Camera();
         public Parameters GetParameters() => parameters;
@@ -151,7 +163,7 @@ namespace Android.Hardware
             public const string FlashModeOff = "off";
 
             public IList<string> SupportedFocusModes { get; } = new List<string> { FocusModeContinuousPicture };
-            public IList<string> SupportedFlashModes => null;
+            public IList<string> SupportedFlashModes { get; } = new List<string> { FlashModeAuto, FlashModeTorch, FlashModeOff };
             public IList<Size> SupportedPreviewSizes { get; } = new List<Size> { new Size(1920, 1080), new Size(1280, 720) };
             public string FocusMode { get; set; }
             public string FlashMode { get; set; }

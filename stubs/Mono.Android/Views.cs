@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Xml.Linq;
 using Android.Content;
 using Android.Content.Res;
 using Android.Graphics;
@@ -108,12 +109,16 @@ namespace Android.Views
 
         public event EventHandler Click;
         public event EventHandler LongClick;
+        /// <summary>A tap on the view: its click handlers run; false when it has none.</summary>
+        public bool PerformClick() { Click?.Invoke(this, EventArgs.Empty); return Click != null; }
+        public bool HasOnClickListeners => Click != null;
         /// <summary>A long press on the view: its long-click handlers run; false when it has none.</summary>
         public bool PerformLongClick() { LongClick?.Invoke(this, EventArgs.Empty); return LongClick != null; }
 
         public Context Context => context;
         public Resources Resources => Resources.System;
         public int Id { get; set; }
+        public string ContentDescription { get; set; }
         public ViewGroup Parent { get; internal set; }
         public ViewGroup.LayoutParams LayoutParameters { get; set; }
         public int Left { get; private set; }
@@ -175,6 +180,16 @@ namespace Android.Views
         public ViewGroup(Context context) : base(context) { }
 
         public void AddView(View child) { Children.Add(child); child.Parent = this; }
+        public int ChildCount => Children.Count;
+        public View GetChildAt(int index) => Children[index];
+
+        /// <summary>Each child fills the group, or takes the size its layout parameters give.</summary>
+        protected override void OnLayout(bool changed, int left, int top, int right, int bottom)
+        {
+            foreach (var child in Children)
+                child.Layout(0, 0, child.LayoutParameters?.Width > 0 ? child.LayoutParameters.Width : right - left,
+                    child.LayoutParameters?.Height > 0 ? child.LayoutParameters.Height : bottom - top);
+        }
 
         public void BringChildToFront(View child)
         {
@@ -198,18 +213,44 @@ namespace Android.Views
         }
     }
 
-    /// <summary>The stand-in has no layout files: a layout inflates to an empty frame carrying the layout's id.</summary>
+    /// <summary>Builds views from the app's layout files (Resources/layout/NAME.xml beside the program), the layout and view ids
+    /// named as in the app's Resource class.</summary>
     public class LayoutInflater : Java.Lang.Object
     {
+        private const string Android = "{http://schemas.android.com/apk/res/android}";
         private readonly Context context;
         public LayoutInflater(Context context) { this.context = context; }
 
+        private Type Resource(string kind) =>
+            context.GetType().Assembly.GetTypes().Single(t => t.Name == "Resource" && t.GetNestedType(kind) != null).GetNestedType(kind);
+
         public View Inflate(int resource, ViewGroup root, bool attachToRoot)
         {
-            var view = new FrameLayout(context) { Id = resource, LayoutParameters = new ViewGroup.MarginLayoutParams(-1, -1) };
+            var name = Resource("Layout").GetFields().Single(f => (int)f.GetValue(null) == resource).Name;
+            var view = Build(XElement.Load(System.IO.Path.Combine(AppContext.BaseDirectory, "Resources", "layout", name + ".xml")));
             if (attachToRoot) root?.AddView(view);
             return view;
         }
+
+        private View Build(XElement e)
+        {
+            var tag = e.Name.LocalName;
+            var type = typeof(View).Assembly.GetType("Android.Widget." + tag) ?? typeof(View).Assembly.GetType("Android.Views." + tag);
+            var view = (View)Activator.CreateInstance(type, context);
+            view.LayoutParameters = new ViewGroup.MarginLayoutParams(Size((string)e.Attribute(Android + "layout_width")), Size((string)e.Attribute(Android + "layout_height")));
+            if (((string)e.Attribute(Android + "id"))?.Split('/')[1] is { } id) view.Id = (int)Resource("Id").GetField(id).GetValue(null);
+            view.ContentDescription = (string)e.Attribute(Android + "contentDescription");
+            if (view is TextView text) text.Text = (string)e.Attribute(Android + "text") ?? "";
+            foreach (var child in e.Elements()) ((ViewGroup)view).AddView(Build(child));
+            return view;
+        }
+
+        private int Size(string size) => size switch
+        {
+            "match_parent" or "fill_parent" => -1,
+            "wrap_content" => -2,
+            _ => (int)(float.Parse(size.Replace("dp", ""), System.Globalization.CultureInfo.InvariantCulture) * context.Resources.DisplayMetrics.Density),
+        };
     }
 
     public class TextureView : View
@@ -224,8 +265,19 @@ namespace Android.Views
             void OnSurfaceTextureUpdated(SurfaceTexture surface);
         }
 
+        private SurfaceTexture surface;
+
         public ISurfaceTextureListener SurfaceTextureListener { get; set; }
-        public Bitmap Bitmap => Bitmap.CreateBitmap(Math.Max(Width, 1), Math.Max(Height, 1), Bitmap.Config.Argb8888);
+        /// <summary>What the view shows: the picture in front of the camera.</summary>
+        public Bitmap Bitmap => new Bitmap(Math.Max(Width, 1), Math.Max(Height, 1), Hardware.Camera.InFront);
+
+        /// <summary>Once laid out with a size, the view's surface is ready and its listener is told.</summary>
+        protected override void OnLayout(bool changed, int left, int top, int right, int bottom)
+        {
+            if (surface != null || SurfaceTextureListener == null || Width == 0 || Height == 0) return;
+            surface = new SurfaceTexture();
+            SurfaceTextureListener.OnSurfaceTextureAvailable(surface, Width, Height);
+        }
     }
 }
 

@@ -23,7 +23,7 @@ namespace Xamarin.Forms
             Ticker.SetDefault(null);
             DependencyService.RegisterSingleton<ISystemResourcesProvider>(services);
             DependencyService.RegisterSingleton<IDeserializer>(services);
-            Registrar.RegisterAll(Array.Empty<Type>()); // the apps' exported effects
+            Registrar.RegisterAll(new[] { typeof(ExportRendererAttribute) }); // the apps' exported renderers and effects
         }
     }
 }

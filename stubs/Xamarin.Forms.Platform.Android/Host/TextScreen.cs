@@ -30,6 +30,7 @@ namespace Xamarin.Forms.Platform.Android
         private readonly StringBuilder page = new StringBuilder();
         private readonly object gate = new object();
         private readonly ConditionalWeakTable<WebView, Browser> browsers = new ConditionalWeakTable<WebView, Browser>();
+        private readonly ConditionalWeakTable<Page, PageRenderer> renderers = new ConditionalWeakTable<Page, PageRenderer>();
         private readonly HttpClient web = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer(), AllowAutoRedirect = false });
         private Activity activity;
         private List<Page> appeared = new List<Page>();
@@ -173,12 +174,26 @@ namespace Xamarin.Forms.Platform.Android
                     appeared = now;
                     gone.ForEach(p => p.SendDisappearing());
                     come.ForEach(p => p.SendAppearing());
+                    come.ForEach(Attach);
                 }
                 text = Render();
             });
             foreach (var notice in Screen.TakeNotices()) output.WriteLine("! " + notice);
             if (drawn && text != shown) output.Write(shown = text);
             output.Flush();
+        }
+
+        /// <summary>A page the app exports a renderer for gets it as the platform makes it: on the activity, given the page, laid out on the screen.</summary>
+        private void Attach(Page page)
+        {
+            var type = Registrar.Registered.GetHandlerType(page.GetType());
+            if (!typeof(PageRenderer).IsAssignableFrom(type) || renderers.TryGetValue(page, out _)) return;
+            var renderer = (PageRenderer)Activator.CreateInstance(type, activity);
+            renderers.Add(page, renderer);
+            renderer.SetElement(page);
+            var screen = new global::Android.Util.DisplayMetrics();
+            activity.WindowManager.DefaultDisplay.GetMetrics(screen);
+            renderer.Layout(0, 0, screen.WidthPixels, screen.HeightPixels);
         }
 
         private static Page Top(bool overlays)
@@ -212,6 +227,7 @@ namespace Xamarin.Forms.Platform.Android
                 Line("Tabs: " + string.Join(" | ", tabs.Children.Select((c, i) => (c == tabs.CurrentPage ? "*" : "") + i + " " + c.Title)));
             foreach (var item in shownPages.SelectMany(p => p.ToolbarItems)) Target(item, "Toolbar: " + item.Text);
             if (inner != null) View(inner, false);
+            if (inner != null && renderers.TryGetValue(inner, out var native)) Native(native);
             foreach (var a in dialogs.OfType<AlertArguments>()) Line($"! Alert {a.Title}: {a.Message}{Buttons(a.Accept, a.Cancel)}");
             foreach (var s in dialogs.OfType<ActionSheetArguments>()) Line($"! Sheet {s.Title}:{Buttons(s.Buttons.Append(s.Destruction).Append(s.Cancel).ToArray())}");
             if (Screen.Progress != null) Line("! Progress: " + Screen.Progress);
@@ -360,6 +376,18 @@ namespace Xamarin.Forms.Platform.Android
             foreach (var child in ((IElementController)e).LogicalChildren.ToList()) View(child, textShown);
         }
 
+        /// <summary>The native views of a page's renderer that take a tap: buttons by their text or description, others by the text inside.</summary>
+        private void Native(global::Android.Views.View view)
+        {
+            if (view.HasOnClickListeners)
+                Target(view, view is global::Android.Widget.Button b ? "Button: " + (b.Text is { Length: > 0 } ? b.Text : b.ContentDescription) : "Tap: " + NativeText(view));
+            else if (view is global::Android.Views.ViewGroup group)
+                for (var i = 0; i < group.ChildCount; i++) Native(group.GetChildAt(i));
+        }
+
+        private static string NativeText(global::Android.Views.View view) => view is global::Android.Widget.TextView t ? t.Text
+            : view is global::Android.Views.ViewGroup g ? string.Join(" ", Enumerable.Range(0, g.ChildCount).Select(i => NativeText(g.GetChildAt(i))).Where(s => s.Length > 0)) : "";
+
         private void Command(string line)
         {
             var words = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
@@ -386,8 +414,8 @@ namespace Xamarin.Forms.Platform.Android
                 case "back": activity.OnBackPressed(); break;
                 case "sleep": Life("OnPause"); Life("OnStop"); break;
                 case "resume": Life("OnStart"); Life("OnResume"); break;
-                // The camera: the shown camera page takes its photo from an image file.
-                case "photo" when Property(Shown().Last(), "Photo") is { PropertyType: var t } photo && t == typeof(byte[]): photo.SetValue(Shown().Last(), File.ReadAllBytes(line.Substring(6))); break;
+                // The camera sees the picture in an image file.
+                case "photo" when words.Length > 1: global::Android.Hardware.Camera.InFront = File.ReadAllBytes(line.Substring(6)); break;
                 case "theme" when words.Length > 1 && words[1] is "dark" or "light": Environment.SetEnvironmentVariable("DEVICE_THEME", words[1]); break;
                 default:
                     if (!Answer(line)) throw new Refused("unknown command: " + line);
@@ -440,6 +468,7 @@ namespace Xamarin.Forms.Platform.Android
                 case Switch s: s.IsToggled = !s.IsToggled; break;
                 case Link link: link.Browser.Go(new Uri(new Uri(link.Browser.Url), link.Href).ToString(), WebNavigationEvent.NewPage); break;
                 case ToolbarItem item: ((IMenuItemController)item).Activate(); break;
+                case global::Android.Views.View native: native.PerformClick(); break;
                 case Span span:
                     foreach (var tap in span.GestureRecognizers.OfType<TapGestureRecognizer>().ToList()) tap.SendTapped(null);
                     break;

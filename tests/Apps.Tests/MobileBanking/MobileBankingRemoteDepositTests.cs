@@ -1,10 +1,12 @@
 using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Text.RegularExpressions;
 using HomeBanking.Api.Models.Client;
 using MobileBanking.Converters;
 using MobileBanking.Models;
 using MobileBanking.Validators;
+using SkiaSharp;
 using MobileBanking.ViewModels;
 using Xamarin.Forms;
 using Xunit;
@@ -38,15 +40,25 @@ namespace Apps.Tests.MobileBanking
         [Fact]
         public void DepositIsSubmittedAndInHistoryWithItsImages()
         {
-            var photo = Path.GetTempFileName();
-            File.WriteAllBytes(photo, Enumerable.Range(0, 64).Select(i => (byte)i).ToArray());
-            var screen = Run(Alice + $"tab 2\ntype 1 12.50\ntap 2\nitem 3 2\ntap 4\nOK\nallow\nphoto {photo}\nwait 2\ntap 1\nphoto {photo}\nwait 2\ntap 7\ntap 2\ntap 1\ntap 1\nwait 1\nquit");
+            // The camera sees a small picture; a file that is no image fails in the renderer, which lets the user try again.
+            var (photo, notImage) = (Path.GetTempFileName(), Path.GetTempFileName());
+            using var picture = new SKBitmap(40, 20);
+            picture.Erase(SKColors.SeaGreen);
+            var png = picture.Encode(SKEncodedImageFormat.Png, 100).ToArray();
+            File.WriteAllBytes(photo, png);
+            File.WriteAllText(notImage, "not an image");
+            var screen = Run(Alice + $"tab 2\ntype 1 12.50\ntap 2\nitem 3 2\ntap 4\nOK\nallow\nwait 2\nphoto {notImage}\ntap 1\ntap 2\nphoto {photo}\ntap 1\nwait 2\ntap 1\nwait 2\ntap 1\nwait 2\n"
+                + "tap 7\ntap 2\ntap 1\ntap 1\nwait 1\nquit");
             File.Delete(photo);
-            Assert.Contains("[4] Tap: (picture, 64 bytes)\n[5] Tap: (picture, 64 bytes)", After(screen, "photo"));
+            File.Delete(notImage);
+            Assert.Contains("== Front of Check (RemoteDepositPhotoPage) ==\n[1] Button: Take photo\n[2] Tap: Auto\n", screen);
+            Assert.Contains($"> tap 1\n! Camera shutter sound\n> tap 2\n== Front of Check (RemoteDepositPhotoPage) ==\n[1] Button: Take photo\n[2] Tap: On\n> photo {photo}", screen);
+            var jpeg = Regex.Match(screen, @"\[4\] Tap: \(picture, (\d+) bytes\)\n\[5\] Tap: \(picture, \1 bytes\)").Groups[1].Value;
+            Assert.NotEqual(png.Length.ToString(), jpeg); // the app's JPEG, not the file
             Assert.Matches("\\(RemoteDepositPage2\\)[^>]+¤12.50\\s+Checking", After(screen, "tap 7"));
             Assert.Contains("Your deposit was successfully submitted.", After(screen, "tap 2"));
             Assert.Matches("\\(RemoteDepositHistoryPage\\)[^>]+Checking ¤12.50 \\S+ Received\n[^>]+Rejected Note: The check was not endorsed.", screen);
-            Assert.Contains("Checking ¤12.50 " + System.DateTime.Today.ToString("M/d/yyyy") + " Received (picture, 64 bytes) (picture, 64 bytes)", After(screen, "tap 1"));
+            Assert.Contains($"Checking ¤12.50 {System.DateTime.Today:M/d/yyyy} Received (picture, {jpeg} bytes) (picture, {jpeg} bytes)", After(screen, "tap 1"));
         }
 
         [Fact]
