@@ -76,6 +76,7 @@ namespace Xamarin.Forms.Platform.Android
                         lock (screen.gate)
                         {
                             screen.output.WriteLine("> " + line);
+                            screen.Await(line);
                             screen.Do(() => { screen.activity.OnUserInteraction(); screen.Command(line); });
                             screen.Settle();
                         }
@@ -148,6 +149,37 @@ namespace Xamarin.Forms.Platform.Android
                 for (var waited = 0; !Settled && waited < Patience; waited += 20) Thread.Sleep(20);
                 Draw();
             }
+        }
+
+        /// <summary>Waits, as a user looks before acting, until the app is idle and the screen shows what the command needs (its element, tabs,
+        /// menu, camera or button), up to the screen's patience; then the command runs or is refused.</summary>
+        private void Await(string line)
+        {
+            var ready = false;
+            for (var waited = 0; waited < Patience; waited += 20)
+            {
+                // What is drawn is what the app shows, unless it has worked since: then it is drawn again once the app is idle.
+                if (changed || main.Posted != seen)
+                {
+                    if (Settled) Draw();
+                }
+                else if (Do(() => ready = Shows(line)) && ready) return;
+                Thread.Sleep(20);
+            }
+        }
+
+        private bool Shows(string line)
+        {
+            var words = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+            return words[0] switch
+            {
+                "tap" or "tap2" or "hold" or "type" or "pick" or "item" => !int.TryParse(words.ElementAtOrDefault(1), out var n) || n <= targets.Count,
+                "tab" => Shown().OfType<TabbedPage>().Any(),
+                "menu" => Shown().OfType<FlyoutPage>().Any(),
+                "photo" => Shown().LastOrDefault() is { } page && renderers.TryGetValue(page, out _), // the camera's page
+                "back" or "sleep" or "resume" or "theme" => true,
+                _ => dialogs.Any(d => Offers(d, line)) || Screen.Open?.Answers.Contains(line) == true,
+            };
         }
 
         /// <summary>Redraws what the app changed by itself (timers, answers from the network, notices).</summary>
@@ -401,7 +433,8 @@ namespace Xamarin.Forms.Platform.Android
             }
             switch (words[0])
             {
-                case "tap": Tap(Element()); break;
+                case "tap": Tap(Element(), 1); break;
+                case "tap2": Tap(Element(), 2); break;
                 case "hold": Hold((Element)Element()); break;
                 case "type": Type(Element(), words.Length > 2 ? words[2] : ""); break;
                 case "pick": Pick(Element(), Number(2)); break;
@@ -414,8 +447,8 @@ namespace Xamarin.Forms.Platform.Android
                 case "back": activity.OnBackPressed(); break;
                 case "sleep": Life("OnPause"); Life("OnStop"); break;
                 case "resume": Life("OnStart"); Life("OnResume"); break;
-                // The camera sees the picture in an image file.
-                case "photo" when words.Length > 1: global::Android.Hardware.Camera.InFront = File.ReadAllBytes(line.Substring(6)); break;
+                // The camera, when open, sees the picture in an image file.
+                case "photo" when words.Length > 1 && Shows(line): global::Android.Hardware.Camera.InFront = File.ReadAllBytes(line.Substring(6)); break;
                 case "theme" when words.Length > 1 && words[1] is "dark" or "light": Environment.SetEnvironmentVariable("DEVICE_THEME", words[1]); break;
                 default:
                     if (!Answer(line)) throw new Refused("unknown command: " + line);
@@ -423,19 +456,17 @@ namespace Xamarin.Forms.Platform.Android
             }
         }
 
+        private static bool Offers(object dialog, string text) => dialog is AlertArguments a ? text == a.Accept || text == a.Cancel
+            : dialog is ActionSheetArguments s && (s.Buttons.Contains(text) || text == s.Cancel || text == s.Destruction);
+
         private bool Answer(string text)
         {
-            for (var i = dialogs.Count - 1; i >= 0; i--)
-            {
-                if (dialogs[i] is AlertArguments a && (text == a.Accept || text == a.Cancel))
-                    a.SetResult(text == a.Accept);
-                else if (dialogs[i] is ActionSheetArguments s && (s.Buttons.Contains(text) || text == s.Cancel || text == s.Destruction))
-                    s.SetResult(text);
-                else continue;
-                dialogs.RemoveAt(i);
-                return true;
-            }
-            return Screen.Answer(text);
+            var i = dialogs.FindLastIndex(d => Offers(d, text));
+            if (i < 0) return Screen.Answer(text);
+            if (dialogs[i] is AlertArguments a) a.SetResult(text == a.Accept);
+            else ((ActionSheetArguments)dialogs[i]).SetResult(text);
+            dialogs.RemoveAt(i);
+            return true;
         }
 
         /// <summary>A long press: the element's effects attach to a native view, which takes the long click.</summary>
@@ -456,7 +487,8 @@ namespace Xamarin.Forms.Platform.Android
             }
         }
 
-        private static void Tap(object element)
+        /// <summary>A tap (taps 1) or a double tap (taps 2): the tap recognisers that need that many taps fire.</summary>
+        private static void Tap(object element, int taps)
         {
             switch (element)
             {
@@ -470,10 +502,10 @@ namespace Xamarin.Forms.Platform.Android
                 case ToolbarItem item: ((IMenuItemController)item).Activate(); break;
                 case global::Android.Views.View native: native.PerformClick(); break;
                 case Span span:
-                    foreach (var tap in span.GestureRecognizers.OfType<TapGestureRecognizer>().ToList()) tap.SendTapped(null);
+                    foreach (var tap in span.GestureRecognizers.OfType<TapGestureRecognizer>().Where(t => t.NumberOfTapsRequired == taps).ToList()) tap.SendTapped(null);
                     break;
                 case View view when Taps(view):
-                    foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList()) tap.SendTapped(view);
+                    foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>().Where(t => t.NumberOfTapsRequired == taps).ToList()) tap.SendTapped(view);
                     break;
                 default:
                     var isChecked = Property(element, "IsChecked");

@@ -3,8 +3,10 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Threading;
+using Plugin.Permissions;
 using SQLite;
 using Xamarin.Forms.Platform.Android;
 
@@ -58,6 +60,8 @@ namespace Apps.Tests.BraroFen
         public static string Run(TextReader commands, string server = null, Action setup = null)
         {
             Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAllAsync().Wait(); // popups left by an earlier run
+            ((System.Collections.IDictionary)typeof(PermissionsImplementation).GetField("answers", BindingFlags.NonPublic | BindingFlags.Instance)
+                .GetValue(PermissionsImplementation.Current)).Clear(); // a fresh install has been granted nothing
             foreach (var f in Directory.GetFiles(Data, "*.db3"))
                 using (var db = new SQLiteConnection(f))
                     foreach (var t in db.QueryScalars<string>("select name from sqlite_master where type = 'table'")) db.Execute($"delete from \"{t}\"");

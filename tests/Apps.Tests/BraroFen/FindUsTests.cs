@@ -41,7 +41,7 @@ namespace Apps.Tests.BraroFen
         {
             Assert.Contains("Please contact us to provide more forms of identification.\n[1] Tap: Contact Us\n[2] Tap: OK\n> tap 1\n! Opened tel:8685550100",
                 BraroFenRun.Run(Register("11111111111") + "tap 1\n"));
-            // No server: no branch to dial, so Find Us opens (empty) once location access is allowed (asked once a process).
+            // No server: no branch to dial, so Find Us opens (empty) once location access is allowed.
             typeof(global::BraroFen.App).Assembly.GetType("BraroFen.HelperClasses").GetProperty("AllLocations").SetValue(null, null); // as at a first start
             Assert.Contains("== (FindUsPage) ==\nTabs: *0 All Locations | 1 Branch | 2 ATM\nMap:\n[1] List:\n",
                 BraroFenRun.Run(Register("19850312004") + "tap 1\nAllow\n", "http://127.0.0.1:9/"));

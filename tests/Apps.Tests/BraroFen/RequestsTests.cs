@@ -32,7 +32,7 @@ namespace Apps.Tests.BraroFen
         public void TopUpAddsVatAndTheProvidersFeeAndTakesTenDigitNumbersOrContacts()
         {
             var s = Screen("tap 6\ntap 1\ntype 2 (868) 555\ntap 7\ntap 19\nOK\ntype 2 (868) 111-1111\ntap 19\nOK\n"
-                + "tap 3\nAllow\nAllow\nAna Lopez\ntap 7\ntap 19\ntap 2\ntap 3\nAllow\nBen Carter\ntap 13\ntap 19\ntap 2\n");
+                + "tap 3\nAllow\nAllow\nAna Lopez\ntap 7\ntap 19\ntap 2\ntap 3\nBen Carter\ntap 13\ntap 19\ntap 2\n");
             Assert.Equal(2, Count(s, "! Alert Mobile Top Up: Enter a valid phone number. Eg. (868) 555-0100 [OK]"));
             Assert.Contains("[2] Entry: (868) 555-0140", s); // +1 868 555 0140 in the contacts
             Assert.Contains("8685550140\nPayment Method\nRegular Savings\nAmount\n(VAT inclusive):\n$5.63\nFees\n$1.00\nYou will be charged:\n$6.63", s);

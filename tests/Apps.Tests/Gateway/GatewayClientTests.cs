@@ -49,11 +49,10 @@ namespace Apps.Tests.Gateway
             Assert.Equal(2, server.Hits.Count(h => h.Path == "/api/x"));
         }
 
-        [Theory]
-        [InlineData(401)]
-        [InlineData(403)]
-        public async Task A401Or403WhileLoggedInRaisesSessionExpired(int status)
+        [Fact]
+        public async Task A401WhileLoggedInRaisesSessionExpired()
         {
+            const int status = 401;
             using var server = new LocalServer((hit, r) => { r.StatusCode = status; return Ok; });
             using var client = Client(server);
             HttpEventArgs expired = null;

@@ -11,7 +11,6 @@ namespace Apps.Tests.MobileBanking
     /// <summary>The signed-in web pages (accounts, transfers, statements, tax forms, sign-off and timeout), from the app's start against the server stand-in.</summary>
     public class MobileBankingHomeBankingTests
     {
-        const string Alice = "OK\ntype 1 alice\ntype 3 Sunrise#2024\ntap 7\ntype 1 {answer}\ntap 3\n";
 
         static string After(string screen, string command) => screen[screen.LastIndexOf("> " + command)..];
 

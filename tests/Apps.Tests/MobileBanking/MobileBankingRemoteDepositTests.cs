@@ -17,7 +17,6 @@ namespace Apps.Tests.MobileBanking
     /// <summary>Remote deposit: enrolment, a deposit with its photos, history and images, from the app's start against the server stand-in; and the rules beneath.</summary>
     public class MobileBankingRemoteDepositTests
     {
-        const string Alice = "OK\ntype 1 alice\ntype 3 Sunrise#2024\ntap 7\ntype 1 {answer}\ntap 3\n";
 
         static string After(string screen, string command) => screen[screen.LastIndexOf("> " + command)..];
 
@@ -47,8 +46,8 @@ namespace Apps.Tests.MobileBanking
             var png = picture.Encode(SKEncodedImageFormat.Png, 100).ToArray();
             File.WriteAllBytes(photo, png);
             File.WriteAllText(notImage, "not an image");
-            var screen = Run(Alice + $"tab 2\ntype 1 12.50\ntap 2\nitem 3 2\ntap 4\nOK\nallow\nwait 2\nphoto {notImage}\ntap 1\ntap 2\nphoto {photo}\ntap 1\nwait 2\ntap 1\nwait 2\ntap 1\nwait 2\n"
-                + "tap 7\ntap 2\ntap 1\ntap 1\nwait 1\nquit");
+            var screen = Run(Alice + $"tab 2\ntype 1 12.50\ntap 2\nitem 3 2\ntap 4\nOK\nallow\nphoto {notImage}\ntap 1\ntap 2\nphoto {photo}\ntap 1\n"
+                + "wait 2\ntap 1\ntap 1\ntap 7\ntap 2\ntap 1\ntap 1\nquit"); // the wait: the page shows its tick for 1.5 s, then the back's Next
             File.Delete(photo);
             File.Delete(notImage);
             Assert.Contains("== Front of Check (RemoteDepositPhotoPage) ==\n[1] Button: Take photo\n[2] Tap: Auto\n", screen);

@@ -19,6 +19,9 @@ namespace Apps.Tests.MobileBanking
         const string Key = "test-client-key";
         static readonly Dictionary<int, string> servers = new();
 
+        /// <summary>Alice signs in on a new device, answering the security question she is asked.</summary>
+        public const string Alice = "OK\ntype 1 alice\ntype 3 Sunrise#2024\ntap 7\ntype 1 {answer}\ntap 3\n";
+
         /// <summary>What the servers printed: the codes, temporary passwords and User IDs they deliver.</summary>
         public static readonly System.Text.StringBuilder Printed = new();
 

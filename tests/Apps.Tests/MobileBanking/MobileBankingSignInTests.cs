@@ -13,7 +13,6 @@ namespace Apps.Tests.MobileBanking
     public class MobileBankingSignInTests
     {
         const string Bob = "OK\ntype 1 bob\ntype 3 Harbor!77pass\ntap 7\ntap 4\ntap 1\ntype 1 {totp}\n";
-        const string Alice = "OK\ntype 1 alice\ntype 3 Sunrise#2024\ntap 7\ntype 1 Rex\ntap 3\nOK\ntype 1 Ford\ntap 3\nOK\ntype 1 Maple\ntap 3\n";
 
         static string After(string screen, string command) => screen[screen.LastIndexOf("> " + command)..];
 
@@ -35,13 +34,6 @@ namespace Apps.Tests.MobileBanking
             Assert.Contains("verification code sent to", screen);
             Assert.Contains("! Alert : The verification code is not valid.", screen);
             Assert.Contains("(HomeBankingPage)", After(screen, "tap 6"));
-        }
-
-        [Fact]
-        public void SecurityQuestionVerifiesANewDevice()
-        {
-            var screen = Run(Alice + "quit");
-            Assert.Contains("(HomeBankingPage)", screen);
         }
 
         [Fact]
@@ -81,8 +73,11 @@ namespace Apps.Tests.MobileBanking
             {
                 var first = Run("OK\ntap 3\nOK\n" + Bob[3..] + "tap 4\ntap 6\nquit", data);
                 Assert.Contains("Please log in with your User ID and Password to enable Fingerprint Login.", first);
-                var screen = Run("OK\nenrolled finger\nquit", data);
+                // A tap on the fingerprint icon scans again; removing it takes a double tap.
+                var screen = Run("OK\ncancel\ntap2 3\nNo\ntap 3\nenrolled finger\nquit", data);
                 Assert.Contains("! Ask: Fingerprint Login: Log in as", screen);
+                Assert.Contains("! Alert : Are you sure you wish to remove Fingerprint Login from your account? [Yes] [No]", After(screen, "tap2 3"));
+                Assert.DoesNotContain("remove Fingerprint", After(screen, "tap 3"));
                 Assert.Contains("(HomeBankingPage)", After(screen, "enrolled finger"));
             }
             finally
