@@ -7,7 +7,7 @@ namespace Xamarin.Forms.Platform.Android
 {
     internal sealed class MainThread : SynchronizationContext
     {
-        private readonly Channel<Action> queue = Channel.CreateUnbounded<Action>();
+        private readonly Channel<(Action Work, bool Look)> queue = Channel.CreateUnbounded<(Action, bool)>();
         private readonly Thread thread;
         private int pending;
         private long posted;
@@ -19,11 +19,11 @@ namespace Xamarin.Forms.Platform.Android
             {
                 SetSynchronizationContext(this);
                 while (queue.Reader.WaitToReadAsync().AsTask().Result)
-                    while (queue.Reader.TryRead(out var work))
+                    while (queue.Reader.TryRead(out var item))
                     {
-                        try { work(); }
+                        try { item.Work(); }
                         catch (Exception e) { crashed(e); }
-                        lastWork = Environment.TickCount64;
+                        if (!item.Look) lastWork = Environment.TickCount64;
                         Interlocked.Decrement(ref pending);
                     }
             }) { IsBackground = true, Name = "main" };
@@ -41,19 +41,19 @@ namespace Xamarin.Forms.Platform.Android
 
         public bool IsCurrent => Thread.CurrentThread == thread;
 
-        /// <summary>Nothing queued or running, and nothing ran for the given time.</summary>
+        /// <summary>Nothing queued or running, and no work but the screen's looks ran for the given time.</summary>
         public bool Quiet(int milliseconds) => Volatile.Read(ref pending) == 0 && Environment.TickCount64 - LastWork >= milliseconds;
 
         public override void Post(SendOrPostCallback d, object state)
         {
             Interlocked.Increment(ref posted);
-            Enqueue(() => d(state));
+            Enqueue(() => d(state), false);
         }
 
-        private bool Enqueue(Action work)
+        private bool Enqueue(Action work, bool look)
         {
             Interlocked.Increment(ref pending);
-            if (queue.Writer.TryWrite(work)) return true;
+            if (queue.Writer.TryWrite((work, look))) return true;
             Interlocked.Decrement(ref pending);
             return false;
         }
@@ -62,13 +62,14 @@ namespace Xamarin.Forms.Platform.Android
 
         public override SynchronizationContext CreateCopy() => this;
 
-        /// <summary>Runs the function on the main thread and waits for it; false when it did not finish in time.</summary>
-        public bool Run(Action action, int timeout)
+        /// <summary>Runs the function on the main thread and waits for it; false when it did not finish in time. A look (the screen reading
+        /// the app) doesn't count as the app's work.</summary>
+        public bool Run(Action action, int timeout, bool look = false)
         {
             if (IsCurrent) { action(); return true; }
             Exception failed = null;
             var done = new ManualResetEventSlim();
-            if (!Enqueue(() => { try { action(); } catch (Exception e) { failed = e; } finally { done.Set(); } }) || !done.Wait(timeout)) return false;
+            if (!Enqueue(() => { try { action(); } catch (Exception e) { failed = e; } finally { done.Set(); } }, look) || !done.Wait(timeout)) return false;
             if (failed != null) System.Runtime.ExceptionServices.ExceptionDispatchInfo.Throw(failed);
             return true;
         }

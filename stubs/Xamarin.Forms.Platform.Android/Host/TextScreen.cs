@@ -127,11 +127,11 @@ namespace Xamarin.Forms.Platform.Android
         }
 
         /// <summary>Runs the work on the main thread; false when it failed or the app stopped responding.</summary>
-        private bool Do(Action work)
+        private bool Do(Action work, bool look = false)
         {
             try
             {
-                if (main.Run(work, Patience)) return true;
+                if (main.Run(work, Patience, look)) return true;
                 output.WriteLine("! App not responding");
             }
             catch (Exception e) { Report(e); }
@@ -158,12 +158,11 @@ namespace Xamarin.Forms.Platform.Android
             var ready = false;
             for (var waited = 0; waited < Patience; waited += 20)
             {
-                // What is drawn is what the app shows, unless it has worked since: then it is drawn again once the app is idle.
-                if (changed || main.Posted != seen)
+                if (Settled)
                 {
-                    if (Settled) Draw();
+                    if (changed || main.Posted != seen) Draw();
+                    if (Do(() => ready = Shows(line), true) && ready) return;
                 }
-                else if (Do(() => ready = Shows(line)) && ready) return;
                 Thread.Sleep(20);
             }
         }
@@ -209,7 +208,7 @@ namespace Xamarin.Forms.Platform.Android
                     come.ForEach(Attach);
                 }
                 text = Render();
-            });
+            }, true);
             foreach (var notice in Screen.TakeNotices()) output.WriteLine("! " + notice);
             if (drawn && text != shown) output.Write(shown = text);
             output.Flush();
