@@ -597,8 +597,9 @@ namespace Xamarin.Forms.Platform.Android
                     var html = "<title>Web page not available</title>";
                     if (asset != null)
                     {
-                        html = File.Exists(asset) ? $"<title>{PdfTitle.Match(File.ReadAllText(asset, Encoding.Latin1)).Groups[1].Value}</title>" : "<title>Not found</title>";
-                        if (File.Exists(asset)) result = WebNavigationResult.Success;
+                        // A document shows its title.
+                        if (!File.Exists(asset)) html = "<title>Not found</title>";
+                        else (html, result) = ($"<title>{PdfTitle.Match(File.ReadAllText(asset, Encoding.Latin1)).Groups[1].Value}</title>", WebNavigationResult.Success);
                     }
                     else try
                     {
