@@ -1644,7 +1644,7 @@ namespace BraroFen
                 }
                 else
                 {
-                    return new ErrorResponse();
+                    return new ErrorResponse() { Message = "Connection Error" };
                 }
 
 
@@ -1806,9 +1806,7 @@ namespace BraroFen
             }
             catch (Exception ex)
             {
-                ErrorResponse errorMessage = new ErrorResponse();
-                string error = ex.Message;
-                return errorMessage;
+                return ConnectErrMsgCheck(new ErrorResponse() { Message = ex.Message });
             }
 
 

@@ -90,7 +90,7 @@ namespace BraroFen
                         HelperClasses.formattedErrMsg = HelperClasses.CErrFormatter(error);
                         if (HelperClasses.formattedErrMsg != null)
                         {
-                            ErrMsgPopUp pop = new ErrMsgPopUp(this, "MobileTopUpPage");
+                            ErrMsgPopUp pop = new ErrMsgPopUp(this, "mobileTopUpPage");
                             await PopupNavigation.Instance.PushAsync(pop, true);
                         }
                         else
@@ -202,7 +202,7 @@ namespace BraroFen
                         HelperClasses.formattedErrMsg = HelperClasses.CErrFormatter(error);
                         if (HelperClasses.formattedErrMsg != null)
                         {
-                            ErrMsgPopUp pop = new ErrMsgPopUp(this, "MobileTopUpPage");
+                            ErrMsgPopUp pop = new ErrMsgPopUp(this, "mobileTopUpPage");
                             await PopupNavigation.Instance.PushAsync(pop, true);
                         }
                         else

@@ -41,6 +41,28 @@ namespace Apps.Tests.BraroFen
             Assert.DoesNotContain("to 868555014", ServerLog);
         }
 
+        /// <summary>The commands; from the line "offline" on, the server is out of reach (the branches already known).</summary>
+        sealed class GoesOffline(string commands) : System.IO.StringReader(commands)
+        {
+            public override string ReadLine()
+            {
+                var line = base.ReadLine();
+                if (line != "offline") return line;
+                var helper = typeof(global::BraroFen.App).Assembly.GetType("BraroFen.HelperClasses");
+                helper.GetMethod("GetAllLocationsResults").Invoke(null, null);
+                helper.GetField("host").SetValue(null, "http://127.0.0.1:9/");
+                return ReadLine();
+            }
+        }
+
+        [Fact]
+        public void TopUpWithoutTheServerOffersContactUsWhichDialsTheFirstBranch()
+        {
+            var s = Run(new GoesOffline(SignIn + "tap 6\noffline\ntap 1\ntap 1\n"), null, As("061-501-ucp"));
+            Assert.Contains("There was a problem connecting to our service.", s);
+            Assert.Contains("[1] Tap: Contact Us\n[2] Tap: OK\n> tap 1\n! Opened tel:8685550100", s.ReplaceLineEndings("\n"));
+        }
+
         [Fact]
         public void QuickCashRequestsATopUpOnTheLoan()
         {
