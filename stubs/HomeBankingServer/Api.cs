@@ -57,7 +57,7 @@ public static class Api
     static void Post<T>(WebApplication app, string path, Func<Call, T, object> handle, bool session = false) where T : IRequest =>
         app.MapPost("/api/v1" + path, async (HttpContext http) =>
         {
-            var c = new Call { Http = http, Header = new Header(I.ClientId) };
+            var c = new Call { Http = http, Header = new Header(int.Parse(http.Request.Headers["X-HomeBanking-ClientId"].ToString())) };
             string body;
             if (http.Request.HasFormContentType)
             {
@@ -221,7 +221,7 @@ public static class Api
 
         Post<VerifyUserRequest>(app, "/Login/VerifyUser", (c, r) =>
         {
-            var u = Bank.User(r.Username);
+            var u = Bank.User(r.Username, c.Header.ClientId);
             var v = new VerifyUserResponse(c.Header);
             if (u == null) return Msg(v, "The User ID was not found.");
             (v.IsUserValid, v.IsLockedOut, v.SecurityImage) = (true, Bank.Locked(u), u.SecurityImage);
@@ -231,7 +231,7 @@ public static class Api
         });
         Post<VerifyPasswordRequest>(app, "/Login/VerifyPassword", (c, r) =>
         {
-            var u = Bank.User(r.Username);
+            var u = Bank.User(r.Username, c.Header.ClientId);
             var v = new VerifyPasswordResponse(c.Header);
             if (u != null && Bank.Locked(u)) return Msg(v, LockedOut).With(() => v.IsLockedOut = true);
             if (u == null || u.Password != r.Password)
@@ -246,7 +246,7 @@ public static class Api
         });
         Post<AuthenticateUserDeviceRequest>(app, "/Login/AuthenticateUserDevice", (c, r) =>
         {
-            var u = Bank.User(r.Username);
+            var u = Bank.User(r.Username, c.Header.ClientId);
             var v = new AuthenticateUserDeviceResponse(c.Header);
             if (u == null) return Msg(v, BadLogin);
             if (Bank.Locked(u)) return Msg(v, LockedOut).With(() => v.IsLockedOut = true);
@@ -265,7 +265,7 @@ public static class Api
         });
         Post<LoginRequest>(app, "/Login", (c, r) =>
         {
-            var u = Bank.User(r.Username);
+            var u = Bank.User(r.Username, c.Header.ClientId);
             var v = new LoginResponse(c.Header);
             if (u != null && Bank.Locked(u)) return Msg(v, LockedOut).With(() => v.IsLockedOut = true);
             if (u == null || !Credential(u, r.Password, r.Fingerprint))
@@ -311,7 +311,7 @@ public static class Api
         Post<MultiFactorAuthRequest>(app, "/Login/SendAuthCode", (c, r) =>
         {
             var v = new MultiFactorAuthResponse(c.Header);
-            var u = r.TempDeviceKey != null ? Bank.TempUser(r.TempDeviceKey) : Bank.User(r.Username);
+            var u = r.TempDeviceKey != null ? Bank.TempUser(r.TempDeviceKey) : Bank.User(r.Username, c.Header.ClientId);
             if (u == null || (r.TempDeviceKey == null && Bank.Device(u, r.DeviceId, r.DeviceVerification) == null))
                 return Msg(v, "Your request could not be verified. Please log in again.");
             var f = u.Factors.FirstOrDefault(x => x.Mode == r.AuthMode) ?? (u.Pending?.Mode == r.AuthMode ? u.Pending : null);
@@ -322,7 +322,7 @@ public static class Api
         });
         Post<ForcedUpdateAuthFactorRequest>(app, "/Login/UpdateAuthFactor", (c, r) =>
         {
-            var u = Bank.User(r.Username);
+            var u = Bank.User(r.Username, c.Header.ClientId);
             return u != null && !Bank.Locked(u) && Credential(u, r.Password, r.Fingerprint) && (Bank.TempUser(r.TempDeviceKey) == u || Bank.Device(u, r.DeviceId, r.DeviceVerification) != null)
                 ? Setup(c, u, r.RequestedAuthMode, r.ContactPoint) : Fail(403, "Your login session has timed out. Please log in again.");
         });
@@ -346,7 +346,7 @@ public static class Api
             var answers = Answers(r, errors);
             if (answers == null && I.SecurityQuestionMode != SecurityQuestionMode.NotUsed) errors.Add("Please choose and answer three security questions.");
             if (errors.Count > 0) return Bad(new EnrollResponse(c.Header), errors);
-            var u = new UserRec { Username = r.Username.Trim(), Password = r.Password, FirstName = m.FirstName, LastName = m.LastName, EmailAddress = r.EmailAddress.Trim(),
+            var u = new UserRec { Username = r.Username.Trim(), ClientId = c.Header.ClientId, Password = r.Password, FirstName = m.FirstName, LastName = m.LastName, EmailAddress = r.EmailAddress.Trim(),
                 Members = { m.RecordNumber }, SecurityAnswers = answers ?? new(), SecurityImage = r.SecurityImage, EStatementRegistered = true, TaxFormRegistered = true };
             var d = new Device { DeviceId = Guid.NewGuid().ToString(), DeviceVerification = Bank.Token(), Name = r.DeviceName, Trusted = true };
             u.Devices.Add(d);
@@ -360,7 +360,7 @@ public static class Api
 
         Post<AuthenticateUserRequest>(app, "/Forgot/Password", (c, r) =>
         {
-            var u = Bank.User(r.Username);
+            var u = Bank.User(r.Username, c.Header.ClientId);
             var v = new ForgotPasswordResponse(c.Header);
             if (u == null || !Verify(u, r, Bank.HasQuestions(u)))
             {
@@ -376,7 +376,7 @@ public static class Api
         Post<ForgotUsernameRequest>(app, "/Forgot/Username", (c, r) =>
         {
             var m = Bank.Member(r.AccountNumber, r.LastName, r.Last4Ssn);
-            var u = m == null ? null : Bank.Owner(m);
+            var u = m == null ? null : Bank.User(Bank.Owner(m)?.Username, c.Header.ClientId);
             var v = new ForgotUsernameResponse(c.Header);
             if (u == null) return Msg(v, "We could not find an enrolled account with that information.");
             (v.IsAccountValid, v.UsernameHash) = (true, Bank.UsernameHash(u));

@@ -35,6 +35,8 @@ public class Device { public string DeviceId, DeviceVerification, Name; public b
 public class UserRec
 {
     public string Username, Password, FirstName, LastName, EmailAddress;
+    /// <summary>The institution the user belongs to; 0 is the seed's own.</summary>
+    public int ClientId;
     public List<string> Members = new(), AppIds = new();
     public List<Answer> SecurityAnswers = new();
     public SecurityImage SecurityImage;
@@ -75,6 +77,8 @@ public class Seed
 public static class Bank
 {
     public static readonly object Gate = new();
+    /// <summary>The demo institution, which the app switches to for its review user; it is served with the seed's settings.</summary>
+    public const int DemoClientId = 9997;
     public static Seed S;
     public static string SeedDir;
     public static Institution I => S.Institution;
@@ -133,6 +137,8 @@ public static class Bank
     public static string Digits(string s) => new((s ?? "").Where(char.IsDigit).ToArray());
 
     public static UserRec User(string name) => S.Users.FirstOrDefault(u => string.Equals(u.Username, name?.Trim(), StringComparison.OrdinalIgnoreCase));
+    // A user signs in only through their own institution's client.
+    public static UserRec User(string name, int client) => User(name) is { } u && (u.ClientId == 0 ? I.ClientId : u.ClientId) == client ? u : null;
     public static string UsernameHash(UserRec u) => Convert.ToHexString(HMACSHA256.HashData(Salt, Encoding.UTF8.GetBytes(u.Username.ToLowerInvariant())));
     public static UserRec ByHash(string hash) => S.Users.FirstOrDefault(u => UsernameHash(u) == hash);
     public static UserPermissions Perms(UserRec u) => u.Permissions ?? I.Permissions;

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Runtime.CompilerServices;
+using System.Security.Cryptography;
 using MobileBanking.Models.Entity;
 using MobileBanking.Validators;
 using MobileBanking.ViewModels;
@@ -34,6 +35,18 @@ namespace Apps.Tests.MobileBanking
             Assert.Contains("verification code sent to", screen);
             Assert.Contains("! Alert : The verification code is not valid.", screen);
             Assert.Contains("(HomeBankingPage)", After(screen, "tap 6"));
+        }
+
+        [Fact]
+        public void ReviewUserSignsInThroughTheDemoInstitutionOnly()
+        {
+            var screen = Run("OK\ntype 1 reviewdemo0001\ntype 3 wrong\ntap 7\nOK\ntype 1 alice\ntype 3 Sunrise#2024\ntap 7\nOK\n"
+                + "type 1 reviewdemo0001\ntype 3 Review#0001\ntap 7\ntype 1 {answer}\ntap 3\nquit");
+            Assert.Contains("! Alert : The User ID or Password is incorrect.", screen[screen.IndexOf("> tap 7")..screen.IndexOf("> type 1 alice")]);
+            Assert.Contains("! Alert : The User ID or Password is incorrect.", After(screen, "type 3 Sunrise#2024"));
+            // Its accounts page offers transfers from its own member's checking account.
+            var checking = Convert.ToHexString(SHA256.HashData("9001-10"u8))[..16].ToLowerInvariant();
+            Assert.Matches("\\(HomeBankingPage\\)[^>]+/m/transfer\\?from=" + checking, After(screen, "tap 3"));
         }
 
         [Fact]
