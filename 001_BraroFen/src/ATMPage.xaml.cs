@@ -151,7 +151,7 @@ namespace BraroFen
             IEnumerable<BranchLocation> branchLocationCollection = allATMLocations.Where(i => i.Id == locTemp);
 
             // ElementAt(0) throws when no location has this Id.
-            string urlString = "https://maps.google.com/?q=" + branchLocationCollection.ElementAt(0).GPSCoordinates.Latitude.ToString() + "," + branchLocationCollection.ElementAt(0).GPSCoordinates.Longitude.ToString();
+            string urlString = "https://maps.google.com/?q=" + branchLocationCollection.ElementAt(0).GPSCoordinates.Latitude.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + branchLocationCollection.ElementAt(0).GPSCoordinates.Longitude.ToString(System.Globalization.CultureInfo.InvariantCulture);
 
             var uri = new Uri(urlString);
 
