@@ -293,9 +293,12 @@ namespace BraroFen
             // With no preselected payee, the company picker was filled from BillCompanies in
             // order, so its SelectedIndex indexes that list directly.
             if (billPayees == null)
-                comp = HelperClasses.loginResults.BillCompanies[companyPicker.SelectedIndex];
+                comp = (companyPicker.SelectedIndex >= 0) ? HelperClasses.loginResults.BillCompanies[companyPicker.SelectedIndex] : null;
             else
                 comp = billPayees;
+
+            if (comp == null)
+                error_msg++;
 
             billingAcctNo = this.acctVal.Text;
 
@@ -332,13 +335,22 @@ namespace BraroFen
             {
                 amtErrMsg.IsVisible = false;
 
-                // Double.Parse uses the current culture and throws FormatException on text such as
-                // "1,2,3" or "."; a Numeric keyboard narrows but does not rule out such input.
-                amt = Double.Parse(amountAsStr);
-
-                // The cap is inclusive: 999999999.99 passes and 1000000000.00 fails. Negative and
-                // zero amounts are not rejected here.
-                if (amt > 999999999.99)
+                // Double.TryParse uses the current culture and rejects text such as "1,2,3" or
+                // "."; a Numeric keyboard narrows but does not rule out such input.
+                if (!Double.TryParse(amountAsStr, out amt))
+                {
+                    error_msg++;
+                    this.amtErrMsg.Text = "Enter a valid amount.";
+                    amtErrMsg.IsVisible = true;
+                }
+                else if (amt <= 0)
+                {
+                    error_msg++;
+                    this.amtErrMsg.Text = "Amount must be greater than zero.";
+                    amtErrMsg.IsVisible = true;
+                }
+                // The cap is inclusive: 999999999.99 passes and 1000000000.00 fails.
+                else if (amt > 999999999.99)
                 {
                     error_msg++;
                     this.amtErrMsg.Text = "Amount cannot exceed the value of $999999999.99.";

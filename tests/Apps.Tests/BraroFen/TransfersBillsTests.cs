@@ -90,9 +90,10 @@ namespace Apps.Tests.BraroFen
         [Fact]
         public void BillPaymentChecksTheFormThenPaysTheSavedPayee()
         {
-            var s = Run(Janelle + AddPayee + "tap 2\ntap 7\npick 1 0\ntype 5 9000\ntap 7\ntap 3\ntype 5 120\ntap 7\ntap 3\nNO\ntap 1\n").ReplaceLineEndings("\n");
+            var s = Run(Janelle + AddPayee + "tap 2\ntap 7\npick 1 0\ntype 5 .\ntap 7\ntype 5 9000\ntap 7\ntap 3\ntype 5 120\ntap 7\ntap 3\nNO\ntap 1\n").ReplaceLineEndings("\n");
             Assert.Contains("Please select a product.", s);
             Assert.Contains("Enter the amount.", s);
+            Assert.Contains("Enter a valid amount.", s);
             Assert.Contains("! Insufficient Funds", s);
             Assert.Contains("NORTHGRID ELECTRIC\nBilling A/C No\nNG-778899\nAmount\n$120.00\nFees\n$1.50\nYou will be charged\n$121.50", s);
             Assert.Equal(Bal(s, "Regular Savings", false) - 121.50m, Bal(s, "Regular Savings"));
