@@ -147,8 +147,8 @@ namespace BraroFen
                            where i.Id == loc
                            select i;
             // ElementAt(0) throws if no row has this Id, and IsBusy would stay true.
-            string address = "https://maps.google.com/?q=" + location.ElementAt(0).GPSCoordinates.Latitude.ToString() + ","
-                + location.ElementAt(0).GPSCoordinates.Longitude.ToString();
+            string address = "https://maps.google.com/?q=" + location.ElementAt(0).GPSCoordinates.Latitude.ToString(System.Globalization.CultureInfo.InvariantCulture) + ","
+                + location.ElementAt(0).GPSCoordinates.Longitude.ToString(System.Globalization.CultureInfo.InvariantCulture);
             var url = new System.Uri(address);
             Device.OpenUri(url);
             IsBusy = false;
