@@ -108,10 +108,11 @@ namespace BraroFen
 
                     if (phoneNoFound && phoneNo.Trim().Length > 0)
                     {
-                        // This path returns with IsBusy still true, so later calls to ContactPage
-                        // return at once.
+                        // This path clears IsBusy before it returns, so later calls to ContactPage
+                        // still run.
                         Device.OpenUri(new System.Uri(String.Format("tel:{0}", phoneNo)));
 
+                        IsBusy = false;
                         return;
                     }
                 }
