@@ -78,6 +78,7 @@ namespace BraroFen
                     {
                         // A number was found, so the dialer opens instead of the find-us page.
                         Device.OpenUri(new Uri(string.Format("tel:{0}", phoneNumber)));
+                        IsBusy = false;
                         return;
                     }
                 }
@@ -170,12 +171,12 @@ namespace BraroFen
         }
 
 
-        private void NoBtnClicked(object sender, EventArgs e)
+        private async void NoBtnClicked(object sender, EventArgs e)
         {
             if (IsBusy)
                 return;
             IsBusy = true;
-            Navigation.PopPopupAsync();
+            await Navigation.PopPopupAsync();
             IsBusy = false;
         }
 
