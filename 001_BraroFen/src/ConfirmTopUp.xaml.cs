@@ -84,6 +84,7 @@ namespace BraroFen
                     if (validPhone)
                     {
                         Device.OpenUri(new Uri(String.Format("tel:{0}",phoneToDial)));
+                        IsBusy = false;
                         return;
                     }
                 }
@@ -121,14 +122,14 @@ namespace BraroFen
             }
         }
 
-        void CancelBtnClicked(System.Object sender, System.EventArgs e)
+        async void CancelBtnClicked(System.Object sender, System.EventArgs e)
         {
             if (IsBusy)
                 return;
 
             IsBusy = true;
 
-            Navigation.PopPopupAsync();
+            await Navigation.PopPopupAsync();
 
             IsBusy = false;
         }
