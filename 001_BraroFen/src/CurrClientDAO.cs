@@ -68,7 +68,8 @@ namespace BraroFen
 
         public Task<int> UpdateCurrentClientDetails(CurrentClientDet userAddDet, CurrentClientDet userAddDetNew)
         {
-            return CurrentClientDb.UpdateAsync(userAddDet);
+            userAddDetNew.UserID = userAddDet.UserID;
+            return CurrentClientDb.UpdateAsync(userAddDetNew);
         }
 
         public Task<int> DeleteCurrentClientDetails(CurrentClientDet userAddDet)
