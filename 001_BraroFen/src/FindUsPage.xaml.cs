@@ -228,9 +228,9 @@ namespace BraroFen
             GPSLocation temploc = br.ElementAt(0).GPSCoordinates;
 
             String url = string.Empty;
-            // Coordinates use the current culture's ToString, so a comma decimal separator would
-            // change the query, e.g. "10,69,-61,22".
-            url = "https://maps.google.com/?daddr=" + temploc.Latitude.ToString() + "," + temploc.Longitude.ToString();
+            // Coordinates use the invariant culture's ToString, so the decimal separator is always
+            // a dot, e.g. "10.69,-61.22".
+            url = "https://maps.google.com/?daddr=" + temploc.Latitude.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + temploc.Longitude.ToString(System.Globalization.CultureInfo.InvariantCulture);
             Device.OpenUri(new System.Uri(url));
             IsBusy = false;
         }
