@@ -677,9 +677,11 @@ namespace BraroFen
 
                     if (continueOn)        //if theres a phone number to call then called it
                     {
-                        // The tel: scheme hands the number to the platform dialer. It returns
-                        // before IsBusy is cleared.
+                        // The tel: scheme hands the number to the platform dialer. IsBusy is
+                        // cleared before returning.
                         Device.OpenUri(new Uri(String.Format("tel:{0}", phoneNumber)));
+
+                        IsBusy = false;
 
                         return;
                     }

@@ -76,6 +76,10 @@ namespace Apps.Tests.BraroFen
             screen = Run(GiaFirst, "http://127.0.0.1:9/");
             Assert.Contains("== (ErrMsgPopUp) ==\nThere was a problem connecting to our service", screen.ReplaceLineEndings("\n"));
             Assert.DoesNotContain("HomePage", screen);
+            // Contact Us on that popup dials a branch; the login page then still signs in.
+            screen = Run(new RequestsTests.GoesOffline(GiaFirst.Replace("tap 3\ntap 6\n", "tap 3\noffline\ntap 6\ntap 1\nonline\n") + GiaFirst[Login.Length..]));
+            Assert.Contains("> tap 1\n! Opened tel:", screen.ReplaceLineEndings("\n"));
+            Assert.Contains("(HomePage)", screen[screen.LastIndexOf("> tap 6")..]);
         }
 
         [Fact]

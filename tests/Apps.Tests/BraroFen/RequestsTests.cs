@@ -41,16 +41,16 @@ namespace Apps.Tests.BraroFen
             Assert.DoesNotContain("to 868555014", ServerLog);
         }
 
-        /// <summary>The commands; from the line "offline" on, the server is out of reach (the branches already known).</summary>
-        sealed class GoesOffline(string commands) : System.IO.StringReader(commands)
+        /// <summary>The commands; from the line "offline" on, the server is out of reach (the branches already known), until the line "online".</summary>
+        internal sealed class GoesOffline(string commands) : System.IO.StringReader(commands)
         {
             public override string ReadLine()
             {
                 var line = base.ReadLine();
-                if (line != "offline") return line;
+                if (line != "offline" && line != "online") return line;
                 var helper = typeof(global::BraroFen.App).Assembly.GetType("BraroFen.HelperClasses");
-                helper.GetMethod("GetAllLocationsResults").Invoke(null, null);
-                helper.GetField("host").SetValue(null, "http://127.0.0.1:9/");
+                if (line == "offline") helper.GetMethod("GetAllLocationsResults").Invoke(null, null);
+                helper.GetField("host").SetValue(null, line == "offline" ? "http://127.0.0.1:9/" : Host());
                 return ReadLine();
             }
         }
