@@ -115,6 +115,7 @@ namespace BraroFen
                         if (resp.Message.CompareTo("The connection took to long to respond. Please try again!") == 0)
                         {
                             DependencyService.Get<IToast>().Show(resp.Message);
+                            MasterPage.ListView.SelectedItem = null;
                             return;
                         }
                         string logoutMsg = DependencyService.Get<ICheckMobStatHelper>().LogoutUserCheck(new LoginPage(), this, resp.Message, false).Result;
