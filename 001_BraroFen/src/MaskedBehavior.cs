@@ -82,8 +82,8 @@ namespace BraroFen
             var text =  t.Text;
             
             int pos = 0;
-            // Changes from a null previous text are left as they are.
-            if(args.OldTextValue != null) {
+            // Changes from or to a null text are left as they are.
+            if(args.OldTextValue != null && args.NewTextValue != null) {
                 if (!is_set)
                 {
                     if (args.NewTextValue.Length < args.OldTextValue.Length)       // Length is reducing
@@ -158,8 +158,8 @@ namespace BraroFen
                             if (args.NewTextValue.Length > 0 && Char.IsDigit(Ccs[0]))
 
                             {
-                                cs[pos] = '(';
-                                cs[pos + 1] = Ccs[0];
+                                SetCharAt(cs, pos, '(');
+                                SetCharAt(cs, pos + 1, Ccs[0]);
                                 recall_pos = pos + 2;
 
                             } else
@@ -174,7 +174,7 @@ namespace BraroFen
                         }
                         else if (pos == 1 || pos == 2 || pos == 3)
                         {
-                            cs[pos] = (char)c;
+                            SetCharAt(cs, pos, (char)c);
 
                             recall_pos = pos + 1;
                         }
@@ -182,32 +182,32 @@ namespace BraroFen
                         {
                             // A character typed on the ')' slot is pushed past ") ". E.g. '1' at 4
                             // turns "(555) XXX-XXXX" into "(555) 1XX-XXXX" with the cursor at 7.
-                            cs[pos] = ')';
-                            cs[pos + 1] = ' ';
-                            cs[pos + 2] = Ccs[4];
+                            SetCharAt(cs, pos, ')');
+                            SetCharAt(cs, pos + 1, ' ');
+                            SetCharAt(cs, pos + 2, Ccs[4]);
                             recall_pos = pos + 3;
                         }
                         else if (pos == 5)
                         {
-                            cs[pos] = ' ';
-                            cs[pos + 1] = Ccs[5];
+                            SetCharAt(cs, pos, ' ');
+                            SetCharAt(cs, pos + 1, Ccs[5]);
                             recall_pos = pos + 2;
                         }
                         else if (pos == 6 || pos == 7 || pos == 8)
                         {
-                            cs[pos] = (char)c;
+                            SetCharAt(cs, pos, (char)c);
                             recall_pos = pos + 1;
                         }
                         else if (pos == 9)
                         {
                             // Same hop over the '-' separator.
-                            cs[pos] = '-';
-                            cs[pos + 1]= Ccs[9];
+                            SetCharAt(cs, pos, '-');
+                            SetCharAt(cs, pos + 1, Ccs[9]);
                             recall_pos = pos + 2;
                         }
                         else if (pos == 10 || pos == 11 || pos == 12 || pos == 13)
                         {
-                            cs[pos] = (char)c;
+                            SetCharAt(cs, pos, (char)c);
                             recall_pos = pos + 1;
                         }
                         cc = cs.ToString();
@@ -236,7 +236,7 @@ namespace BraroFen
 
         /// <summary>
         /// Drops - ( ) and spaces, then lays out the first ten remaining characters as (AAA)
-        /// BBB-CCCC. Fewer than ten throws IndexOutOfRangeException, and extra ones are dropped.
+        /// BBB-CCCC. Fewer than ten give a partial layout, and extra ones are dropped.
         /// </summary>
         private String NewFormtPhoneNum(string phoneNum)
         {
@@ -245,7 +245,7 @@ namespace BraroFen
             phoneNum = phoneNum.Replace("(", "");
             phoneNum = phoneNum.Replace(")", "");
             phoneNum = phoneNum.Replace(" ", "");
-            for (int i = 0; i <= 9; ++i)
+            for (int i = 0; i <= 9 && i < phoneNum.Length; ++i)
             {
                 if (i == 0)
                 {
@@ -266,6 +266,13 @@ namespace BraroFen
             }
             return phonenumberFormatted;
 
+        }
+        private static void SetCharAt(StringBuilder sb, int index, char c)
+        {
+            if (index < sb.Length)
+                sb[index] = c;
+            else
+                sb.Append(c);
         }
         private String FormatPhoneNumber(string phoneNum)
         {
