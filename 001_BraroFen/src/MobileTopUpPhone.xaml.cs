@@ -566,6 +566,11 @@ namespace BraroFen
             amtStr = amtVal.Replace("$", "");
 
             fromPos = depositAcPicker.SelectedIndex;
+            if (fromPos < 0)
+            {
+                ++formErr;
+                DisplayAlert(this.Title, "Please select an account to pay from.", "OK");
+            }
 
             // Validate Fields First
 
