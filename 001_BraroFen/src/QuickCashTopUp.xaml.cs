@@ -81,7 +81,13 @@ namespace BraroFen
             else
             {
                 amtErrorMsg.IsVisible = false;
-                if(amt > 999999999.99)
+                if (amt <= 0)
+                {
+                    error_msg++;
+                    amtErrorMsg.Text = "Amount must be greater than zero.";
+                    amtErrorMsg.IsVisible = true;
+                }
+                else if(amt > 999999999.99)
                 {
                     error_msg++;
                     amtErrorMsg.Text = "Amount cannot exceed the value of $999999999.99.";
@@ -89,7 +95,7 @@ namespace BraroFen
                 }
             }
 
-            if (error_msg == 0)
+            if (error_msg == 0 && currentLoanBal != null)
             {
                 // The request is handed to the confirmation popup through a shared static field,
                 // so it must be set before the popup is pushed.
