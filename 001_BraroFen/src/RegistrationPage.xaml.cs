@@ -1004,14 +1004,17 @@ namespace BraroFen
                         StringBuilder sb = new StringBuilder(args.OldTextValue);
 
                         // E.g. old "(86X) XXX-XXXX" with the cursor at 3 gives sb[2] = 'X', i.e.
-                        // "(8XX) XXX-XXXX". A cursor of 0 would make the index -1.
-                        sb[difference_position - 1] = 'X';
-
-                        phoneNo.Text = sb.ToString();
+                        // "(8XX) XXX-XXXX". A cursor of 0 leaves the old text as it was.
+                        if (difference_position > 0)
+                        {
+                            sb[difference_position - 1] = 'X';
+                        }
 
                         is_set = true;
 
-                        cp = difference_position - 1;
+                        phoneNo.Text = sb.ToString();
+
+                        cp = Math.Max(difference_position - 1, 0);
 
                         phoneNo.CursorPosition = cp;
                     }
@@ -1021,15 +1024,15 @@ namespace BraroFen
                         // Counts matching leading characters and adds one, giving the 1-based
                         // position of the first change. Old "(XXX) XXX-XXXX" and new "(8XXX)
                         // XXX-XXXX" give 2, so sb[1] becomes '8' and the length stays 14.
-                        difference_position = args.OldTextValue.Zip(args.NewTextValue, (c1, c2) => c1 == c2).TakeWhile(b => b).Count() + 1;
+                        difference_position = Math.Min(args.OldTextValue.Zip(args.NewTextValue, (c1, c2) => c1 == c2).TakeWhile(b => b).Count() + 1, args.OldTextValue.Length);
 
                         StringBuilder sb = new StringBuilder(args.OldTextValue);
 
                         sb[difference_position - 1] = args.NewTextValue[difference_position - 1];
 
-                        phoneNo.Text = sb.ToString();
-
                         is_set = true;
+
+                        phoneNo.Text = sb.ToString();
 
                         // The cursor goes just after the written character so the next digit fills
                         // the next position.
