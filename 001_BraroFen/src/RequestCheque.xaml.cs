@@ -173,6 +173,7 @@ namespace BraroFen
                         Device.OpenUri(new Uri(string.Format("tel:{0}", num_to_dial)));
                         // Leaves the method here, so the finder is not opened after a successful
                         // dial.
+                        IsBusy = false;
                         return;
                     }
                 }
@@ -338,6 +339,12 @@ namespace BraroFen
                 {
                     err_count++;
                     amtErrorMsg.Text = "Enter a value for amount.";
+                    amtErrorMsg.IsVisible = true;
+                }
+                else if (amt <= 0)
+                {
+                    err_count++;
+                    amtErrorMsg.Text = "Amount must be greater than zero.";
                     amtErrorMsg.IsVisible = true;
                 }
                 else if (amt > 999999999.99)
