@@ -14,13 +14,13 @@ namespace BraroFen
             InitializeComponent();
         }
 
-        void OKTapped(object sender, EventArgs e)
+        async void OKTapped(object sender, EventArgs e)
         {
             // A tap that arrives while IsBusy is set returns without requesting another pop.
             if (IsBusy)
                 return;
             IsBusy = true;
-            Navigation.PopPopupAsync();
+            await Navigation.PopPopupAsync();
             IsBusy = false;
         }
     }
