@@ -182,6 +182,7 @@ namespace BraroFen
 					// The starting position is taken from the tapped item. The left and right
 					// arrows move from this position through the sorted filtered lists.
 					current_position_in_list = HelperClasses.getPosition(HelperClasses.loansBalanceItem.Product,trans_history_type,HelperClasses.loansBalanceItem.SubAccount);
+					last_prod_in_list = loanProductBalances.Count - 1;
 
 					// Due date and amount are shown only for this company serial.
 					// DateTime.MinValue means the service gave no next payment date.
@@ -355,8 +356,8 @@ namespace BraroFen
 					if (isPhnNumberAvail)
 					{
 						Device.OpenUri(new Uri(String.Format("tel:{0}", phoneNumberNtToCall)));
-						// Returns while IsBusy is still true, so further taps on this page are
-						// ignored after dialling.
+						// Clears IsBusy and returns once dialling has started.
+						IsBusy = false;
 						return;
 					}
 				}
@@ -544,7 +545,7 @@ namespace BraroFen
 
 			IsBusy = true;
 
-			if (productBalances == null || productBalances.Count == 0) //There are no deposit balance items to display
+			if (trans_history_type == 2 ? (loanProductBalances == null || loanProductBalances.Count == 0) : (productBalances == null || productBalances.Count == 0)) //There are no balance items to display
 			{
 				quickCashBtn.IsVisible = false;
 				reqMoratBtn.IsVisible = false;
@@ -570,7 +571,7 @@ namespace BraroFen
 
 			IsBusy = true;
 
-			if (productBalances == null || productBalances.Count == 0) //There are no deposit balance items to display
+			if (trans_history_type == 2 ? (loanProductBalances == null || loanProductBalances.Count == 0) : (productBalances == null || productBalances.Count == 0)) //There are no balance items to display
 			{
 				quickCashBtn.IsVisible = false;
 				reqMoratBtn.IsVisible = false;

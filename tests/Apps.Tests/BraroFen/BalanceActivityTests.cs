@@ -29,7 +29,7 @@ namespace Apps.Tests.BraroFen
         [Fact]
         public void CheckBalanceSplitsTheServersBalancesByProduct()
         {
-            var s = Go("tap 1\ntap 1\nitem 3 0\nback\ntap 1\nitem 3 0\ntap 4\n");
+            var s = Go("tap 1\ntap 1\nitem 3 0\nback\ntap 1\nitem 3 0\ntap 4\ntap 2\n");
             var deposits = After(s, "tap 1");
             Assert.Contains("Deposits\n$14,804.40\n", deposits); // available 4,804.40 (100.00 held) + fixed 10,000.00
             Assert.Contains("  0 Regular Savings $ 4,804.40 ", deposits);
@@ -42,6 +42,7 @@ namespace Apps.Tests.BraroFen
             Assert.Matches(@"Member Shares\n\$ 1,500.00 available\n(.*\n)*Share purchase\n1,500.00\n", After(s, "item 3 0")); // a share's statement
             Assert.Contains("Personal Loan\n$ 8,040.00 available\n", After(s, "tap 4"));
             Assert.Contains("[4] Button: Pay Loan\n[5] Button: Quick Cash\n[6] Button: Request Moratorium\n", After(s, "tap 4"));
+            Assert.Contains("Member Shares\n$ 1,500.00 available\n", After(s, "tap 2")); // the loan's right arrow
         }
 
         [Fact]
