@@ -363,7 +363,7 @@ namespace BraroFen
             }
 
             // Get the amount text.
-            amountAsStr = this.amtValue.Text;
+            amountAsStr = this.amtValue.Text ?? "";
             // Remove the currency from the text.
             amountAsStr = amountAsStr.Replace("$", "");
             // Remove the commas in the text.
@@ -381,7 +381,13 @@ namespace BraroFen
                 // Hide the amount errmsg label.
                 this.amtErrorMsg.IsVisible = false;
                 // Set the amount value.
-                if (!Double.TryParse(amountAsStr, out amt))
+                if (!Double.TryParse(amountAsStr, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out amt))
+                {
+                    error_msg += 1;
+                    this.amtErrorMsg.Text = "Enter a value for amount.";
+                    this.amtErrorMsg.IsVisible = true;
+                }
+                else if (amt <= 0)
                 {
                     error_msg += 1;
                     this.amtErrorMsg.Text = "Enter a value for amount.";
