@@ -29,6 +29,7 @@ namespace BraroFen.ViewModal
 			if (item != null)
 			{
 				Contact = item;
+				OnPropertyChanged(nameof(Contact));
 			}
 		}
 
