@@ -52,7 +52,7 @@ namespace BraroFen.Views
         #endregion
 
         #region SMS Verification Button Clicks
-        private void CancelBtnClicked(object sender, EventArgs e)
+        private async void CancelBtnClicked(object sender, EventArgs e)
         {
             // IsBusy blocks a second tap while the first is still being handled.
             if (IsBusy)
@@ -60,7 +60,7 @@ namespace BraroFen.Views
             IsBusy = true;
 
             login.ResetLoginOptions();
-            Rg.Plugins.Popup.Extensions.NavigationExtension.PopPopupAsync(Navigation);
+            await Rg.Plugins.Popup.Extensions.NavigationExtension.PopPopupAsync(Navigation);
             IsBusy = false;
         }
 
@@ -196,8 +196,9 @@ namespace BraroFen.Views
                     if (getLocation)
                     {
                         Device.OpenUri(new Uri(string.Format("tel:{0}", phoneNumber)));
-                        // Returns without clearing IsBusy, so later taps on this page are ignored
-                        // after dialing.
+                        // Clears IsBusy before returning, so taps on this page work again after
+                        // dialing.
+                        IsBusy = false;
                         return;
                     }
                 }
