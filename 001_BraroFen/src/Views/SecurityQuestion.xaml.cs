@@ -233,9 +233,9 @@ namespace BraroFen.Views
 
                     if (phone_flag)
                     {
-                        // IsBusy stays true on this path, so later calls return at once until
-                        // something else clears it.
+                        // IsBusy is cleared once the dialer has been opened.
                         Device.OpenUri(new Uri(String.Format("tel:{0}", contact_phone)));
+                        IsBusy = false;
                     }
                     else
                     {
