@@ -52,9 +52,11 @@ namespace Android.Views
 
     public class MotionEvent : Java.Lang.Object
     {
-        public MotionEvent(MotionEventActions action, float rawX) { Action = action; RawX = rawX; }
+        readonly float x;
+        public MotionEvent(MotionEventActions action, float x) { Action = action; this.x = x; }
         public MotionEventActions Action { get; }
-        public float RawX { get; }
+        /// <summary>Where the touch is across the view, from its left edge.</summary>
+        public float GetX() => x;
     }
 
     public abstract class ActionMode : Java.Lang.Object

@@ -45,7 +45,7 @@ namespace BraroFen.DroidNORLERA.Effects
 
                 // Index 2 is the right-hand drawable. A tap counts only within that icon's width
                 // of the box's right edge.
-                if (e.RawX >= (txt.Right - ((TextView)txt).GetCompoundDrawables()[2].Bounds.Width()))
+                if (e.GetX() >= (txt.Width - ((TextView)txt).GetCompoundDrawables()[2].Bounds.Width()))
 
                 {
 
