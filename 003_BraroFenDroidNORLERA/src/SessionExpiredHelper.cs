@@ -22,10 +22,9 @@ namespace BraroFen.DroidNORLERA
 
             App thisapp = (App)Xamarin.Forms.Application.Current; 
             MainNavPage masterDetail = thisapp.AppNavigation;
-            // Requires AppNavigation to be set and its Detail to be a NavigationPage: both are
-            // used before any null check.
+            // Requires AppNavigation to be set: it is used before any null check.
             NavigationPage navigationPage = masterDetail.Detail as NavigationPage;
-            if (navigationPage.CurrentPage.Title != null)
+            if (navigationPage != null && navigationPage.CurrentPage.Title != null)
             {
                 // The title picks which form loses focus before pages are popped. The list pages
                 // share some titles with the forms, so the casts may give null.
@@ -86,14 +85,17 @@ namespace BraroFen.DroidNORLERA
             }
 
 
-            // Open popups close first, then one modal page is popped. The timeout alert waits for
-            // OK before the menu is hidden.
+            // Open popups close first, then the modal page, if one is shown, is popped. The timeout
+            // alert waits for OK before the menu is hidden.
             if (PopupNavigation.Instance.PopupStack.Any())
             {
                 await navigationPage.Navigation.PopAllPopupAsync();
             }
 
-            await navigationPage.Navigation.PopModalAsync(false);
+            if (navigationPage.Navigation.ModalStack.Count > 0)
+            {
+                await navigationPage.Navigation.PopModalAsync(false);
+            }
             await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("Session Timed Out", "Your session has expired due to inactivity. Please re-login to continue", "OK");
             masterDetail.IsPresented = false;
 
