@@ -15,7 +15,7 @@ namespace MobileBanking.Droid.Renderers
         protected override void OnElementChanged(ElementChangedEventArgs<Label> e)
         {
             base.OnElementChanged(e);
-            if (Control != null && Element != null)
+            if (Control != null && Element != null && (int)Element.FontSize > 12)
             {
                 // Text shrinks from the label's own font size down to 12sp in 1sp steps to fit its
                 // bounds.
