@@ -14,6 +14,10 @@ namespace MobileBanking.Droid.Renderers {
 
             base.OnElementChanged(e);
 
+            if (e.NewElement == null) {
+                return;
+            }
+
             var gradientDrawable = new GradientDrawable();
 
             gradientDrawable.SetColor(Element.BackgroundColor.ToAndroid());
