@@ -29,8 +29,8 @@ namespace MobileBanking.Droid.Renderers
             if (v is EditText && e.Action == MotionEventActions.Up)
             {
                 var editText = (EditText)v;
-                // RawX is in screen coordinates, and Right is relative to the parent.
-                if (e.RawX >= (editText.Right - editText.GetCompoundDrawables()[2].Bounds.Width()))
+                // GetX and Width are both relative to the view itself.
+                if (e.GetX() >= (editText.Width - editText.GetCompoundDrawables()[2].Bounds.Width()))
                 {
                     // Changing the transformation resets the cursor, so the selection is saved and
                     // restored around it.
