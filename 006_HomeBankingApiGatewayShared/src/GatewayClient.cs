@@ -7,6 +7,7 @@ using System.Net;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 using HomeBanking.Api.Models;
 using HomeBanking.Api.Models.Shared;
@@ -24,6 +25,7 @@ namespace HomeBanking.Api.Gateway.Shared
     {
         #region Private Fields
         private readonly MediaTypeWithQualityHeaderValue _acceptJson = new MediaTypeWithQualityHeaderValue("application/json");
+        private readonly AsyncLocal<bool> _omitAcceptJson = new AsyncLocal<bool>();
         private HttpClient _client;
         private string _apiClientId;
         private string _apiKey;
@@ -160,17 +162,17 @@ namespace HomeBanking.Api.Gateway.Shared
         }
 
         /// <summary>
-        /// Accept JSON is removed during the call so that the server may return binary content;
-        /// this is shared state, so concurrent requests on this client can go out without it.
+        /// Accept JSON is replaced by any type for this call only, so that the server may return
+        /// binary content; other requests on this client keep it.
         /// </summary>
         public async Task<ApiStreamResponse> GetStreamResponseAsync(string uri, IRequest request)
         {
-            _client.DefaultRequestHeaders.Accept.Remove(_acceptJson);
+            _omitAcceptJson.Value = true;
             using (var response = await GetResponseAsync(uri, request))
             {
-                // Restored right after the send, before the body is read, so a failed send still
-                // restores it.
-                _client.DefaultRequestHeaders.Accept.Add(_acceptJson);
+                // Cleared right after the send, before the body is read, so a failed send still
+                // clears it.
+                _omitAcceptJson.Value = false;
                 MemoryStream outputStream = null;
                 string message = null;
                 if ((response.Content != null) && response.IsSuccessStatusCode)
@@ -353,6 +355,10 @@ namespace HomeBanking.Api.Gateway.Shared
                 string requestId = Guid.NewGuid().ToString();
                 // A fresh id for each attempt lets the response be matched to this request.
                 requestMessage.Headers.Add("X-HomeBanking-RequestId", requestId);
+                if (_omitAcceptJson.Value)
+                {
+                    requestMessage.Headers.Accept.Add(new MediaTypeWithQualityHeaderValue("*/*"));
+                }
                 requestMessage.Content = content;
                 try
                 {
