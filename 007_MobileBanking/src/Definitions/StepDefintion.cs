@@ -23,7 +23,8 @@ namespace MobileBanking.Definitions
             set => SetValue( NameProperty, value );
         }
 
-        public static readonly BindableProperty NameProperty = Create("Name", typeof(string), typeof(StepDefinition), default(string), OneWay);
+        public static readonly BindableProperty NameProperty = Create("Name", typeof(string), typeof(StepDefinition), default(string), OneWay,
+            propertyChanged: ( bindable, oldValue, newValue ) => ((StepDefinition)bindable).OnStepChanged());
 
         // Raised when necessary on our StepDefinitionCollection
         public event EventHandler StepChanged;
