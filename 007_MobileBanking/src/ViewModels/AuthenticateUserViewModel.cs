@@ -104,12 +104,12 @@ namespace MobileBanking.ViewModels
         }
 
         /// <summary>
-        /// Back from the mode list returns to entry for the current mode; only back from the entry
-        /// frame leaves the page.
+        /// Back from the mode list returns to entry for the current mode; back from the entry
+        /// frame, or from the mode list when there is no mode to return to, leaves the page.
         /// </summary>
         protected override void ExecuteGoBackCommand(string animated)
         {
-            if (IsResponseFrame)
+            if (IsResponseFrame || (_authMode == AuthenticationMode.None && SecurityQuestion == null))
             {
                 base.ExecuteGoBackCommand(animated);
             }
