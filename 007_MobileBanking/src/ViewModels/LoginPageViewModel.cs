@@ -1146,7 +1146,7 @@ namespace MobileBanking.ViewModels
           }
           else
           {
-            await ShowLoginErrorAsync(authenticateResponse.Response.ResponseMessage);
+            await ShowLoginErrorAsync(authenticateResponse.Response?.ResponseMessage);
             return;
           }
         }
