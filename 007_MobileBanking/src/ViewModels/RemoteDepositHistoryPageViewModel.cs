@@ -118,7 +118,8 @@ namespace MobileBanking.ViewModels
                             item.FrontImage = new MemoryStream();
                             apiResponse.Response.Front.CopyTo(item.FrontImage);
                             item.FrontImage.Position = 0;
-                            item.FrontImageSource = ImageSource.FromStream(() => item.FrontImage);
+                            var frontBytes = ((MemoryStream)item.FrontImage).ToArray();
+                            item.FrontImageSource = ImageSource.FromStream(() => new MemoryStream(frontBytes));
                         }
                     }
 
@@ -129,7 +130,8 @@ namespace MobileBanking.ViewModels
                             item.BackImage = new MemoryStream();
                             apiResponse.Response.Back.CopyTo(item.BackImage);
                             item.BackImage.Position = 0;
-                            item.BackImageSource = ImageSource.FromStream(() => item.BackImage);
+                            var backBytes = ((MemoryStream)item.BackImage).ToArray();
+                            item.BackImageSource = ImageSource.FromStream(() => new MemoryStream(backBytes));
                         }
                     }
 
