@@ -36,6 +36,7 @@ namespace MobileBanking.ViewModels
         private string _sourceUrl;
         private string _pageTitle;
         private bool _isRefreshing;
+        private bool _isSessionRefreshing;
 
         private DelegateCommand _logoutCommand;
         private DelegateCommand _refreshPageCommand;
@@ -197,7 +198,11 @@ namespace MobileBanking.ViewModels
         {
             // The page supplies RefreshSessionCommand to run script in the web view; until then
             // the refresh is skipped.
-            RefreshSessionCommand?.Execute(_urlCatalog.RefreshSessionScript);
+            if (RefreshSessionCommand != null)
+            {
+                _isSessionRefreshing = true;
+                RefreshSessionCommand.Execute(_urlCatalog.RefreshSessionScript);
+            }
         }
 
         public DelegateCommand GoHomeCommand =>
@@ -258,9 +263,12 @@ namespace MobileBanking.ViewModels
             // refresh session for mobile cookies if finished loading?
             else if (eventArgs.Url.EndsWith(_urlCatalog.RefreshSessionAnchor, StringComparison.OrdinalIgnoreCase))
             {
-                // Reaching the refresh anchor tells the other web pages to refresh their sessions;
-                // this page's own id keeps it out of the handler.
-                EventAggregator.GetEvent<SessionRefreshEvent>().Publish(_id);
+                // Reaching the refresh anchor, unless caused by another page's refresh, tells the
+                // other web pages to refresh their sessions; this page's own id keeps it out of the handler.
+                if (!_isSessionRefreshing)
+                {
+                    EventAggregator.GetEvent<SessionRefreshEvent>().Publish(_id);
+                }
             }
         }
 
@@ -276,9 +284,16 @@ namespace MobileBanking.ViewModels
             IsBusy = false;
             IsRefreshing = false;
 
-            // Every completed load publishes a refresh, so other pages keep their cookies alive as
-            // long as this one is used.
-            _eventAggregator.GetEvent<SessionRefreshEvent>().Publish(_id);
+            // Every completed load not caused by another page's refresh publishes a refresh, so
+            // other pages keep their cookies alive as long as this one is used.
+            if (_isSessionRefreshing)
+            {
+                _isSessionRefreshing = false;
+            }
+            else
+            {
+                _eventAggregator.GetEvent<SessionRefreshEvent>().Publish(_id);
+            }
         }
     }
 }
