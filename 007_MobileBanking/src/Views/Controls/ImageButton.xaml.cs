@@ -143,7 +143,14 @@ namespace MobileBanking.Views.Controls
 			{
 				if (!cts.IsCancellationRequested)
 				{
-					cts.Cancel();
+					try
+					{
+						cts.Cancel();
+					}
+					catch (ObjectDisposedException)
+					{
+						// Its fade has already ended and the continuation disposed it.
+					}
 				}
 			}
 
