@@ -143,6 +143,8 @@ namespace MobileBanking.Views
             {
                 var totalHeight =
                     await view.GetTotalHeightAsync(new CancellationTokenSource(ImageLoadTimeout).Token);
+                if (!view.IsExpanded)
+                    return;
                 // If nothing measured, fall back to automatic height rather than animating to
                 // zero.
                 if (totalHeight > 0)
