@@ -89,6 +89,7 @@ namespace BraroFen {
                     }
                     if (valid_phone_no) {
                         Device.OpenUri(new Uri(string.Format("tel:{0}", contactNo)));
+                        IsBusy = false;
                         return;
                     }
                 }
