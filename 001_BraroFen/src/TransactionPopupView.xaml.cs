@@ -96,7 +96,7 @@ namespace BraroFen
         #endregion
 
         #region Events
-        void CancelBtnClicked(object sender, EventArgs e)
+        async void CancelBtnClicked(object sender, EventArgs e)
         {
             // While IsBusy is set, taps on the other handlers are ignored.
             if (IsBusy)
@@ -104,11 +104,11 @@ namespace BraroFen
                 return;
             }
             IsBusy = true;
-            Navigation.PopPopupAsync(true);
+            await Navigation.PopPopupAsync(true);
             IsBusy = false;
         }
 
-        public void ConfirmBtnClicked(object sender, EventArgs e)
+        public async void ConfirmBtnClicked(object sender, EventArgs e)
         {
             if (IsBusy)
             {
@@ -127,7 +127,7 @@ namespace BraroFen
             }
             else
             {
-                Navigation.PopPopupAsync(true);
+                await Navigation.PopPopupAsync(true);
 
                 transaction.TransactionsFilterRequest(stardt, enddt);
                 IsBusy = false;
