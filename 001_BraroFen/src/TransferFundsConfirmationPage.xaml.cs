@@ -163,12 +163,12 @@ namespace BraroFen
             }
         }
 
-        private void CancelBtnClicked(object sender, EventArgs e)
+        private async void CancelBtnClicked(object sender, EventArgs e)
         {
             if (IsBusy)
                 return;
             IsBusy = true;
-            Navigation.PopPopupAsync(true);
+            await Navigation.PopPopupAsync(true);
             IsBusy = false;
         }
 
