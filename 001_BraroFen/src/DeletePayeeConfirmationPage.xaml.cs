@@ -32,7 +32,7 @@ namespace BraroFen
         }
 
 
-        void NoBtnClicked(object sender, EventArgs e)
+        async void NoBtnClicked(object sender, EventArgs e)
         {
             // prevent user from double clicking action through the Dispatcher to the UI.
             // make sure set IsBusy back to false after action complete.
@@ -40,7 +40,7 @@ namespace BraroFen
                 return;
             IsBusy = true;
             
-            Navigation.PopPopupAsync();
+            await Navigation.PopPopupAsync();
 
             IsBusy = false;
 
