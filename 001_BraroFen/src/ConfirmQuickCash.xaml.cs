@@ -35,7 +35,7 @@ namespace BraroFen
             totalCharges.Text = (HelperClasses.loanRequestSubItem.Fee + HelperClasses.loanRequestSubItem.Amount).ToString("C", new CultureInfo("en-US"));
         }
 
-        void CancelBtnClicked(object sender, EventArgs e)
+        async void CancelBtnClicked(object sender, EventArgs e)
         {
             // IsBusy guards against double taps; every exit path below must reset it or the popup
             // stops responding.
@@ -45,7 +45,7 @@ namespace BraroFen
             }
 
             IsBusy = true;
-            Navigation.PopPopupAsync(true);
+            await Navigation.PopPopupAsync(true);
             IsBusy = false;
         }
         public void ContactPage()
