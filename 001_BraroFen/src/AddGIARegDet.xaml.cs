@@ -48,13 +48,13 @@ namespace BraroFen
 
         }
 
-        void CancelBtnClicked(object sender, EventArgs e)
+        async void CancelBtnClicked(object sender, EventArgs e)
         {
             // The IsBusy guard ignores repeated taps while a handler is already running.
             if (IsBusy) return;
             IsBusy = true;
 
-            Navigation.PopPopupAsync(true);
+            await Navigation.PopPopupAsync(true);
             IsBusy = false;
         }
 
