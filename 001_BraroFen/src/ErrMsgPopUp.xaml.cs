@@ -289,14 +289,12 @@ namespace BraroFen
 
 		}
 
-		void OKTapped(object sender, EventArgs e)
+		async void OKTapped(object sender, EventArgs e)
 		{
-			// Ignores a second OK tap while one is still being handled. Because the pop is not
-			// awaited, the flag is cleared straight away, so this blocks only taps that arrive
-			// within the same synchronous call.
+			// Ignores a second OK tap until the pop-up has closed.
 			if (IsBusy) return;
 			IsBusy = true;
-			Navigation.PopPopupAsync();
+			await Navigation.PopPopupAsync();
 			IsBusy = false;
 		}
 	}
