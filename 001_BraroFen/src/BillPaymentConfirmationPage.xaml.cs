@@ -116,13 +116,13 @@ namespace BraroFen
             // else don't navigate to the page
         }
 
-        private void CancelBtnClicked(object sender, EventArgs e)
+        private async void CancelBtnClicked(object sender, EventArgs e)
         {
             if (this.IsBusy) return;
             this.IsBusy = true;
 
-            // The pop is not awaited, so IsBusy is cleared before the popup has actually closed.
-            Rg.Plugins.Popup.Extensions.NavigationExtension.PopPopupAsync(this.Navigation);
+            // The pop is awaited, so IsBusy stays set until the popup has actually closed.
+            await Rg.Plugins.Popup.Extensions.NavigationExtension.PopPopupAsync(this.Navigation);
 
             this.IsBusy = false;
         }
