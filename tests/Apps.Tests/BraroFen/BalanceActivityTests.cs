@@ -8,7 +8,7 @@ using static Apps.Tests.BraroFen.BraroFenRun;
 
 namespace Apps.Tests.BraroFen
 {
-    /// <summary>Issue 7: check balance, account activity, the home page and the menu, signed in as member 45678 (kept for these tests)
+    /// <summary>Check balance, account activity, the home page and the menu, signed in as member 45678 (kept for these tests)
     /// of institution 061-501-ucp, the only one offering quick cash and moratorium on loans.</summary>
     public class BalanceActivityTests
     {

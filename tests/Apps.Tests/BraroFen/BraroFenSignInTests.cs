@@ -6,7 +6,7 @@ using static Apps.Tests.BraroFen.BraroFenRun;
 
 namespace Apps.Tests.BraroFen
 {
-    /// <summary>Issues 4 and 6: the start, registration, sign-in and sign-out, as a new user does them on the text screen.</summary>
+    /// <summary>The start, registration, sign-in and sign-out, as a new user does them on the text screen.</summary>
     public class BraroFenSignInTests
     {
         /// <summary>The first institution (serial 134-670-win), then LOGIN on the signed-out page.</summary>

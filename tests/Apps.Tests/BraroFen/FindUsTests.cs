@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Apps.Tests.BraroFen
 {
-    /// <summary>Issue 10: find us, location details, contact us, help and terms, from the app's start.</summary>
+    /// <summary>Find us, location details, contact us, help and terms, from the app's start.</summary>
     public class FindUsTests
     {
         // Lakeshore, then registration of member 12345 with ID Card id and its driver's permit.

@@ -12,7 +12,7 @@ using static Apps.Tests.BraroFen.BraroFenSignInTests;
 
 namespace Apps.Tests.BraroFen
 {
-    /// <summary>Issue 11: change and reset password, session timeout, forced sign-out and the back key, from the app's start.</summary>
+    /// <summary>Change and reset password, session timeout, forced sign-out and the back key, from the app's start.</summary>
     public class PasswordSessionTests
     {
         /// <summary>Member 12345 registered by email with Secret#123, signed in.</summary>

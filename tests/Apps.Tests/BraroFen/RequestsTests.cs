@@ -4,7 +4,7 @@ using static Apps.Tests.BraroFen.BraroFenRun;
 
 namespace Apps.Tests.BraroFen
 {
-    /// <summary>Issue 9: mobile top-up, quick cash, moratorium, cheque and letter requests, signed in as member 12345
+    /// <summary>Mobile top-up, quick cash, moratorium, cheque and letter requests, signed in as member 12345
     /// of institution 061-501-ucp, the only one that shows the server's confirmation messages and offers quick cash and moratorium.</summary>
     public class RequestsTests
     {

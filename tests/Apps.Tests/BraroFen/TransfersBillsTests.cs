@@ -5,7 +5,7 @@ using static Apps.Tests.BraroFen.BraroFenRun;
 
 namespace Apps.Tests.BraroFen
 {
-    /// <summary>Issue 8: transfers, loan payments, bill payments and payees, as member 12345 paying member 23456; balances read before and after on the app's screens.</summary>
+    /// <summary>Transfers, loan payments, bill payments and payees, as member 12345 paying member 23456; balances read before and after on the app's screens.</summary>
     public class TransfersBillsTests
     {
         static readonly string Janelle = BraroFenSignInTests.GiaFirst.Replace("23456", "12345").Replace("Savanna77", "Harbour24")
