@@ -2,7 +2,7 @@
 # Starts BraroFen on the stand-in host with its server stand-in on 127.0.0.1; the app reads its commands from standard input.
 set -e
 cd "$(dirname "$0")"
-for p in stubs/BraroFenServer 003_BraroFenDroidNORLERA; do
+for p in stubs/BraroFenServer BraroFen.DroidNORLERA; do
   dotnet build -nologo -v q $p >/dev/null || { echo "$p does not build: dotnet build $p" >&2; exit 1; }
 done
 export BRAROFEN_SERVER_PORT=${BRAROFEN_SERVER_PORT:-5181}
@@ -13,4 +13,4 @@ server=$!
 trap "kill $server" EXIT
 until (exec 3<>/dev/tcp/127.0.0.1/$BRAROFEN_SERVER_PORT) 2>/dev/null; do kill -0 $server; sleep 0.2; done
 echo "server on 127.0.0.1:$BRAROFEN_SERVER_PORT, its messages in $log" >&2
-BRAROFEN_HOST=http://127.0.0.1:$BRAROFEN_SERVER_PORT/ dotnet run --no-build --project 003_BraroFenDroidNORLERA
+BRAROFEN_HOST=http://127.0.0.1:$BRAROFEN_SERVER_PORT/ dotnet run --no-build --project BraroFen.DroidNORLERA

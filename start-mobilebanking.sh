@@ -2,7 +2,7 @@
 # Starts MobileBanking on the stand-in host with its server stand-in on 127.0.0.1; the app reads its commands from standard input.
 set -e
 cd "$(dirname "$0")"
-for p in stubs/HomeBankingServer 005_MobileBankingDroid; do
+for p in stubs/HomeBankingServer MobileBanking.Droid; do
   dotnet build -nologo -v q $p >/dev/null || { echo "$p does not build: dotnet build $p" >&2; exit 1; }
 done
 export HOMEBANKING_SERVER_PORT=${HOMEBANKING_SERVER_PORT:-5182}
@@ -16,4 +16,4 @@ server=$!
 trap "kill $server" EXIT
 until (exec 3<>/dev/tcp/127.0.0.1/$HOMEBANKING_SERVER_PORT) 2>/dev/null; do kill -0 $server; sleep 0.2; done
 echo "server on 127.0.0.1:$HOMEBANKING_SERVER_PORT, its messages in $log" >&2
-dotnet run --no-build --project 005_MobileBankingDroid
+dotnet run --no-build --project MobileBanking.Droid
