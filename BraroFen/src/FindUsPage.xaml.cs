@@ -243,8 +243,7 @@ namespace BraroFen
 
             var directButton = ((Label) sender);
             // The label text goes into the URI as shown, spaces and punctuation included.
-            var temporaryThing = String.Format("tel:{0}", directButton.Text);
-            Device.OpenUri(new System.Uri(temporaryThing));
+            Device.OpenUri(new System.Uri(String.Format("tel:{0}", directButton.Text)));
 
             IsBusy = false;
         }

@@ -94,7 +94,7 @@ namespace BraroFen
                         pos = ((Entry)sender).CursorPosition;
 
                         
-                        string ww = args.OldTextValue;
+                        string restoredText = args.OldTextValue;
                         StringBuilder sb = new StringBuilder(args.OldTextValue);
                         if (pos == 1)
                         {
@@ -127,21 +127,21 @@ namespace BraroFen
                         // E.g. backspace at pos 14 turns "(555) 123-4567" into "(555) 123-456X"
                         // with the cursor at 13. At pos 0 or past 14 the old text comes back
                         // unchanged.
-                        ww = sb.ToString();
+                        restoredText = sb.ToString();
                         recall_pos = pos - 1;
                         // pos 0 would otherwise give -1, which is not a valid cursor index.
                         if (recall_pos == -1)  recall_pos = 0;
                         ((Entry)sender).CursorPosition = recall_pos;
                         
                         is_set = true;
-                        ((Entry)sender).Text = ww;
+                        ((Entry)sender).Text = restoredText;
                         ((Entry)sender).TextChanged += OnEntryTextChanged;
                     }
                     else   if (args.NewTextValue.Length > args.OldTextValue.Length)   // lenght is increasing
                     {
                         // The handler is detached around the Text assignment below so the rewrite
                         // does not re-enter it.
-                        string cc = args.OldTextValue;
+                        string maskedText = args.OldTextValue;
                         ((Entry)sender).TextChanged -= OnEntryTextChanged;
                         pos = ((Entry)sender).CursorPosition;
 
@@ -149,24 +149,24 @@ namespace BraroFen
                         // index. The typed character is then written into the old text at that
                         // slot.
                         char c = args.NewTextValue[pos];
-                        StringBuilder cs = new StringBuilder(args.OldTextValue);
-                        StringBuilder Ccs = new StringBuilder(args.NewTextValue);
+                        StringBuilder masked = new StringBuilder(args.OldTextValue);
+                        StringBuilder typed = new StringBuilder(args.NewTextValue);
                         if(pos == 0)
                         {
                             // A digit at the very start gets '(' written before it. Anything else,
                             // such as a paste, is rebuilt by NewFormtPhoneNum.
-                            if (args.NewTextValue.Length > 0 && Char.IsDigit(Ccs[0]))
+                            if (args.NewTextValue.Length > 0 && Char.IsDigit(typed[0]))
 
                             {
-                                SetCharAt(cs, pos, '(');
-                                SetCharAt(cs, pos + 1, Ccs[0]);
+                                SetCharAt(masked, pos, '(');
+                                SetCharAt(masked, pos + 1, typed[0]);
                                 recall_pos = pos + 2;
 
                             } else
                             {
                                 string formatted = NewFormtPhoneNum(args.NewTextValue);
 
-                                cs = new StringBuilder(formatted);
+                                masked = new StringBuilder(formatted);
 
                                 recall_pos = pos + 1;
                             }
@@ -174,7 +174,7 @@ namespace BraroFen
                         }
                         else if (pos == 1 || pos == 2 || pos == 3)
                         {
-                            SetCharAt(cs, pos, (char)c);
+                            SetCharAt(masked, pos, c);
 
                             recall_pos = pos + 1;
                         }
@@ -182,39 +182,39 @@ namespace BraroFen
                         {
                             // A character typed on the ')' slot is pushed past ") ". E.g. '1' at 4
                             // turns "(555) XXX-XXXX" into "(555) 1XX-XXXX" with the cursor at 7.
-                            SetCharAt(cs, pos, ')');
-                            SetCharAt(cs, pos + 1, ' ');
-                            SetCharAt(cs, pos + 2, Ccs[4]);
+                            SetCharAt(masked, pos, ')');
+                            SetCharAt(masked, pos + 1, ' ');
+                            SetCharAt(masked, pos + 2, typed[4]);
                             recall_pos = pos + 3;
                         }
                         else if (pos == 5)
                         {
-                            SetCharAt(cs, pos, ' ');
-                            SetCharAt(cs, pos + 1, Ccs[5]);
+                            SetCharAt(masked, pos, ' ');
+                            SetCharAt(masked, pos + 1, typed[5]);
                             recall_pos = pos + 2;
                         }
                         else if (pos == 6 || pos == 7 || pos == 8)
                         {
-                            SetCharAt(cs, pos, (char)c);
+                            SetCharAt(masked, pos, c);
                             recall_pos = pos + 1;
                         }
                         else if (pos == 9)
                         {
                             // Same hop over the '-' separator.
-                            SetCharAt(cs, pos, '-');
-                            SetCharAt(cs, pos + 1, Ccs[9]);
+                            SetCharAt(masked, pos, '-');
+                            SetCharAt(masked, pos + 1, typed[9]);
                             recall_pos = pos + 2;
                         }
                         else if (pos == 10 || pos == 11 || pos == 12 || pos == 13)
                         {
-                            SetCharAt(cs, pos, (char)c);
+                            SetCharAt(masked, pos, c);
                             recall_pos = pos + 1;
                         }
-                        cc = cs.ToString();
+                        maskedText = masked.ToString();
                         is_set = true;
 
                         ((Entry)sender).CursorPosition = recall_pos;
-                        ((Entry)sender).Text = cc;
+                        ((Entry)sender).Text = maskedText;
                         ((Entry)sender).TextChanged += OnEntryTextChanged;
                     }
 
