@@ -381,13 +381,7 @@ namespace BraroFen
                 // Hide the amount errmsg label.
                 this.amtErrorMsg.IsVisible = false;
                 // Set the amount value.
-                if (!Double.TryParse(amountAsStr, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out amt))
-                {
-                    error_msg += 1;
-                    this.amtErrorMsg.Text = "Enter a value for amount.";
-                    this.amtErrorMsg.IsVisible = true;
-                }
-                else if (amt <= 0)
+                if (!Double.TryParse(amountAsStr, NumberStyles.Float, CultureInfo.InvariantCulture, out amt) || amt <= 0)
                 {
                     error_msg += 1;
                     this.amtErrorMsg.Text = "Enter a value for amount.";

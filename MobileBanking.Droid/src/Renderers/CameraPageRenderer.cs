@@ -290,16 +290,12 @@ namespace MobileBanking.Droid.Renderers
             if (_hasFlash)
             {
                 var oldParameters = _camera.GetParameters();
-                var previewSize = oldParameters.PreviewSize;
-                int previewWidth = previewSize.Width;
-                int previewHeight = previewSize.Height;
-                string focusMode = oldParameters.FocusMode;
                 _camera.StopPreview();
                 _camera.Release();
                 _camera = Camera.Open((int)_cameraType);
                 var parameters = _camera.GetParameters();
-                parameters.SetPreviewSize(previewWidth, previewHeight);
-                parameters.FocusMode = focusMode;
+                parameters.SetPreviewSize(oldParameters.PreviewSize.Width, oldParameters.PreviewSize.Height);
+                parameters.FocusMode = oldParameters.FocusMode;
                 switch (_flashMode)
                 {
                     case Camera.Parameters.FlashModeAuto:
