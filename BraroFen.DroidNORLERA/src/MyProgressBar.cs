@@ -18,7 +18,7 @@ namespace BraroFen.DroidNORLERA
 
         public void SetProgressBar()
         {
-            ProgressDialog progress = new ProgressDialog(global::Android.App.Application.Context);
+            ProgressDialog progress = new ProgressDialog(MainActivity.Instance);
             progress.SetCancelable(true);
             progress.SetProgressStyle(ProgressDialogStyle.Spinner);
             progress.SetMessage("Loading...");

@@ -45,9 +45,9 @@ namespace MobileBanking.Views.Controls
 			}
 		}
 
-		public IList<LocationPin> MapPins
+		public ObservableCollection<LocationPin> MapPins
 		{
-			get => (IList<LocationPin>)GetValue(MapPinsProperty);
+			get => (ObservableCollection<LocationPin>)GetValue(MapPinsProperty);
 			set => SetValue(MapPinsProperty, value);
 		}
 
